@@ -1,0 +1,31 @@
+using System;
+
+/// <summary>
+/// Sign-in, player lookup and achievement contract shared by the platform social providers.
+/// </summary>
+public interface IGameSocialService {
+
+	event Action onAuthenticationSuccess;
+	event Action<string> onAuthenticationFail;
+
+	event Action onPlayerDataLoaded;
+
+	bool isAuthenticated {
+		get;
+	}
+
+	string PlayerId {
+		get;
+	}
+
+	PlayerData getPlayerInfo(string playerId);
+
+	void Sync();
+
+	void unlockAchievement(Achievement achievement);
+
+	void showAchievements();
+
+	void Enable();
+	void Disable();
+}

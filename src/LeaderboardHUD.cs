@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to BaseHUD.
+/// </summary>
+public class LeaderboardHUD : BaseHUD
+{
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// Coin payout resolved from remote config under "REWARD_" + rewardId; the Android default is the
+/// fallback.
+/// </summary>
+public class Reward : ScriptableObject {
+    public string rewardId;
+
+    public bool boost;
+    public string unlockKey;
+
+    public int defaultSoftCurrency;
+    public int defaultAndroidSoftCurrency;
+
+    public int softCurrency
+    {
+        get
+        {
+            var defaultValue = defaultAndroidSoftCurrency;
+            var rewardId = this.rewardId;
+            var _id = "REWARD_" + rewardId;
+            return RemoteConfigController.Get(_id, defaultValue);
+        }
+    }
+}

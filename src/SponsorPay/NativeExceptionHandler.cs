@@ -1,0 +1,7 @@
+namespace SponsorPay
+{
+	/// <summary>
+	/// This handler receives the message of an exception from native code.
+	/// </summary>
+	public delegate void NativeExceptionHandler(string message);
+}

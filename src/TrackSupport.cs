@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+[ExecuteInEditMode]
+public class TrackSupport : MonoBehaviour
+{
+	public TrackSupport()
+	{
+	}
+}

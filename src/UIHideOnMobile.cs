@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class UIHideOnMobile : MonoBehaviour {
+	void Start () {
+
+	}
+	void Awake () {
+		// The opposite of UIHideOnDesktop: kept active only on desktop.
+		gameObject.SetActive(!ServiceManager.isMobile);
+	}	
+}

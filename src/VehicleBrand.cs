@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Display brand for vehicles.
+/// </summary>
+public class VehicleBrand : ScriptableObject
+{
+	public string brandName;
+}
