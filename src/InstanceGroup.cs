@@ -120,7 +120,7 @@ public class InstanceGroup : MonoBehaviour
 
 		if (recycleQueue.TryGetValue(instance, out recycleTime))
 		{
-			while (Time.time < recycleTime)
+			while (Time.time < recycleQueue[instance])
 			{
 				yield return null;
 			}

@@ -66,6 +66,7 @@ public class StaticDecal : MonoBehaviour {
 		// Needs the transform set first, so this must stay after tform is assigned.
 		bounds = new Bounds(Vector3.zero, tform.localScale);
 	}
+	void Start() { UpdateDecalMesh(); }
  
 	/// <summary>
 	/// Rebuild order matters: buffers are cleared, planes set, meshes gathered, clipped and

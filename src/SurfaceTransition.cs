@@ -308,7 +308,7 @@ public class SurfaceTransition : TrackSurface
 	{
 		// Scans the scene for a Track every time gizmos are drawn. If there is none, nothing is
 		// drawn.
-		Track track = FindObjectOfType<Track>();
+		Track track = UnityEngine.Object.FindObjectOfType<Track>();
 		if (track == null)
 			return;
 

@@ -1,0 +1,80 @@
+// The host's side of the engine stand-in: sets up the platform, runs frames and carries out the input commands.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+public static class Host
+{
+	public const float FrameTime = 1f / 30f;
+
+	public static void Setup(string prefsPath)
+	{
+		Runtime.Out = Console.Out;
+		PlayerPrefs.FilePath = Path.GetFullPath(prefsPath);
+		Application.persistentDataPath = Path.GetDirectoryName(PlayerPrefs.FilePath);
+		Scenes.Register();
+	}
+
+	public static void Wait(float seconds) { Runtime.Run(seconds, FrameTime); }
+
+	static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+	/// Carries out one command line; false ends the program.
+	public static bool Command(string line)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return true;
+		string rest = line.Trim().Substring(words[0].Length).Trim();
+		switch (words[0])
+		{
+			case "wait":
+				Wait(Number(words[1]));
+				break;
+			case "key":
+				var key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
+				Input.SetKey(key, true);
+				Wait(words.Length > 2 ? Number(words[2]) : FrameTime);
+				Input.SetKey(key, false);
+				Runtime.Step(FrameTime);
+				break;
+			case "tilt":
+				Input.acceleration = new Vector3(Number(words[1]), Input.acceleration.y, Input.acceleration.z);
+				break;
+			case "screen":
+				PrintScreen();
+				break;
+			case "quit":
+				return false;
+			default:
+				Console.WriteLine("Unknown command: " + words[0]);
+				break;
+		}
+		return !Runtime.quitRequested;
+	}
+
+	/// Finds the active GameObject of that name or path.
+	public static GameObject Find(string nameOrPath)
+	{
+		GameObject go = GameObject.Find(nameOrPath);
+		if (go != null) return go;
+		return UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
+			.FirstOrDefault(g => g.name == nameOrPath || PathOf(g).EndsWith("/" + nameOrPath));
+	}
+
+	static string PathOf(GameObject g)
+	{
+		return g.transform.parent == null ? g.name : PathOf(g.transform.parent.gameObject) + "/" + g.name;
+	}
+
+	public static void RunToLanding()
+	{
+		for (float t = 0f; t < 30f; t += FrameTime) Runtime.Step(FrameTime);
+	}
+
+	public static void PrintScreen()
+	{
+		Console.WriteLine("== scene: " + Application.loadedLevelName);
+	}
+}

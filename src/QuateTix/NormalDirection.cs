@@ -1,0 +1,6 @@
+// Whether a normal is kept or turned around.
+public enum NormalDirection
+{
+	Normal,
+	Flipped
+}

@@ -1,0 +1,35 @@
+// Stand-in for UnityEngine.MonoBehaviour (Unity 4 engine): the game's scripts, with coroutines and Invoke run by the frame loop.
+using System.Collections;
+
+namespace UnityEngine
+{
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool awoken, started;
+		public bool useGUILayout = true;
+
+		public Coroutine StartCoroutine(IEnumerator routine) { return Runtime.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine(string methodName, object value = null)
+		{
+			var routine = Runtime.Call(this, methodName, value) as IEnumerator;
+			return routine == null ? null : Runtime.StartCoroutine(this, routine, methodName);
+		}
+		public void StopCoroutine(string methodName) { Runtime.StopCoroutines(this, methodName); }
+		public void StopCoroutine(IEnumerator routine) { Runtime.StopCoroutines(this, routine); }
+		public void StopAllCoroutines() { Runtime.StopCoroutines(this, null); }
+
+		public void Invoke(string methodName, float time) { Runtime.AddInvoke(this, methodName, time, -1f); }
+		public void InvokeRepeating(string methodName, float time, float repeatRate) { Runtime.AddInvoke(this, methodName, time, repeatRate); }
+		public void CancelInvoke() { Runtime.CancelInvoke(this, null); }
+		public void CancelInvoke(string methodName) { Runtime.CancelInvoke(this, methodName); }
+		public bool IsInvoking(string methodName) { return Runtime.IsInvoking(this, methodName); }
+
+		public static void print(object message) { Debug.Log(message); }
+	}
+
+	public class ScriptableObject : Object
+	{
+		public static ScriptableObject CreateInstance(System.Type type) { return (ScriptableObject)System.Activator.CreateInstance(type, true); }
+		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+	}
+}
