@@ -42,6 +42,25 @@ public static class Host
 			case "tilt":
 				Input.acceleration = new Vector3(Number(words[1]), Input.acceleration.y, Input.acceleration.z);
 				break;
+			case "click":
+			case "press":
+			case "drag":
+				GameObject target = Find(words[0] == "drag" ? words[1] : rest);
+				if (target == null) { Console.WriteLine("No active object " + rest); break; }
+				if (words[0] == "click") UICamera.Click(target);
+				else if (words[0] == "drag") UICamera.Drag(target, new Vector2(Number(words[2]), Number(words[3])));
+				else
+				{
+					UICamera.Press(target, true);
+					Runtime.Step(FrameTime);
+					UICamera.Press(target, false);
+				}
+				Runtime.Step(FrameTime);
+				break;
+			case "answer":
+				NativeDialogs.Answer(rest);
+				Runtime.Step(FrameTime);
+				break;
 			case "screen":
 				PrintScreen();
 				break;
@@ -76,5 +95,14 @@ public static class Host
 	public static void PrintScreen()
 	{
 		Console.WriteLine("== scene: " + Application.loadedLevelName);
+		foreach (UIMenuRoot.UIMenuRootType type in new[] { UIMenuRoot.UIMenuRootType.Title, UIMenuRoot.UIMenuRootType.Global })
+		{
+			UIMenuRoot root = UIMenuRoot.Get(type);
+			if (root != null && root.activeMenu != null) Console.WriteLine("== " + type + " menu: " + root.activeMenu.type);
+		}
+		if (DialogManager.isOpen) Console.WriteLine("== dialog: " + DialogManager.Instance.titleLabel.text + " - " + DialogManager.Instance.textLabel.text);
+		if (NativeDialogs.IsOpen) Console.WriteLine("== a native dialog is open");
+		foreach (UILabel label in UnityEngine.Object.FindObjectsOfType<UILabel>())
+			if (label.enabled && !string.IsNullOrEmpty(label.text)) Console.WriteLine("label " + PathOf(label.gameObject) + ": " + label.text);
 	}
 }

@@ -1,4 +1,4 @@
-// The scenes and prefabs of the game, built in code from the game's components as the engine's scene files would hold them.
+// The scenes of the game, built in code from the game's components as the engine's scene files would hold them.
 using UnityEngine;
 
 public static class Scenes
@@ -7,5 +7,8 @@ public static class Scenes
 
 	public static void Register()
 	{
+		BootScenes.Register();
+		TitleScenes.Register();
+		RaceScenes.Register();
 	}
 }

@@ -10,6 +10,7 @@ public class AdController : MonoBehaviour {
         {
             // alwaysShowAds overrides remote config entirely.
             if (alwaysShowAds) { return true; }
+            if (ProfileManager.adFreeUnlocked) { return false; }
 
             // The sentinel tells a missing key apart from a present one. Missing falls back to
             // defaultShowAds. Any other value except exactly "true" disables ads, so "True" counts

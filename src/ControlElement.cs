@@ -98,7 +98,7 @@ public class ControlElement : MonoBehaviour {
 
 	void ControlManager_OnActionPress (bool isPressed)
 	{
-		if(controlGroup.isFocused && isSelected)
+		if(isSelected && controlGroup.isFocused)
 		{
 			gameObject.BroadcastMessage("OnControlPress", isPressed, SendMessageOptions.DontRequireReceiver);
 			

@@ -154,6 +154,7 @@ public class EventOverUIController : MonoBehaviour {
 		yield return StartCoroutine(ShowStarReward());
 		
 		yield return StartCoroutine(ShowCoinReward());
+		if (showLeaderboard) yield return StartCoroutine(ShowLeaderboard());
         // The share buttons appear only when the race earned at least one star.
         if(eventResult.result != EventResultType.None){
 			twitterButtonToggle.Show(false);
@@ -166,6 +167,7 @@ public class EventOverUIController : MonoBehaviour {
 	private IEnumerator ShowLeaderboard()
 	{
         yield return null;
+        yield return StartCoroutine(uiLeaderboard.Show(eventResult));
 	}
 	
 	

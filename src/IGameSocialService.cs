@@ -20,6 +20,8 @@ public interface IGameSocialService {
 
 	PlayerData getPlayerInfo(string playerId);
 
+	void Authenticate();
+
 	void Sync();
 
 	void unlockAchievement(Achievement achievement);

@@ -35,7 +35,7 @@ public static class LanguageKeys
 	public static readonly string TakeOff = "take off";
 	public static readonly string Yes = "Yes";
 	public static readonly string No = "No";
-	public static readonly string BonusUnclaimed = "Bonus Claimed";
+	public static readonly string BonusUnclaimed = "Bonus Unclaimed";
 	public static readonly string BonusClaimed = "Bonus Claimed";
 
 	public static readonly string Open = "Open";

@@ -7,9 +7,9 @@ public class LeagueMapCardCost : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Ticks from value down to 0 immediately.
+	/// Shows the value at once.
 	/// </summary>
 	public void UpdateValue(int value) {
-		ticker.SetData(value, 0, true);
+		ticker.SetData(0, value, true);
 	}
 }

@@ -720,3 +720,209 @@ public class StraightNodeConnector : NodeConnector {
         return Vector3.Lerp(traversialSource.transform.position, traversialTarget.transform.position, normal);
     }
 }
+
+/// <summary>
+/// Root of a league's map scene, loaded beside the title. On Start it links its nodes through
+/// connectors, selects the remembered node (or the default one) and hands itself to the League
+/// menu. Moves go from the selected node across a traversable connector, or straight to any
+/// selectable node.
+/// </summary>
+public class LeagueMapController : MonoBehaviour {
+    public League league;
+    public float moveDuration = 0.3f;
+
+    public event Action<NodeController> onNodeSelect;
+    public event Action<NodeController> onNodeDeselect;
+
+    private NodeController[] nodes;
+    private NodeConnector traversal;
+    private float traversalTime;
+
+    public NodeController currentNode { get; private set; }
+
+    /// <summary>
+    /// The node marked as the map's default; the menu places the map by it.
+    /// </summary>
+    public NodeController defaultNode {
+        get { return nodes.FirstOrDefault(n => n.isDefaultNode) ?? nodes[0]; }
+    }
+
+    public bool isMoving {
+        get { return traversal != null; }
+    }
+
+    /// <summary>
+    /// Where the map's view should be: along the connector during a move, else on the selected
+    /// node.
+    /// </summary>
+    public Vector3 focusPosition {
+        get {
+            if (traversal != null) {
+                return traversal.GetTraversalPosition(traversalTime / moveDuration);
+            }
+            return currentNode.transform.position;
+        }
+    }
+
+    private void Start() {
+        nodes = GetComponentsInChildren<NodeController>(true);
+        Link();
+
+        // Completion is pushed once for every complete node, so the lines and the unlocks of
+        // their neighbours are right before anything is selected.
+        foreach (var node in nodes) {
+            if (node.GetComponent<NodeBehaviour>().isComplete) {
+                foreach (NodeController.NodeDirection dir in Enum.GetValues(typeof(NodeController.NodeDirection))) {
+                    var connector = node.GetConnector(dir);
+                    if (connector != null) {
+                        connector.Complete(node);
+                    }
+                }
+            }
+        }
+
+        string remembered = ProfileManager.GetDefaultMapSelection(league);
+        var start = nodes.FirstOrDefault(n => n.id == remembered && n.isSelectable) ?? defaultNode;
+        currentNode = start;
+        start.SetSelected(true, true);
+        Refresh();
+
+        TitleUI.AssignLeagueMap(this);
+    }
+
+    /// <summary>
+    /// Fills in the reverse neighbour links, then gives every linked pair one connector (the one
+    /// set in the scene, or a new straight one) and lets each behaviour set itself up.
+    /// </summary>
+    private void Link() {
+        foreach (var node in nodes) {
+            node.graphics.Reset();
+        }
+
+        foreach (var node in nodes) {
+            foreach (NodeController.NodeDirection dir in Enum.GetValues(typeof(NodeController.NodeDirection))) {
+                var other = GetNeighbour(node, dir);
+                if (other != null && GetNeighbour(other, NodeController.GetInverse(dir)) == null) {
+                    SetNeighbour(other, NodeController.GetInverse(dir), node, null);
+                }
+            }
+        }
+
+        var placed = new System.Collections.Generic.HashSet<NodeConnector>();
+        foreach (var node in nodes) {
+            foreach (NodeController.NodeDirection dir in Enum.GetValues(typeof(NodeController.NodeDirection))) {
+                var other = GetNeighbour(node, dir);
+                var inverse = NodeController.GetInverse(dir);
+                if (other == null || placed.Contains(other.GetConnector(inverse))) {
+                    continue;
+                }
+                var connector = node.GetConnector(dir) ?? other.GetConnector(inverse);
+                if (connector == null) {
+                    var go = new GameObject("Connector " + node.id + " " + dir);
+                    go.transform.parent = transform;
+                    connector = go.AddComponent<StraightNodeConnector>();
+                }
+                connector.Place(node, dir, other);
+                placed.Add(connector);
+                SetNeighbour(node, dir, other, connector);
+                SetNeighbour(other, inverse, node, connector);
+            }
+        }
+
+        foreach (var node in nodes) {
+            node.GetComponent<NodeBehaviour>().Regenerate(node);
+        }
+    }
+
+    private static NodeController GetNeighbour(NodeController node, NodeController.NodeDirection dir) {
+        switch (dir) {
+            case NodeController.NodeDirection.Up: return node.nodeUp;
+            case NodeController.NodeDirection.Down: return node.nodeDown;
+            case NodeController.NodeDirection.Left: return node.nodeLeft;
+            default: return node.nodeRight;
+        }
+    }
+
+    private static void SetNeighbour(NodeController node, NodeController.NodeDirection dir, NodeController other, NodeConnector connector) {
+        switch (dir) {
+            case NodeController.NodeDirection.Up: node.nodeUp = other; if (connector != null) node.connectorUp = connector; break;
+            case NodeController.NodeDirection.Down: node.nodeDown = other; if (connector != null) node.connectorDown = connector; break;
+            case NodeController.NodeDirection.Left: node.nodeLeft = other; if (connector != null) node.connectorLeft = connector; break;
+            default: node.nodeRight = other; if (connector != null) node.connectorRight = connector; break;
+        }
+    }
+
+    private void Update() {
+        if (traversal != null) {
+            traversalTime += Time.deltaTime;
+            if (traversalTime >= moveDuration) {
+                traversal = null;
+            }
+        }
+    }
+
+    public NodeController GetNode(int col, int row) {
+        return nodes.FirstOrDefault(n => n.col == col && n.row == row);
+    }
+
+    /// <summary>
+    /// Moves across the selected node's connector in that direction, if it can be traversed and
+    /// leads to a selectable node; otherwise the node shakes.
+    /// </summary>
+    public void Move(NodeController.NodeDirection direction) {
+        var connector = currentNode.GetConnector(direction);
+        if (connector == null || !connector.isTraversable || !connector.Target(currentNode).isSelectable) {
+            currentNode.AnimateNotAllowed();
+            return;
+        }
+        var from = currentNode;
+        Select(connector.Target(from));
+        connector.BeginTraversal(from);
+        traversal = connector;
+        traversalTime = 0;
+    }
+
+    /// <summary>
+    /// A neighbour is reached through its connector; any other selectable node is jumped to.
+    /// Null, the selected node or a locked node makes the selected node shake.
+    /// </summary>
+    public void Move(NodeController node) {
+        if (node != null) {
+            var direction = currentNode.getNodeConnectionPoint(node);
+            if (direction != null) {
+                Move(direction.Value);
+                return;
+            }
+            if (node != currentNode && node.isSelectable) {
+                traversal = null;
+                Select(node);
+                return;
+            }
+        }
+        currentNode.AnimateNotAllowed();
+    }
+
+    /// <summary>
+    /// The old node is deselected before the new one is selected, as each selection is stored as
+    /// the league's remembered node.
+    /// </summary>
+    private void Select(NodeController node) {
+        var old = currentNode;
+        old.SetSelected(false);
+        if (onNodeDeselect != null) {
+            onNodeDeselect(old);
+        }
+
+        currentNode = node;
+        node.SetSelected(true);
+        if (onNodeSelect != null) {
+            onNodeSelect(node);
+        }
+    }
+
+    public void Refresh() {
+        foreach (var node in nodes) {
+            node.Refresh();
+        }
+    }
+}

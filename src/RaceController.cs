@@ -377,11 +377,11 @@ public class RaceController : MonoBehaviour {
 		var vehicles = currentEvent.aiLeauge.vehicleClass.vehicles;
 
 		// effectively a round robin selection of the ai racers.
-		Racer.aiUpdateFrequency = Mathf.CeilToInt(currentEvent.aiCount / 3);
+		Racer.aiUpdateFrequency = Mathf.Max(1, Mathf.CeilToInt(currentEvent.aiCount / 3f));
 		
-		// The division is integer before the cast, e.g. aiCount 7 with 3 vehicles gives 2 copies,
-		// i.e. 6 vehicles; the queue refill below covers any shortfall.
-		for(int i = 0; i < Mathf.Ceil((float) (currentEvent.aiCount / vehicles.Count)); i++)
+		// Enough copies of the class's vehicles for every AI, e.g. aiCount 7 with 3 vehicles gives
+		// 3 copies, i.e. 9 vehicles.
+		for(int i = 0; i < Mathf.Ceil((float) currentEvent.aiCount / vehicles.Count); i++)
 			aiVehicles.AddRange(currentEvent.aiLeauge.vehicleClass.vehicles);
 
 		AMExtensions.Shuffle<Vehicle>(aiVehicles);
@@ -394,7 +394,7 @@ public class RaceController : MonoBehaviour {
 
 			// The player's slot does not count toward aiCount; with aiCount 5 and playerSpawnIndex
 			// 5, slots 0 to 5 are filled, giving 5 AI and the player.
-			if (i - (isPlayer ? 1 : 0) < currentEvent.aiCount || isPlayer)
+			if (i - (i > currentEvent.playerSpawnIndex ? 1 : 0) < currentEvent.aiCount || isPlayer)
 			{
 				if (aiVehiclesQueue.Count == 0)
 					aiVehiclesQueue = new Queue<Vehicle>(aiVehicles);

@@ -22,6 +22,13 @@ public class RaceProgressHUD : BaseHUD {
 		// Showing only subscribes; the bar appears on the first lap completion by the player, not
 		// here.
 		Racer.OnLapComplete += OnLapComplete;
+		RaceController.OnRaceEnd += OnRaceEnd;
+	}
+
+	void OnDestroy()
+	{
+		Racer.OnLapComplete -= OnLapComplete;
+		RaceController.OnRaceEnd -= OnRaceEnd;
 	}
 
 	void OnLapComplete(Racer racer, int nextLap)

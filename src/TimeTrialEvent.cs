@@ -190,6 +190,7 @@ public	class TimeTrialEvent : AbstractEvent
 		}
 
 		// The first crossing into lap 1 only starts the clock and does not complete a timed lap.
+		if (nextLap == 1) state.lapStartTime = Time.time;
 		if (nextLap != 1)
 		{
 			float lapTime = state.currentLapTime;

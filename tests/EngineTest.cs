@@ -1,5 +1,9 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -13,6 +17,9 @@ public abstract class EngineTest : IDisposable
 	protected EngineTest()
 	{
 		Runtime.Reset();
+		GameAssets.Reset();
+		ResetGameStatics();
+		Input.ResetInputAxes();
 		Runtime.Out = log;
 		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
 	}
@@ -21,6 +28,51 @@ public abstract class EngineTest : IDisposable
 	{
 		Runtime.Reset();
 		File.Delete(PlayerPrefs.FilePath);
+	}
+
+	/// The game's classes keep static state (singletons, loaded flags) as they would over one run
+	/// of the program: each test starts it from the values it had before the first test.
+	static Dictionary<FieldInfo, object> initialStatics;
+
+	static void ResetGameStatics()
+	{
+		if (initialStatics == null)
+		{
+			initialStatics = new Dictionary<FieldInfo, object>();
+			foreach (Type t in typeof(ServiceManager).Assembly.GetTypes())
+				for (Type b = t; b != null && b.Assembly == t.Assembly; b = b.BaseType)
+				{
+					if (b.ContainsGenericParameters) continue;
+					RuntimeHelpers.RunClassConstructor(b.TypeHandle);
+					foreach (FieldInfo f in b.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+						if (!f.IsLiteral) initialStatics[f] = Copy(f.GetValue(null), null);
+				}
+		}
+		foreach (var pair in initialStatics)
+		{
+			if (pair.Key.IsInitOnly) Copy(pair.Value, pair.Key.GetValue(null));
+			else pair.Key.SetValue(null, Copy(pair.Value, null));
+		}
+	}
+
+	/// A collection is copied (into target, or a new one) so a test's changes never reach the snapshot.
+	static object Copy(object value, object target)
+	{
+		if (value is IDictionary)
+		{
+			var copy = (IDictionary)(target ?? Activator.CreateInstance(value.GetType()));
+			copy.Clear();
+			foreach (DictionaryEntry e in (IDictionary)value) copy[e.Key] = e.Value;
+			return copy;
+		}
+		if (value is IList && !(value is Array))
+		{
+			var copy = (IList)(target ?? Activator.CreateInstance(value.GetType()));
+			copy.Clear();
+			foreach (object item in (IList)value) copy.Add(item);
+			return copy;
+		}
+		return value;
 	}
 
 	protected static void Frames(float seconds) { Runtime.Run(seconds, Host.FrameTime); }

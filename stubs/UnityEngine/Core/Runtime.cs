@@ -299,6 +299,7 @@ namespace UnityEngine
 			{
 				foreach (Transform child in go.transform.children.ToList()) DestroyNow(child.gameObject);
 				foreach (Component c in go.components.ToList()) EndComponent(c);
+				foreach (Component c in go.components) c.destroyed = true;
 				go.destroyed = true;
 				go.live = false;
 				if (go.transform.parentTransform != null) go.transform.parentTransform.children.Remove(go.transform);
@@ -309,6 +310,7 @@ namespace UnityEngine
 			if (comp != null && !(comp is Transform))
 			{
 				EndComponent(comp);
+				comp.destroyed = true;
 				comp.gameObject.components.Remove(comp);
 			}
 			else if (comp == null) obj.destroyed = true;
@@ -324,7 +326,6 @@ namespace UnityEngine
 				StopCoroutines(mb, null);
 				CancelInvoke(mb, null);
 			}
-			c.destroyed = true;
 		}
 
 		// Coroutines.

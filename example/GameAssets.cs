@@ -1,0 +1,27 @@
+// The game's assets: the data file loaded once into ScriptableObjects, as Unity loads the assets a scene references.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+public static class GameAssets
+{
+	static Dictionary<string, UnityEngine.Object> assets;
+
+	public static GameSettings Settings { get { return Get<GameSettings>("GameSettings"); } }
+
+	public static T Get<T>(string id) where T : UnityEngine.Object
+	{
+		if (assets == null)
+			assets = AssetFile.Load(Path.Combine(AppContext.BaseDirectory, "Data", "GameData.json"),
+				name => name.StartsWith("prefab:") ? Prefabs.Get(name.Substring(7)) : null);
+		return (T)assets[id];
+	}
+
+	/// Forgets the loaded assets and prefabs, for a fresh engine.
+	public static void Reset()
+	{
+		assets = null;
+		Prefabs.Reset();
+	}
+}

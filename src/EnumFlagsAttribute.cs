@@ -1,0 +1,7 @@
+using System;
+
+// Marks an enum field to be edited as a flag mask in the inspector.
+[AttributeUsage(AttributeTargets.Field)]
+public class EnumFlagsAttribute : Attribute
+{
+}

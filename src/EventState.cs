@@ -1,0 +1,6 @@
+public enum EventState
+{
+	Locked,
+	Unlocked,
+	Complete
+}

@@ -1,0 +1,5 @@
+public enum LeaderboardOrder
+{
+	Lowest,
+	Highest
+}

@@ -1,0 +1,5 @@
+public enum LeaderboardType
+{
+	Time,
+	Distance
+}
