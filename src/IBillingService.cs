@@ -6,19 +6,19 @@ using System.Collections.Generic;
 /// </summary>
 public interface IBillingService
 {
-    event Action<bool, IAPProduct> onPurchaseComplete;
-    event Action<bool, List<IAPProduct>> onFetchComplete;
-    event Action<bool> onRestoreComplete;
+	event Action<bool, IAPProduct> onPurchaseComplete;
+	event Action<bool, List<IAPProduct>> onFetchComplete;
+	event Action<bool> onRestoreComplete;
 
-    bool isSupported { get; }
+	bool isSupported { get; }
 
-    bool hasData { get; }
+	bool hasData { get; }
 
-    void Init();
+	void Init();
 
-    void Fetch(List<string> ids, Action<bool, List<IAPProduct>> callback = null);
+	void Fetch(List<string> ids, Action<bool, List<IAPProduct>> callback = null);
 
-    void Purchase(IAPProduct product, bool consumable, Action<bool, IAPProduct> callback = null);
+	void Purchase(IAPProduct product, bool consumable, Action<bool, IAPProduct> callback = null);
 
-    void RestorePurchases(Action<bool> callback = null);
+	void RestorePurchases(Action<bool> callback = null);
 }

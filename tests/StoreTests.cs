@@ -4,77 +4,23 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// The store and the shop as the service singletons hold them, over the billing and ads stand-ins.
+/// The store and the shop of the booted game (title with the landing menu open), over the billing and ads stand-ins.
 public class StoreTests : EngineTest
 {
 	readonly StoreProduct doubler, coinPack;
-	readonly Vehicle hawk;
-	readonly League league;
+	readonly Vehicle swift;
 
 	public StoreTests()
 	{
-		// Statics that outlive the engine's reset: the services' one-time flag, the billing
-		// plugin's events that earlier tests' services still listen to, and the session's result.
-		typeof(ServiceManager).GetField("loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		// The billing plugin's events outlive the engine's reset, and earlier tests' services still listen.
 		foreach (FieldInfo f in typeof(GoogleIABManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
 			if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
-
-		doubler = Product("doubler", false, 0, ProfileManager.UNLOCK_DOUBLER);
-		coinPack = Product("coins", true, 1000, null);
-		hawk = ScriptableObject.CreateInstance<Vehicle>();
-		hawk.id = "hawk";
-		hawk.price = Price(0);
-		hawk.refuelPrice = Price(50);
-		hawk.skins = new List<Vehicle.Skin>();
-		var jets = ScriptableObject.CreateInstance<VehicleClass>();
-		jets.id = "jets";
-		jets.vehicles = new List<Vehicle> { hawk };
-		league = ScriptableObject.CreateInstance<League>();
-		league.id = "one";
-		league.unlocked = league.isDefault = true;
-		league.vehicleClass = jets;
-		var settings = ScriptableObject.CreateInstance<GameSettings>();
-		settings.leagues = new List<League> { league };
-		settings.defaultLeague = league;
-		settings.vehicleClasses = new List<VehicleClass> { jets };
-		settings.startingCoins = 100;
-		settings.storeItems = new List<StoreProduct> { doubler, coinPack };
-		settings.coinPacks = new List<StoreProduct> { coinPack };
-
-		Runtime.BeginBuild();
-		GameObject singletons = Runtime.Prefab("Singletons");
-		singletons.AddComponent<AnalyticsController>();
-		singletons.AddComponent<MyUpsightManager>();
-		singletons.AddComponent<StoreController>();
-		singletons.AddComponent<MyFyberManager>();
-		singletons.AddComponent<AdController>();
-		singletons.AddComponent<ChartboostController>();
-		var services = new GameObject("Services").AddComponent<ServiceManager>();
-		services.settings = settings;
-		services.loadGlobalUI = false;
-		services.singletons.Add(singletons);
-		Runtime.EndBuild();
-		Frames(0.2f);
-		PlayState.current.ClearRaceResult();
-	}
-
-	static PricingTier Price(int coins)
-	{
-		var tier = ScriptableObject.CreateInstance<PricingTier>();
-		tier.pricingId = "p" + coins;
-		tier.androidDefaultValue = coins;
-		return tier;
-	}
-
-	static StoreProduct Product(string id, bool consumable, int coins, string unlockKey)
-	{
-		var p = ScriptableObject.CreateInstance<StoreProduct>();
-		p.productId = id;
-		p.androidProductId = "android." + id;
-		p.isConsumable = consumable;
-		p.softCurrency = coins;
-		p.unlockKey = unlockKey;
-		return p;
+		doubler = GameAssets.Get<StoreProduct>("Doubler");
+		coinPack = GameAssets.Get<StoreProduct>("CoinPack");
+		swift = GameAssets.Get<Vehicle>("Swift");
+		Scenes.Register();
+		Application.LoadLevel(Scenes.First);
+		Frames(8f);
 	}
 
 	List<bool> Buy(StoreProduct product)
@@ -89,51 +35,19 @@ public class StoreTests : EngineTest
 		return results;
 	}
 
-	/// The global dialog menu as the global UI scene holds it.
-	static DialogManager BuildDialogs()
+	static void Answer(string title, bool second)
 	{
-		Runtime.BeginBuild();
-		var root = new GameObject("GlobalRoot").AddComponent<UIMenuRoot>();
-		var go = new GameObject("Dialog");
-		go.transform.parent = root.transform;
-		var dialogs = go.AddComponent<DialogManager>();
-		go.GetComponent<UIMenuController>().type = MenuType.Dialog;
-		Func<string, GameObject> part = name =>
-		{
-			var p = new GameObject(name);
-			p.transform.parent = go.transform;
-			return p;
-		};
-		dialogs.windowTween = part("Window").AddComponent<TweenToggle>();
-		dialogs.backpanelTween = part("Backpanel").AddComponent<TweenToggle>();
-		dialogs.actionSingle = part("Single").AddComponent<ControlButton>();
-		dialogs.actionDouble1 = part("Double1").AddComponent<ControlButton>();
-		dialogs.actionDouble2 = part("Double2").AddComponent<ControlButton>();
-		dialogs.actionSingleText = part("SingleText").AddComponent<ControlLabel>();
-		dialogs.actionDouble1Text = part("Double1Text").AddComponent<ControlLabel>();
-		dialogs.actionDouble2Text = part("Double2Text").AddComponent<ControlLabel>();
-		dialogs.titleLabel = part("Title").AddComponent<ControlLabel>();
-		dialogs.textLabel = part("Text").AddComponent<ControlLabel>();
-		new GameObject("Audio").AddComponent<AudioManager>();
-		Runtime.EndBuild();
-		root.Attach(go.GetComponent<UIMenuController>());
-		Frames(0.1f);
-		return dialogs;
-	}
-
-	static void Answer(DialogManager dialogs, string title, bool second)
-	{
-		Assert.Equal(title, dialogs.titleLabel.text);
-		if (second) dialogs.OnClick_DoubleAction2();
-		else dialogs.OnClick_DoubleAction1();
-		Frames(0.3f);
+		Assert.Equal(title, DialogManager.Instance.titleLabel.text);
+		UICamera.Click((second ? DialogManager.Instance.actionDouble2 : DialogManager.Instance.actionDouble1).gameObject);
+		Frames(1f);
 	}
 
 	[Fact]
-	public void ProductsFetchedAtStartArePairedAndARefusedPurchaseChangesNothing()
+	public void ProductsFetchedAtTheLandingArePairedAndARefusedPurchaseChangesNothing()
 	{
+		Assert.Equal(MenuType.Landing, UIMenuRoot.Title.activeMenu.type);
 		Assert.True(StoreController.Instance.hasProductData);
-		Assert.Same(coinPack, StoreController.Instance.GetStoreProductByStoreId("android.coins"));
+		Assert.Same(coinPack, StoreController.Instance.GetStoreProductByStoreId("com.example.racer.coinpack"));
 		bool? fetched = null;
 		StoreController.Instance.FetchOrWait(ok => fetched = ok);
 		Assert.True(fetched);
@@ -141,10 +55,10 @@ public class StoreTests : EngineTest
 		Assert.Equal(new[] { false }, Buy(doubler));
 		Assert.Equal(new[] { false }, Buy(coinPack));
 
-		Assert.Equal(100, ProfileManager.GetSoftCurrency());
+		Assert.Equal(1000, ProfileManager.GetSoftCurrency());
 		Assert.False(ProfileManager.doubleUnlocked);
 		Assert.False(PlayerPrefs.HasKey("PROFILE_UNLOCK_HAS_PURCHASED"));
-		Assert.Contains("iap:fail:coins", log.ToString());
+		Assert.Contains("iap:fail:coinpack", log.ToString());
 		Assert.DoesNotContain("iap:complete", log.ToString());
 	}
 
@@ -167,21 +81,19 @@ public class StoreTests : EngineTest
 
 		Assert.True(ProfileManager.doubleUnlocked);
 		Assert.Equal(1, PlayerPrefs.GetInt("PROFILE_UNLOCK_HAS_PURCHASED"));
-		Assert.Equal(2100, ProfileManager.GetSoftCurrency());
-		Assert.Equal(2000, PlayerPrefs.GetInt("UpDiIap"));
+		Assert.Equal(11000, ProfileManager.GetSoftCurrency());
+		Assert.Equal(10000, PlayerPrefs.GetInt("UpDiIap"));
 	}
 
 	[Fact]
 	public void ADoublerBoughtAtTheSummaryDoublesThatRaceOnce()
 	{
-		var race = ScriptableObject.CreateInstance<ClassicRaceEvent>();
-		race.id = "race";
-		race.victory = ScriptableObject.CreateInstance<VictoryCondition>();
-		race.victory.resultTiers.Add(new VictoryCondition.ResultTier { value = 0f, result = EventResultType.OneStar, defaultAndroidCoins = 40 });
-		PlayState.current.SetEventResult(new EventResult { league = league, leagueEvent = race, normal = 1f });
+		var race = GameAssets.Get<AbstractEvent>("League1Race");
+		var result = new EventResult { league = GameAssets.Get<League>("League1"), leagueEvent = race, normal = 1f };
+		PlayState.current.SetEventResult(result);
+		GoogleIAB.testPurchasesSucceed = true;
 		try
 		{
-			GoogleIAB.testPurchasesSucceed = true;
 			Assert.Equal(new[] { true }, Buy(doubler));
 			// Already owned: the store answers success again, but the race is not paid twice.
 			Assert.Equal(new[] { true }, Buy(doubler));
@@ -189,34 +101,28 @@ public class StoreTests : EngineTest
 		finally
 		{
 			GoogleIAB.testPurchasesSucceed = false;
-			PlayState.current.ClearRaceResult();
 		}
-		Assert.Equal(140, ProfileManager.GetSoftCurrency());
+		Assert.Equal(1000 + result.tier.coins, ProfileManager.GetSoftCurrency());
 	}
 
 	[Fact]
 	public void AProductWithNoStoreDataIsRefusedAtOnce()
 	{
-		var unknown = Product("unknown", true, 500, null);
+		var unknown = ScriptableObject.CreateInstance<StoreProduct>();
+		unknown.androidProductId = "unknown";
 		bool? result = null;
 		StoreController.Instance.Purchase(StoreController.Instance.GetProduct(unknown), (ok, p) => result = ok);
 		Assert.False(result);
-		Assert.Null(StoreController.Instance.GetStoreProductByStoreId("android.unknown"));
-		Assert.Equal(100, ProfileManager.GetSoftCurrency());
+		Assert.Null(StoreController.Instance.GetStoreProductByStoreId("unknown"));
 	}
 
 	[Fact]
 	public void ARewardCreditsItsCoinsAndUnlocksItsKey()
 	{
-		var reward = ScriptableObject.CreateInstance<Reward>();
-		reward.rewardId = "chest";
-		reward.defaultAndroidSoftCurrency = 250;
-		reward.unlockKey = "adfree";
+		ServiceManager.Apply(GameAssets.Get<Reward>("RewardFacebookLike"));
 
-		ServiceManager.Apply(reward);
-
-		Assert.Equal(350, ProfileManager.GetSoftCurrency());
-		Assert.True(ProfileManager.adFreeUnlocked);
+		Assert.Equal(1250, ProfileManager.GetSoftCurrency());
+		Assert.Equal(1, PlayerPrefs.GetInt("PROFILE_UNLOCK_facebook_like"));
 	}
 
 	[Fact]
@@ -233,43 +139,41 @@ public class StoreTests : EngineTest
 	[Fact]
 	public void ARefuelWithEnoughCoinsFillsTheTankForItsPrice()
 	{
-		DialogManager dialogs = BuildDialogs();
-		ProfileManager.SetVehicleFuel(hawk, 3);
+		ProfileManager.SetVehicleFuel(swift, 3);
 		bool? refuelled = null;
-		FuelManager.Refuel(hawk, ok => refuelled = ok);
-		Frames(0.3f);
+		FuelManager.Refuel(swift, ok => refuelled = ok);
+		Frames(1f);
 
 		// The video is declined, so the coins are asked for.
-		Answer(dialogs, "Refuel", false);
-		Answer(dialogs, "Refuel", true);
+		Answer("Refuel", false);
+		Answer("Refuel", true);
 
 		Assert.True(refuelled);
-		Assert.Equal(hawk.maxFuel, ProfileManager.GetVehicleFuel(hawk));
-		Assert.Equal(50, ProfileManager.GetSoftCurrency());
-		Assert.Contains("shop:success:Refuel:hawk", log.ToString());
+		Assert.Equal(swift.maxFuel, ProfileManager.GetVehicleFuel(swift));
+		Assert.Equal(900, ProfileManager.GetSoftCurrency());
+		Assert.Contains("shop:success:Refuel:swift", log.ToString());
 		Assert.False(DialogManager.isOpen);
 	}
 
 	[Fact]
 	public void ARefuelShortOfCoinsLeavesTheTankAndOffersCoins()
 	{
-		DialogManager dialogs = BuildDialogs();
 		ProfileManager.SetSoftCurrency(20);
-		ProfileManager.SetVehicleFuel(hawk, 3);
+		ProfileManager.SetVehicleFuel(swift, 3);
 		bool? refuelled = null;
-		FuelManager.Refuel(hawk, ok => refuelled = ok);
-		Frames(0.3f);
-		Answer(dialogs, "Refuel", false);
-		Answer(dialogs, "Refuel", true);
+		FuelManager.Refuel(swift, ok => refuelled = ok);
+		Frames(1f);
+		Answer("Refuel", false);
+		Answer("Refuel", true);
 
 		Assert.False(refuelled);
-		Assert.Equal(3, ProfileManager.GetVehicleFuel(hawk));
+		Assert.Equal(3, ProfileManager.GetVehicleFuel(swift));
 		Assert.Equal(20, ProfileManager.GetSoftCurrency());
-		Assert.Contains("shop:fail:Refuel:hawk", log.ToString());
+		Assert.Contains("shop:fail:Refuel:swift", log.ToString());
 
 		// Buying more coins goes to the store, which refuses.
-		Answer(dialogs, "Not enough coins", true);
-		Assert.Equal("Purchasing Failed", dialogs.titleLabel.text);
+		Answer("Not enough coins", true);
+		Assert.Equal("Purchasing Failed", DialogManager.Instance.titleLabel.text);
 		Assert.Equal(20, ProfileManager.GetSoftCurrency());
 	}
 }

@@ -15,8 +15,6 @@ public class Chartboost : MonoBehaviour
 	public static event Action<string> didFailToLoadRewardedVideoEvent;
 	public static event Action<string, string> didFinishRewardedVideoEvent;
 
-	static Chartboost host;
-	readonly List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
 
 	public static void init(string androidAppId, string androidAppSignature, string iosAppId, string iosAppSignature, bool shouldRequestInterstitialsInFirstSession) { }
 
@@ -47,25 +45,5 @@ public class Chartboost : MonoBehaviour
 		if (handlers != null) handlers(location);
 	}
 
-	static void Later(Action raise)
-	{
-		if (!host)
-		{
-			var go = new GameObject("ChartboostPlugin");
-			go.hideFlags = HideFlags.HideAndDontSave;
-			DontDestroyOnLoad(go);
-			host = go.AddComponent<Chartboost>();
-		}
-		host.pending.Add(new KeyValuePair<int, Action>(Time.frameCount, raise));
-	}
-
-	void Update()
-	{
-		while (pending.Count > 0 && pending[0].Key < Time.frameCount)
-		{
-			Action raise = pending[0].Value;
-			pending.RemoveAt(0);
-			raise();
-		}
-	}
+	static void Later(Action raise) { Runtime.Later(raise); }
 }

@@ -1,4 +1,4 @@
-// Stand-in helper for the Prime31 plugins: a hidden object that raises their events on a later frame and holds what each plugin keeps for the session (it ends with the host's Runtime.Reset).
+// Stand-in helper for the Prime31 plugins: raises their events on a later frame and, on a hidden object, holds what each plugin keeps for the session (it ends with the host's Runtime.Reset).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -6,7 +6,6 @@ using UnityEngine;
 internal class PluginHost : MonoBehaviour
 {
 	static PluginHost current;
-	readonly List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
 	readonly Dictionary<Type, object> sessions = new Dictionary<Type, object>();
 
 	static PluginHost Current
@@ -24,7 +23,7 @@ internal class PluginHost : MonoBehaviour
 		}
 	}
 
-	internal static void Later(Action raise) { Current.pending.Add(new KeyValuePair<int, Action>(Time.frameCount, raise)); }
+	internal static void Later(Action raise) { Runtime.Later(raise); }
 
 	internal static T Session<T>() where T : new()
 	{
@@ -35,13 +34,4 @@ internal class PluginHost : MonoBehaviour
 
 	internal static void Report(string line) { Runtime.Out.WriteLine(line); }
 
-	void Update()
-	{
-		while (pending.Count > 0 && pending[0].Key < Time.frameCount)
-		{
-			Action raise = pending[0].Value;
-			pending.RemoveAt(0);
-			raise();
-		}
-	}
 }

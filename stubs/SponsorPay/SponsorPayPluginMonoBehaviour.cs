@@ -8,8 +8,6 @@ namespace SponsorPay
 	public class SponsorPayPluginMonoBehaviour : MonoBehaviour
 	{
 		static SponsorPayPlugin plugin;
-		static SponsorPayPluginMonoBehaviour host;
-		readonly List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
 
 		public static SponsorPayPlugin PluginInstance
 		{
@@ -20,26 +18,6 @@ namespace SponsorPay
 			}
 		}
 
-		internal static void Later(Action raise)
-		{
-			if (!host)
-			{
-				var go = new GameObject("SponsorPayPlugin");
-				go.hideFlags = HideFlags.HideAndDontSave;
-				DontDestroyOnLoad(go);
-				host = go.AddComponent<SponsorPayPluginMonoBehaviour>();
-			}
-			host.pending.Add(new KeyValuePair<int, Action>(Time.frameCount, raise));
-		}
-
-		void Update()
-		{
-			while (pending.Count > 0 && pending[0].Key < Time.frameCount)
-			{
-				Action raise = pending[0].Value;
-				pending.RemoveAt(0);
-				raise();
-			}
-		}
+		internal static void Later(Action raise) { Runtime.Later(raise); }
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Upsight's UpsightManager: the plugin's events; as a hidden object it raises content shown on a later frame, and never raises purchase or reward events.
+// Stand-in for Upsight's UpsightManager: the plugin's events; it raises content shown on a later frame, and never raises purchase or reward events.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -11,8 +11,6 @@ namespace com.playhaven
 		public static event Action<UpsightReward> unlockedRewardEvent;
 		public static event Action<string> contentWillDisplayEvent;
 
-		static UpsightManager host;
-		readonly List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
 
 		internal static void ContentWillDisplay(string placement)
 		{
@@ -22,26 +20,6 @@ namespace com.playhaven
 			});
 		}
 
-		static void Later(Action raise)
-		{
-			if (!host)
-			{
-				var go = new GameObject("UpsightManager");
-				go.hideFlags = HideFlags.HideAndDontSave;
-				DontDestroyOnLoad(go);
-				host = go.AddComponent<UpsightManager>();
-			}
-			host.pending.Add(new KeyValuePair<int, Action>(Time.frameCount, raise));
-		}
-
-		void Update()
-		{
-			while (pending.Count > 0 && pending[0].Key < Time.frameCount)
-			{
-				Action raise = pending[0].Value;
-				pending.RemoveAt(0);
-				raise();
-			}
-		}
+		static void Later(Action raise) { Runtime.Later(raise); }
 	}
 }

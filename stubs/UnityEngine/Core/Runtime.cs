@@ -21,6 +21,7 @@ namespace UnityEngine
 		static readonly List<string> sceneOrder = new List<string>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly List<SceneLoad> pendingLoads = new List<SceneLoad>();
+		static readonly List<KeyValuePair<int, Action>> later = new List<KeyValuePair<int, Action>>();
 		static readonly Dictionary<string, MethodInfo[]> methodCache = new Dictionary<string, MethodInfo[]>();
 		static float fixedAccumulator;
 
@@ -236,6 +237,12 @@ namespace UnityEngine
 			Time.deltaTime = frameDelta;
 			RunStarts();
 			Each("Update", true);
+			while (later.Count > 0 && later[0].Key < Time.frameCount)
+			{
+				Action action = later[0].Value;
+				later.RemoveAt(0);
+				action();
+			}
 			foreach (Invocation inv in invokes.ToList())
 			{
 				if (inv.due > Time.time || !invokes.Contains(inv)) continue;
@@ -281,12 +288,16 @@ namespace UnityEngine
 			pendingDestroy.Clear();
 			timedDestroy.Clear();
 			pendingLoads.Clear();
+			later.Clear();
 			building = 0;
 			fixedAccumulator = 0f;
 			quitRequested = false;
 			Time.Reset();
 			Physics.Reset();
 		}
+
+		/// Runs an action on a later frame, as a plug-in's native side answers; the library stand-ins use it.
+		public static void Later(Action action) { later.Add(new KeyValuePair<int, Action>(Time.frameCount, action)); }
 
 		// Destroy.
 		internal static void DestroyLater(Object obj, float time) { timedDestroy.Add(new KeyValuePair<float, Object>(time, obj)); }
