@@ -75,5 +75,20 @@ public abstract class EngineTest : IDisposable
 		return value;
 	}
 
+	protected static T Asset<T>(string name) where T : ScriptableObject
+	{
+		T asset = ScriptableObject.CreateInstance<T>();
+		asset.name = name;
+		return asset;
+	}
+
+	protected static PricingTier Price(int coins)
+	{
+		var tier = Asset<PricingTier>("price" + coins);
+		tier.pricingId = "price" + coins;
+		tier.androidDefaultValue = coins;
+		return tier;
+	}
+
 	protected static void Frames(float seconds) { Runtime.Run(seconds, Host.FrameTime); }
 }

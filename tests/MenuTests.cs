@@ -93,21 +93,6 @@ public class MenuTests : EngineTest
 		Frames(0.1f);
 	}
 
-	static T Asset<T>(string name) where T : ScriptableObject
-	{
-		T asset = ScriptableObject.CreateInstance<T>();
-		asset.name = name;
-		return asset;
-	}
-
-	static PricingTier Price(int coins)
-	{
-		var tier = Asset<PricingTier>("price" + coins);
-		tier.pricingId = "price" + coins;
-		tier.androidDefaultValue = coins;
-		return tier;
-	}
-
 	static Vehicle Vehicle(VehicleClass vehicleClass, string id, int price)
 	{
 		var v = Asset<Vehicle>(id);

@@ -5,21 +5,6 @@ using Xunit;
 /// ProfileManager's wallet, unlock flags and event progress over PlayerPrefs.
 public class ProfileTests : EngineTest
 {
-	static T Asset<T>(string id) where T : ScriptableObject
-	{
-		T asset = ScriptableObject.CreateInstance<T>();
-		asset.name = id;
-		return asset;
-	}
-
-	static PricingTier Price(int coins)
-	{
-		var tier = Asset<PricingTier>("price" + coins);
-		tier.pricingId = "price" + coins;
-		tier.androidDefaultValue = coins;
-		return tier;
-	}
-
 	static ClassicRaceEvent Event(string id, bool unlocked)
 	{
 		var e = Asset<ClassicRaceEvent>(id);

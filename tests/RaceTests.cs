@@ -20,13 +20,6 @@ public class EngineDriver : MonoBehaviour
 /// The race's engine, AI skill, pick-ups and play state.
 public class RaceTests : EngineTest
 {
-	static T Asset<T>(string name) where T : ScriptableObject
-	{
-		T asset = ScriptableObject.CreateInstance<T>();
-		asset.name = name;
-		return asset;
-	}
-
 	static Vehicle NewVehicle(string id)
 	{
 		Vehicle vehicle = Asset<Vehicle>(id);
