@@ -389,6 +389,7 @@ public static class TitleScenes
 		fuel.value = Label(fuel.transform, "Value");
 		fuel.highlightOk = Color.green;
 		fuel.highlightInvalid = Color.red;
+		controller.fuelBar = fuel;
 		var fuelCost = Child(t, "FuelCost").AddComponent<FuelCostLabel>();
 		fuelCost.value = Label(fuelCost.transform, "Value", GameAssets.Settings.defaultFuelPerRace.ToString());
 		return go;

@@ -20,6 +20,7 @@ public class PlaneSelectController : MonoBehaviour {
 	public ControlLabel skinName;
 	public GameObject skinBuyButton;
 	public ControlNumberLabel skinPrice;
+	public FuelBar fuelBar;
 
 	List<Vehicle> vehicles;
 	int skinIndex;
@@ -81,6 +82,7 @@ public class PlaneSelectController : MonoBehaviour {
 		}
 
 		nameplate.Refresh();
+		fuelBar.Refresh();
 		buyButton.SetActive(!owned);
 		price.value = vehicle.price.value;
 		raceButton.SetActive(owned);
