@@ -13,8 +13,11 @@ public static class GameAssets
 	public static T Get<T>(string id) where T : UnityEngine.Object
 	{
 		if (assets == null)
+		{
 			assets = AssetFile.Load(Path.Combine(AppContext.BaseDirectory, "Data", "GameData.json"),
 				name => name.StartsWith("prefab:") ? Prefabs.Get(name.Substring(7)) : null);
+			Prefabs.LinkVehicles();
+		}
 		return (T)assets[id];
 	}
 

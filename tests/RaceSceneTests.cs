@@ -1,0 +1,200 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// The race as the program runs it: an event started from the title through the loader, the track and HUD
+/// scenes, the race played through the frame loop with the player on the race's own controls.
+public class RaceSceneTests : EngineTest
+{
+	static void RunUntil(Func<bool> done, float limit = 60f)
+	{
+		for (float t = 0f; t < limit && !done(); t += Host.FrameTime) Runtime.Step(Host.FrameTime);
+		Assert.True(done());
+	}
+
+	static RaceController LoadEvent(string eventId)
+	{
+		Scenes.Register();
+		Application.LoadLevel(Scenes.First);
+		RunUntil(() => UIMenuRoot.Title != null && UIMenuRoot.Title.activeMenu != null);
+		// Skips the first race's choice between touch and tilt.
+		ProfileManager.hasPlayedRace = true;
+		PlayState.current.SetActiveEvent(GameAssets.Get<AbstractEvent>(eventId));
+		TitleUI.LoadEvent();
+		RunUntil(() => RaceController.Instance != null && RaceController.Instance.state == RaceControllerState.PreStart);
+		// The event details wait for a tap once the track has faded in.
+		Frames(1f);
+		return RaceController.Instance;
+	}
+
+	static RaceController StartRace(string eventId)
+	{
+		RaceController race = LoadEvent(eventId);
+		UICamera.Click(Host.Find("EventDetails"));
+		RunUntil(() => race.state == RaceControllerState.Racing, 5f);
+		return race;
+	}
+
+	static void HoldKey(KeyCode key, float seconds)
+	{
+		Input.SetKey(key, true);
+		Frames(seconds);
+		Input.SetKey(key, false);
+	}
+
+	[Fact]
+	public void StartingAnEventLoadsItsTrackWithTheHUDAndSpawnsTheRacers()
+	{
+		RaceController race = LoadEvent("League1Race");
+
+		Assert.Equal("Track1", Application.loadedLevelName);
+		Assert.NotNull(HUDController.Instance);
+		Assert.Equal(4, race.racers.Count);
+		Assert.Same(GameAssets.Get<Vehicle>("Swift"), race.Player.config.vehicle);
+		Assert.Equal("Canyon Run", Host.Find("EventDetails/TrackName").GetComponent<UILabel>().text);
+		Assert.Equal(20, FuelManager.GetVehicleFuel(race.Player.config.vehicle));
+	}
+
+	[Fact]
+	public void AClassicRaceCountsLapsAtTheCheckpointsAndEndsWithStarsByPlace()
+	{
+		RaceController race = LoadEvent("League1Race");
+		UICamera.Click(Host.Find("EventDetails"));
+		Frames(0.1f);
+		Assert.Equal(RaceControllerState.Countdown, race.state);
+		Assert.Equal("3", Host.Find("Countdown/Count").GetComponent<UILabel>().text);
+		RunUntil(() => race.state == RaceControllerState.Racing, 5f);
+
+		RunUntil(() => race.Player.CurrentLap == 2);
+		Assert.Equal("2", Host.Find("Laps/Current").GetComponent<UILabel>().text);
+		RunUntil(() => race.state == RaceControllerState.Finished);
+		Assert.Equal(3, race.Player.CurrentLap);
+		Assert.True(race.currentResult.score > 0);
+		int place = race.Player.PositionInRace;
+		Assert.Equal(place <= 3 ? (EventResultType)(4 - place) : EventResultType.None, race.currentResult.result);
+
+		// The race over hands the result to the global event-over menu, which continues to the title.
+		RunUntil(() => UIMenuRoot.Global.activeMenu != null && UIMenuRoot.Global.activeMenu.type == MenuType.EventOver, 5f);
+		Assert.Same(race.currentResult, PlayState.current.activeEventResult);
+		RunUntil(() => Host.Find("EventOverMenu/Continue") != null, 15f);
+		UICamera.Click(Host.Find("EventOverMenu/Continue"));
+		RunUntil(() => Application.loadedLevelName == "TitleRoot", 5f);
+	}
+
+	[Fact]
+	public void ATimeTrialTimesEachLapAndRacesTheGhostOfTheBest()
+	{
+		RaceController race = StartRace("League1TimeTrial");
+		Assert.Single(race.racers);
+
+		RunUntil(() => race.Player.CurrentLap == 2);
+		Frames(0.1f);
+		float lap = race.raceState.bestLapTime;
+		Assert.InRange(lap, 10f, 30f);
+		Assert.NotNull(race.RacerGhost);
+		Assert.True((race.RacerGhost.transform.position - race.Player.transform.position).magnitude < 20f);
+
+		RunUntil(() => race.state == RaceControllerState.Finished);
+		Assert.Equal(1f, race.currentResult.normal);
+		Assert.Equal(EventResultType.ThreeStar, race.currentResult.result);
+	}
+
+	[Fact]
+	public void InATimeExtensionGatesAddTimeUntilTheClockRunsOut()
+	{
+		RaceController race = StartRace("League1TimeExtension");
+		Frames(0.1f);
+		Assert.InRange(race.raceState.timeLeft, 29.8f, 30f);
+
+		RunUntil(() => race.raceState.timeGatesHit == 1, 10f);
+		Assert.InRange(race.raceState.timeLeft, 30f, 40f);
+
+		// Braking, the player reaches no more gates and the clock runs out.
+		Input.SetKey(KeyCode.DownArrow, true);
+		RunUntil(() => race.state == RaceControllerState.Finished);
+		Input.SetKey(KeyCode.DownArrow, false);
+		Assert.Equal(0f, race.raceState.timeLeft);
+		Assert.Equal(race.Player.FinishDistance, race.currentResult.leaderboardValue);
+	}
+
+	[Fact]
+	public void TheKeyboardSteersAndBrakesThePlayer()
+	{
+		// On a keyboard the player picks the controller mode, which puts away the touch controls.
+		OptionsManager.SetControlMode(ControlMode.Controller);
+		RaceController race = StartRace("League1TimeTrial");
+		Racer player = race.Player;
+		Assert.Null(Host.Find("TapControls"));
+		Frames(4f);
+		float speed = player.CurrentSpeed;
+		Assert.True(speed > 40f);
+
+		// Turns around the tube, measured from its top: right adds to it, left takes from it.
+		Func<float> turn = () => Mathf.Repeat(player.engine.rotationNormal + 0.5f, 1f);
+		float start = turn();
+		HoldKey(KeyCode.RightArrow, 0.3f);
+		Frames(0.6f);
+		float right = turn();
+		Assert.True(right > start + 0.01f);
+		HoldKey(KeyCode.LeftArrow, 0.6f);
+		Frames(1f);
+		Assert.True(turn() < right - 0.01f);
+
+		speed = player.CurrentSpeed;
+		float power = player.engine.enginePower;
+		HoldKey(KeyCode.DownArrow, 2f);
+		Assert.True(player.engine.enginePower < power - 20f);
+		Assert.True(player.CurrentSpeed < speed);
+	}
+
+	[Fact]
+	public void ACoinOnTheTrackIsCollectedByThePlayer()
+	{
+		RaceController race = StartRace("League1TimeTrial");
+		RunUntil(() => race.raceState.coins > 0, 10f);
+		Assert.True(race.raceState.score >= 10);
+		Assert.True(Host.Find("CoinCount/Coins").GetComponent<UILabel>().text != "0");
+	}
+
+	[Fact]
+	public void TheRaceCameraFollowsThePlayer()
+	{
+		RaceController race = StartRace("League1TimeTrial");
+		RacerCamera camera = RacerCamera.Instance;
+		Assert.Same(race.Player, camera.targetRacer);
+
+		Vector3 start = camera.transform.position;
+		Frames(3f);
+		Assert.True((camera.transform.position - start).magnitude > 50f);
+		Assert.True((camera.transform.position - race.Player.cameraTarget.transform.position).magnitude < 1f);
+		Assert.True((camera.transform.position - race.Player.transform.position).magnitude < 10f);
+	}
+
+	[Fact]
+	public void PausingStopsTheRaceUntilItIsResumedOrQuit()
+	{
+		RaceController race = StartRace("League1TimeTrial");
+		Frames(1f);
+		UICamera.Click(Host.Find("PauseButton"));
+		Frames(0.5f);
+		Assert.True(race.IsPaused);
+		Assert.Equal(MenuType.Pause, UIMenuRoot.Global.activeMenu.type);
+		Vector3 position = race.Player.transform.position;
+		Frames(1f);
+		Assert.Equal(position, race.Player.transform.position);
+
+		UICamera.Click(Host.Find("PauseMenu/Resume"));
+		Frames(1f);
+		Assert.False(race.IsPaused);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True((race.Player.transform.position - position).magnitude > 10f);
+
+		UICamera.Click(Host.Find("PauseButton"));
+		Frames(0.5f);
+		UICamera.Click(Host.Find("PauseMenu/Quit"));
+		Frames(0.5f);
+		UICamera.Click(Host.Find("DialogButton2"));
+		RunUntil(() => Application.loadedLevelName == "TitleRoot", 5f);
+		Assert.True(PlayState.current.activeEventResult.wasQuit);
+	}
+}

@@ -1,0 +1,179 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// The title's jobs through the host's scenes: the game booted from its first scene, driven by clicks.
+public class TitleSceneTests : EngineTest
+{
+	static League League1 { get { return GameAssets.Get<League>("League1"); } }
+
+	static MenuType Active { get { return UIMenuRoot.Title.activeMenu.type; } }
+
+	static void Boot()
+	{
+		Scenes.Register();
+		Application.LoadLevel(Scenes.First);
+		RunUntil(() => UIMenuRoot.Title != null && UIMenuRoot.Title.activeMenu != null);
+		Frames(1f);
+	}
+
+	static void RunUntil(Func<bool> done)
+	{
+		for (float t = 0f; t < 30f && !done(); t += Host.FrameTime) Runtime.Step(Host.FrameTime);
+		Assert.True(done());
+	}
+
+	static void Click(string path)
+	{
+		GameObject target = Host.Find(path);
+		Assert.True(target != null, "no active " + path);
+		UICamera.Click(target);
+		Frames(1f);
+	}
+
+	static void PressHardwareBack()
+	{
+		Input.SetKey(KeyCode.Escape, true);
+		Runtime.Step(Host.FrameTime);
+		Input.SetKey(KeyCode.Escape, false);
+		Frames(1f);
+	}
+
+	static string Text(string path) { return Host.Find(path).GetComponent<UILabel>().text; }
+
+	static void OpenMap()
+	{
+		Click("Landing/League");
+		Click("LeagueSelect/Play");
+		RunUntil(() => MapOf(League1) != null);
+	}
+
+	static LeagueMapController MapOf(League league)
+	{
+		var map = UnityEngine.Object.FindObjectOfType<LeagueMapController>();
+		return map != null && map.league == league ? map : null;
+	}
+
+	[Fact]
+	public void MenusLeadFromLandingToVehicleSelectAndBackCloses()
+	{
+		Boot();
+		Assert.Equal(MenuType.Landing, Active);
+		OpenMap();
+		Assert.Equal(MenuType.League, Active);
+		Assert.Null(Host.Find("LeagueSelect"));
+		Click("Details/Action");
+		Assert.Equal(MenuType.PlaneSelect, Active);
+		Assert.Equal(MenuType.PlaneSelect, UI3DCameraController.Instance.target.menu);
+
+		Click("PlaneSelect/Back");
+		Assert.Equal(MenuType.League, Active);
+		Assert.Null(Host.Find("PlaneSelect"));
+		PressHardwareBack();
+		Assert.Equal(MenuType.LeagueSelect, Active);
+		Click("LeagueSelect/Back");
+		Assert.Equal(MenuType.Landing, Active);
+		Assert.Equal(MenuType.Landing, UI3DCameraController.Instance.target.menu);
+	}
+
+	[Fact]
+	public void LeagueSelectStepsThroughLeaguesAndALockedOneDoesNotOpen()
+	{
+		Boot();
+		Click("Landing/League");
+		Assert.Equal("Bronze League", Text("LeagueSelect/TitleBar/Title"));
+		Assert.Equal("0/9", Text("Stats/StarTally"));
+
+		Click("LeagueSelect/Next");
+		Assert.Equal("Silver League", Text("LeagueSelect/TitleBar/Title"));
+		Assert.Equal("league2", ProfileManager.GetCurrentLeague().id);
+		Assert.Null(Host.Find("LeagueSelect/Play"));
+		Click("LeagueButton2");
+		Assert.Equal(MenuType.LeagueSelect, Active);
+
+		Click("LeagueSelect/Previous");
+		Assert.Equal("Bronze League", Text("LeagueSelect/TitleBar/Title"));
+		Click("LeagueButton1");
+		Assert.Equal(MenuType.League, Active);
+	}
+
+	static void ReturnToTitle()
+	{
+		Application.LoadLevel("TitleRoot");
+		RunUntil(() => UIMenuRoot.Title != null && UIMenuRoot.Title.activeMenu != null);
+		Frames(1f);
+	}
+
+	[Fact]
+	public void LeagueMapSelectsTheDefaultOrRememberedNodeMovesAndStartsAnEvent()
+	{
+		Boot();
+		League league = League1;
+		OpenMap();
+		Assert.Equal("race", MapOf(league).currentNode.id);
+		Click("MapCard/Up");
+		Click("MapCard/Right");
+		Assert.Equal("race", MapOf(league).currentNode.id);
+
+		// A completed event opens its neighbour, and the map moves there on its next load.
+		ProfileManager.CompleteEvent(league, league.events[0], EventResultType.TwoStar);
+		ReturnToTitle();
+		OpenMap();
+		Assert.Equal("timetrial", MapOf(league).currentNode.id);
+		Assert.Equal("2/9", Text("StarCount/Count"));
+		Click("MapCard/Left");
+		Assert.Equal("race", MapOf(league).currentNode.id);
+		Click("MapCard/Right");
+		Assert.Equal("timetrial", MapOf(league).currentNode.id);
+		Assert.Equal("Time Trial", Text("Details/Subtitle"));
+
+		ReturnToTitle();
+		OpenMap();
+		Assert.Equal("timetrial", MapOf(league).currentNode.id);
+		Click("Details/Action");
+		Assert.Equal(MenuType.PlaneSelect, Active);
+		Assert.Same(league.events[1], PlayState.current.activeEvent);
+	}
+
+	static void OpenVehicleSelect(int extraCoins = 0)
+	{
+		Boot();
+		ProfileManager.AddSoftCurrency(extraCoins);
+		OpenMap();
+		Click("Details/Action");
+		Assert.Equal(MenuType.PlaneSelect, Active);
+	}
+
+	[Fact]
+	public void AVehicleIsBoughtWithCoinsAndSavedAsTheActiveOne()
+	{
+		OpenVehicleSelect(1000);
+		Vehicle falcon = GameAssets.Get<Vehicle>("Falcon");
+		Click("PlaneSelect/Next");
+		Assert.Same(falcon, PlayState.current.activeVehicle);
+		Assert.Null(Host.Find("PlaneSelect/Race"));
+
+		Click("PlaneSelect/Buy");
+		Click("DialogButton2");
+		Assert.True(ProfileManager.isVehicleUnlocked(falcon));
+		Assert.Equal(500, ProfileManager.GetSoftCurrency());
+		Assert.Same(falcon, ProfileManager.GetCurrentVehicle(League1));
+		Assert.NotNull(Host.Find("PlaneSelect/Race"));
+	}
+
+	[Fact]
+	public void AnUpgradeIsBoughtWithCoins()
+	{
+		OpenVehicleSelect();
+		Vehicle swift = GameAssets.Get<Vehicle>("Swift");
+		int rank = ProfileManager.GetVehicleRank(swift);
+		Click("PlaneSelect/Upgrades");
+		Click("UpgradeMenu/Speed");
+		Click("Speed/Buy");
+		Click("DialogButton2");
+		Assert.True(ProfileManager.isUpgradeUnlocked(swift, StatType.Speed));
+		Assert.Equal(500, ProfileManager.GetSoftCurrency());
+		Assert.Equal(rank + 1, ProfileManager.GetVehicleRank(swift));
+		Assert.Equal("Owned", Text("Speed/Owned"));
+	}
+}
