@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// A racer's drive, run from Racer.FixedUpdate with the racer's nearest track point. It holds the
 /// racer above the track surface (pulled toward the surface by the vehicle's gravity, pushed off
-/// it inside the hover height by the racer's hover curves), aligns the racer's up with the
-/// surface, turns it with the steering, and drives it along its heading toward the speed the
+/// it inside the hover height by the racer's hover curves), settles the racer onto the track's
+/// direction and the surface, turns it with the steering, and drives it along its heading toward the speed the
 /// engine power, speed multiplier, shock and boost allow, with lateral grip. Forces are velocity
 /// changes over the dt given, so a racer updated every few ticks moves the same way.
 /// Units: the stats' enginePower is the top speed (units/s) and the power follows the thrust
@@ -185,10 +185,11 @@ public class Engine
 		body.AddForce(change, ForceMode.VelocityChange);
 		racer.CurrentSpeed = (velocity + change).magnitude;
 
-		// Turn with the steering and settle the racer's up onto the surface normal.
+		// Turn with the steering and settle the racer onto the track's direction and the surface
+		// normal, so a held steer holds an angle to the track and carries the racer around it.
 		turnForce = turnSpeed * racer.steerAltitudeCurve.Evaluate(altitude) * surface.steerFactor.Evaluate(tpi.time);
 		float yaw = racer.inputTurningCurve.Evaluate(inputSteer) * turnForce * Mathf.Rad2Deg * dt;
-		Quaternion aligned = Quaternion.FromToRotation(t.up, up) * t.rotation;
+		Quaternion aligned = Quaternion.LookRotation(Vector3.ProjectOnPlane(tpi.forward, up), up);
 		t.rotation = Quaternion.AngleAxis(yaw, up) * Quaternion.Slerp(t.rotation, aligned, Mathf.Min(1f, racer.alignmentSmoothing * dt));
 		body.angularVelocity = Vector3.zero;
 
