@@ -267,6 +267,7 @@ public class ChartboostController : MonoBehaviour
         {
             cachedInterstitals[location] = false;
             Chartboost.showInterstitial(location);
+            AnalyticsController.Instance.IntersitialDisplay();
         }
         else
         {

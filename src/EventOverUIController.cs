@@ -189,16 +189,19 @@ public class EventOverUIController : MonoBehaviour {
 		// light all of them. Each step waits 0.25 s.
 		switch (eventResult.result){
 		case EventResultType.None:
+			AudioManager.Instance.LoadRaceOverLoseMusic();
 			MyUpsightManager.instance.EndedLevel(false);
             MyUpsightManager.instance.RequestContent("race_lost");
 			break;
 		case EventResultType.OneStar:
+			AudioManager.Instance.LoadRaceOverWinMusic();
             stars[1].SetActive(true);
 			yield return new WaitForSeconds(0.25f);
 			MyUpsightManager.instance.EndedLevel(true);
             MyUpsightManager.instance.RequestContent("race_won");
 			break;
 		case EventResultType.TwoStar:
+			AudioManager.Instance.LoadRaceOverWinMusic();
 			stars[0].SetActive(true);
 			yield return new WaitForSeconds(0.25f);
 			
@@ -208,6 +211,7 @@ public class EventOverUIController : MonoBehaviour {
             MyUpsightManager.instance.RequestContent("race_won");
 			break;
 		case EventResultType.ThreeStar:
+			AudioManager.Instance.LoadRaceOverSuperwinMusic();
 			stars[0].SetActive(true);
 			yield return new WaitForSeconds(0.25f);
 			

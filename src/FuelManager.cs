@@ -70,6 +70,7 @@ public class FuelManager : MonoBehaviour
 
         if (AdController.Instance.CanShowRewardedVideo())
         {
+            AnalyticsController.Instance.VideoAdvertPrompt("Refuel");
             // A declined or unfinished ad falls back to the coin refuel.
             Dialogs.RefuelWithAds(GetFuelCost(), ok =>
             {
@@ -82,11 +83,13 @@ public class FuelManager : MonoBehaviour
                             {
                                 if (watchedVideo)
                                 {
+                                    AnalyticsController.Instance.VideoAdvertView("Refuel");
                                     AddFuel(vehicle, GetFuelCost());
                                     callback(true);
                                 }
                                 else
                                 {
+                                    AnalyticsController.Instance.VideoAdvertSkip("Refuel");
                                     doCoinRefuel();
                                 }
                             });
@@ -94,6 +97,7 @@ public class FuelManager : MonoBehaviour
                 }
                 else
                 {
+                    AnalyticsController.Instance.VideoAdvertCancel("Refuel");
                     doCoinRefuel();
                 }
             });
