@@ -46,8 +46,9 @@ public static class Host
 			case "press":
 			case "drag":
 				GameObject target = Find(words[0] == "drag" ? words[1] : rest);
-				if (target == null) { Console.WriteLine("No active object " + rest); break; }
-				if (words[0] == "click") UICamera.Click(target);
+				if (target == null && words[0] == "click") GUI.ClickGUI(rest);
+				else if (target == null) { Console.WriteLine("No active object " + rest); break; }
+				else if (words[0] == "click") UICamera.Click(target);
 				else if (words[0] == "drag") UICamera.Drag(target, new Vector2(Number(words[2]), Number(words[3])));
 				else
 				{
