@@ -60,11 +60,11 @@ public static class GUITools
 		DrawPixel(texture, (int)pixel_x1, (int)pixel_y1+1, color, steep, MathUtility.FractPart(yend) * xgap);
 		float intery = yend + gradient;
 		
-		// Process the second endpoint. Repeat the exact same
-		// processing as for the first endpoint.
+		// Process the second endpoint like the first, but its gap is
+		// the part of its pixel before the end, so it takes FractPart.
 		xend = Mathf.Round(x2);
 		yend = y2 + gradient * (xend - x2);
-		xgap = MathUtility.RFractPart(x2 + 0.5f);
+		xgap = MathUtility.FractPart(x2 + 0.5f);
 		float pixel_x2 = xend;
 		float pixel_y2 = Mathf.Floor(yend);  
 		DrawPixel(texture, (int)pixel_x2, (int)pixel_y2, color, steep, MathUtility.RFractPart(yend) * xgap);

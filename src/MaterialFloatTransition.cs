@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class MaterialFloatTransition : BaseTransition
 {
-	private string propertyName;
+	public string propertyName;
 	public float zero;
 	public float one;
 	
