@@ -26,7 +26,8 @@ public class ProjectileStun : MonoBehaviour
 	{
 		this.shooter = shooter;
 		this.track = track;
-		this.speed = speed;
+		// Flies at its speed on top of the shooter's, so it can close in on the racers ahead.
+		this.speed = shooter.CurrentSpeed + speed;
 		this.duration = duration;
 		this.power = power;
 
@@ -54,7 +55,7 @@ public class ProjectileStun : MonoBehaviour
 			{
 				continue;
 			}
-			float gap = Mathf.Repeat(racer.trackPointInfo.distance - startDistance, track.trackLength);
+			float gap = Mathf.Repeat(racer.trackPointInfo.distance - startDistance - travelled, track.trackLength);
 			if (gap < targetGap)
 			{
 				targetGap = gap;
@@ -62,7 +63,8 @@ public class ProjectileStun : MonoBehaviour
 			}
 		}
 
-		if (target != null && travelled >= targetGap)
+		// The gap shrinks by at most one step a frame, so the racer reached is the one within the last step.
+		if (target != null && targetGap <= speed * Time.fixedDeltaTime)
 		{
 			Hit(target);
 			return;
@@ -78,7 +80,7 @@ public class ProjectileStun : MonoBehaviour
 		{
 			// Turns toward the target's side of the track, the shorter way round.
 			float delta = Mathf.Repeat(target.engine.rotationNormal - rotation + 0.5f, 1f) - 0.5f;
-			rotation = Mathf.Repeat(rotation + delta * Mathf.Clamp01(speed * Time.fixedDeltaTime / Mathf.Max(targetGap - travelled, 1f)), 1f);
+			rotation = Mathf.Repeat(rotation + delta * Mathf.Clamp01(speed * Time.fixedDeltaTime / Mathf.Max(targetGap, 1f)), 1f);
 		}
 		Place();
 	}

@@ -523,9 +523,9 @@ namespace UnityEngine
 				foreach (object item in (IList)value) list.Add(Remap(item, map));
 				return list;
 			}
-			if (type.IsDefined(typeof(SerializableAttribute), false) && type.GetConstructor(Type.EmptyTypes) != null)
+			if (type.IsDefined(typeof(SerializableAttribute), false))
 			{
-				object copy = Activator.CreateInstance(type);
+				object copy = type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 				map[value] = copy;
 				CopyFields(value, copy, map, false);
 				return copy;
