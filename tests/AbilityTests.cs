@@ -10,11 +10,8 @@ public class AbilityTests : EngineTest
 {
 	static League League1 { get { return GameAssets.Get<League>("League1"); } }
 
-	static void RunUntil(Func<bool> done, float limit = 60f)
-	{
-		for (float t = 0f; t < limit && !done(); t += Host.FrameTime) Runtime.Step(Host.FrameTime);
-		Assert.True(done());
-	}
+	// Races run long: their waits allow a minute.
+	static new void RunUntil(Func<bool> done, float limit = 60f) { EngineTest.RunUntil(done, limit); }
 
 	static void Boot()
 	{
@@ -46,8 +43,6 @@ public class AbilityTests : EngineTest
 	}
 
 	static AbilityConfig Ability(string id) { return GameAssets.Get<AbilityConfig>(id); }
-
-	static string Text(string path) { return Host.Find(path).GetComponent<UILabel>().text; }
 
 	// The keyboard's action key, which fires the held ability.
 	static void PressAction()

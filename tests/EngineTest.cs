@@ -90,5 +90,39 @@ public abstract class EngineTest : IDisposable
 		return tier;
 	}
 
+	/// Runs frames until done holds, failing past the limit (seconds of game time).
+	protected static void RunUntil(Func<bool> done, float limit = 30f)
+	{
+		for (float t = 0f; t < limit && !done(); t += Host.FrameTime) Runtime.Step(Host.FrameTime);
+		Assert.True(done());
+	}
+
+	/// Boots the game from its first scene, as the program starts, until the title has a menu open.
+	protected static void BootToTitle()
+	{
+		Scenes.Register();
+		Application.LoadLevel(Scenes.First);
+		RunUntil(() => UIMenuRoot.Title != null && UIMenuRoot.Title.activeMenu != null);
+		Frames(1f);
+	}
+
+	protected static void Click(string path)
+	{
+		GameObject target = Host.Find(path);
+		Assert.True(target != null, "no active " + path);
+		UICamera.Click(target);
+		Frames(1f);
+	}
+
+	protected static string Text(string path) { return Host.Find(path).GetComponent<UILabel>().text; }
+
+	protected static void PressHardwareBack()
+	{
+		Input.SetKey(KeyCode.Escape, true);
+		Runtime.Step(Host.FrameTime);
+		Input.SetKey(KeyCode.Escape, false);
+		Frames(1f);
+	}
+
 	protected static void Frames(float seconds) { Runtime.Run(seconds, Host.FrameTime); }
 }

@@ -5,12 +5,6 @@ using Xunit;
 /// The race HUD through the host's scenes: the game booted, its event loaded, the HUD driven.
 public class HudRaceTests : EngineTest
 {
-	static void RunUntil(Func<bool> done)
-	{
-		for (float t = 0f; t < 30f && !done(); t += Host.FrameTime) Runtime.Step(Host.FrameTime);
-		Assert.True(done());
-	}
-
 	static RaceController LoadEvent()
 	{
 		Scenes.Register();

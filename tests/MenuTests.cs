@@ -10,44 +10,12 @@ public class MenuTests : EngineTest
 
 	static MenuType Active { get { return UIMenuRoot.Title.activeMenu.type; } }
 
-	static void Boot()
-	{
-		Scenes.Register();
-		Application.LoadLevel(Scenes.First);
-		RunUntil(() => UIMenuRoot.Title != null && UIMenuRoot.Title.activeMenu != null);
-		Frames(1f);
-	}
-
-	static void RunUntil(Func<bool> done)
-	{
-		for (float t = 0f; t < 30f && !done(); t += Host.FrameTime) Runtime.Step(Host.FrameTime);
-		Assert.True(done());
-	}
-
-	static void Click(string path)
-	{
-		GameObject target = Host.Find(path);
-		Assert.True(target != null, "no active " + path);
-		UICamera.Click(target);
-		Frames(1f);
-	}
-
-	static void PressHardwareBack()
-	{
-		Input.SetKey(KeyCode.Escape, true);
-		Runtime.Step(Host.FrameTime);
-		Input.SetKey(KeyCode.Escape, false);
-		Frames(1f);
-	}
-
-	static string Text(string path) { return Host.Find(path).GetComponent<UILabel>().text; }
-
 	static NodeController CurrentNode { get { return UnityEngine.Object.FindObjectOfType<LeagueMapController>().currentNode; } }
 
 	/// Boots with those results saved, opens League1's map and walks it with the map card.
 	static void OpenMapAt(EventResultType race, EventResultType timeTrial, params string[] moves)
 	{
-		Boot();
+		BootToTitle();
 		ProfileManager.CompleteEvent(League1, League1.events[0], race);
 		ProfileManager.CompleteEvent(League1, League1.events[1], timeTrial);
 		Click("Landing/League");
@@ -106,7 +74,7 @@ public class MenuTests : EngineTest
 	[Fact]
 	public void BackFromTheLeagueOpenedAloneAfterARaceGoesToItsDefaultBackTarget()
 	{
-		Boot();
+		BootToTitle();
 		PlayState.current.SetEventResult(new EventResult { league = League1, leagueEvent = League1.events[0], wasQuit = true });
 		Application.LoadLevel("TitleRoot");
 		RunUntil(() => UIMenuRoot.Title != null && UIMenuRoot.Title.activeMenu != null);
@@ -123,7 +91,7 @@ public class MenuTests : EngineTest
 	[Fact]
 	public void ADialogOverTheQuitQuestionClosesFirstThenBackQuits()
 	{
-		Boot();
+		BootToTitle();
 		Click("Landing/Quit");
 		Dialogs.InternetUnavailable();
 		Frames(1f);
@@ -141,7 +109,7 @@ public class MenuTests : EngineTest
 	[Fact]
 	public void AChosenLanguageIsSavedAndTakesEffectAtOnce()
 	{
-		Boot();
+		BootToTitle();
 		Click("Landing/Options");
 		Click("OptionsMenu/Language");
 		Assert.True(Host.Find("LanguageMenu/English").GetComponent<UIToggle>().value);

@@ -6,11 +6,8 @@ using Xunit;
 /// scenes, the race played through the frame loop with the player on the race's own controls.
 public class RaceSceneTests : EngineTest
 {
-	static void RunUntil(Func<bool> done, float limit = 60f)
-	{
-		for (float t = 0f; t < limit && !done(); t += Host.FrameTime) Runtime.Step(Host.FrameTime);
-		Assert.True(done());
-	}
+	// Races run long: their waits allow a minute.
+	static new void RunUntil(Func<bool> done, float limit = 60f) { EngineTest.RunUntil(done, limit); }
 
 	static RaceController LoadEvent(string eventId)
 	{

@@ -11,30 +11,6 @@ public class ServiceTests : EngineTest
 	static AbstractEvent Race { get { return GameAssets.Get<AbstractEvent>("League1Race"); } }
 	static Vehicle Swift { get { return GameAssets.Get<Vehicle>("Swift"); } }
 
-	static void Boot()
-	{
-		Scenes.Register();
-		Application.LoadLevel(Scenes.First);
-		RunUntil(() => UIMenuRoot.Title != null && UIMenuRoot.Title.activeMenu != null);
-		Frames(1f);
-	}
-
-	static void RunUntil(Func<bool> done)
-	{
-		for (float t = 0f; t < 30f && !done(); t += Host.FrameTime) Runtime.Step(Host.FrameTime);
-		Assert.True(done());
-	}
-
-	static void Click(string path)
-	{
-		GameObject target = Host.Find(path);
-		Assert.True(target != null, "no active " + path);
-		UICamera.Click(target);
-		Frames(1f);
-	}
-
-	static string Text(string path) { return Host.Find(path).GetComponent<UILabel>().text; }
-
 	static bool Active(string path) { return Host.Find(path) != null; }
 
 	static void OpenMap()
@@ -78,7 +54,7 @@ public class ServiceTests : EngineTest
 	[Fact]
 	public void OptionsToggleSoundsRemindersAndAccountsAndRestorePurchases()
 	{
-		Boot();
+		BootToTitle();
 		bool? reminders = null;
 		OptionsManager.OnRemindersChanged += on => reminders = on;
 		Click("Landing/Options");
@@ -129,7 +105,7 @@ public class ServiceTests : EngineTest
 	[Fact]
 	public void ARaceSpendsFuelWhichTheBarShows()
 	{
-		Boot();
+		BootToTitle();
 		OpenVehicleSelect();
 		Assert.Equal("25/25", Text("FuelBar/Value"));
 		Assert.False(PlayerPrefs.HasKey("FUEL_RECHARGE_UTC_TICKS_swift"));
@@ -147,7 +123,7 @@ public class ServiceTests : EngineTest
 	{
 		ProfileManager.SetVehicleFuel(Swift, 10);
 		ProfileManager.SetLastRefuelTime(Swift, DateTime.UtcNow.AddSeconds(-700));
-		Boot();
+		BootToTitle();
 		OpenVehicleSelect();
 
 		// 700 s at 300 s a unit: two units, and the timer keeps its last 100 s.
@@ -161,7 +137,7 @@ public class ServiceTests : EngineTest
 	public void AShortTankIsRefuelledByARewardedVideoBeforeTheRace()
 	{
 		ProfileManager.SetVehicleFuel(Swift, 3);
-		Boot();
+		BootToTitle();
 		OpenVehicleSelect();
 		Assert.Equal("3/25", Text("FuelBar/Value"));
 
@@ -181,7 +157,7 @@ public class ServiceTests : EngineTest
 	[Fact]
 	public void ASubmittedScoreSyncsBackThroughTheQueueAndRestoresALostHighscore()
 	{
-		Boot();
+		BootToTitle();
 		LeaderboardController boards = LeaderboardController.Instance;
 		bool isNew;
 		boards.Submit(new EventResult { league = League1, leagueEvent = Race, leaderboardValue = 83.5f }, out isNew);
@@ -212,7 +188,7 @@ public class ServiceTests : EngineTest
 	public void TheMapShowsTheLocalHighscoreAndTheCrownUntilAFriendBeatsIt()
 	{
 		ProfileManager.SetEventHighscore(League1, Race, 83.5f);
-		Boot();
+		BootToTitle();
 		OpenMap();
 		Assert.Equal("1:23.50s", Text("Details/LocalScore/Value"));
 		Assert.Equal(LanguageKeys.KingHighscoreDialog, Text("Details/OnlineScore/Text"));
@@ -236,7 +212,7 @@ public class ServiceTests : EngineTest
 	{
 		foreach (string id in new[] { "League1TimeTrial", "League1TimeExtension" })
 			ProfileManager.CompleteEvent(League1, GameAssets.Get<AbstractEvent>(id), EventResultType.ThreeStar);
-		Boot();
+		BootToTitle();
 		EventOver(1f, 83.5f);
 		foreach (string id in new[] { "first_three_stars", "league1_all_stars", "league1_complete" })
 			Assert.Contains("[gpg] achievement achievement_" + id + " unlocked", log.ToString());
@@ -272,7 +248,7 @@ public class ServiceTests : EngineTest
 		Application.persistentDataPath = dir;
 		try
 		{
-			Boot();
+			BootToTitle();
 			GameSocialController social = GameSocialController.Instance;
 			Assert.True(social.isAuthenticated);
 			Assert.Equal("local-player", social.PlayerId);
@@ -303,7 +279,7 @@ public class ServiceTests : EngineTest
 	{
 		// The next event is open already, so the map comes back to the race raced.
 		ProfileManager.UnlockEvent(League1, GameAssets.Get<AbstractEvent>("League1TimeTrial"));
-		Boot();
+		BootToTitle();
 		EventOver(0.5f, 83.5f);
 		Click("EventOverMenu/ShareFacebook");
 		Click("EventOverMenu/ShareTwitter");
@@ -326,7 +302,7 @@ public class ServiceTests : EngineTest
 	[Fact]
 	public void InterstitialsShowAtTheMenusAndARewardedVideoPaysOnlyWhenWatched()
 	{
-		Boot();
+		BootToTitle();
 		Click("Landing/MoreGames");
 		Assert.Contains("[ads] Chartboost more apps shown", log.ToString());
 		OpenMap();
@@ -348,7 +324,7 @@ public class ServiceTests : EngineTest
 	[Fact]
 	public void AnalyticsReportTheGenuineCheckMenusAdsAndRaces()
 	{
-		Boot();
+		BootToTitle();
 		Click("Landing/League");
 		Click("LeagueSelect/Back");
 		Assert.Contains("[analytics] design genuine:failed", log.ToString());
@@ -366,7 +342,7 @@ public class ServiceTests : EngineTest
 	{
 		ProfileManager.SetVehicleFuel(Swift, 10);
 		ProfileManager.SetLastRefuelTime(Swift, DateTime.UtcNow);
-		Boot();
+		BootToTitle();
 		foreach (string message in new[] { LanguageKeys.RetentionImmediateMessage, LanguageKeys.RetentionShortTermMessage, LanguageKeys.RetentionLongTermMessage })
 			Assert.Equal(1, Count(" - " + message));
 		// Fifteen units at 300 s each.
@@ -385,7 +361,7 @@ public class ServiceTests : EngineTest
 	[Fact]
 	public void RaceMusicIsMutedByPauseAndTheResultPicksTheResultsMusic()
 	{
-		Boot();
+		BootToTitle();
 		TitleUI.LoadEvent();
 		AwaitRace();
 		PlaylistController music = AudioManager.Instance.playlist;
@@ -415,7 +391,7 @@ public class ServiceTests : EngineTest
 		Application.systemLanguage = SystemLanguage.German;
 		try
 		{
-			Boot();
+			BootToTitle();
 		}
 		finally
 		{

@@ -9,38 +9,6 @@ public class TitleSceneTests : EngineTest
 
 	static MenuType Active { get { return UIMenuRoot.Title.activeMenu.type; } }
 
-	static void Boot()
-	{
-		Scenes.Register();
-		Application.LoadLevel(Scenes.First);
-		RunUntil(() => UIMenuRoot.Title != null && UIMenuRoot.Title.activeMenu != null);
-		Frames(1f);
-	}
-
-	static void RunUntil(Func<bool> done)
-	{
-		for (float t = 0f; t < 30f && !done(); t += Host.FrameTime) Runtime.Step(Host.FrameTime);
-		Assert.True(done());
-	}
-
-	static void Click(string path)
-	{
-		GameObject target = Host.Find(path);
-		Assert.True(target != null, "no active " + path);
-		UICamera.Click(target);
-		Frames(1f);
-	}
-
-	static void PressHardwareBack()
-	{
-		Input.SetKey(KeyCode.Escape, true);
-		Runtime.Step(Host.FrameTime);
-		Input.SetKey(KeyCode.Escape, false);
-		Frames(1f);
-	}
-
-	static string Text(string path) { return Host.Find(path).GetComponent<UILabel>().text; }
-
 	static void OpenMap()
 	{
 		Click("Landing/League");
@@ -57,7 +25,7 @@ public class TitleSceneTests : EngineTest
 	[Fact]
 	public void MenusLeadFromLandingToVehicleSelectAndBackCloses()
 	{
-		Boot();
+		BootToTitle();
 		Assert.Equal(MenuType.Landing, Active);
 		OpenMap();
 		Assert.Equal(MenuType.League, Active);
@@ -79,7 +47,7 @@ public class TitleSceneTests : EngineTest
 	[Fact]
 	public void LeagueSelectStepsThroughLeaguesAndALockedOneDoesNotOpen()
 	{
-		Boot();
+		BootToTitle();
 		Click("Landing/League");
 		Assert.Equal("Bronze League", Text("LeagueSelect/TitleBar/Title"));
 		Assert.Equal("0/9", Text("Stats/StarTally"));
@@ -107,7 +75,7 @@ public class TitleSceneTests : EngineTest
 	[Fact]
 	public void LeagueMapSelectsTheDefaultOrRememberedNodeMovesAndStartsAnEvent()
 	{
-		Boot();
+		BootToTitle();
 		League league = League1;
 		OpenMap();
 		Assert.Equal("race", MapOf(league).currentNode.id);
@@ -137,7 +105,7 @@ public class TitleSceneTests : EngineTest
 
 	static void OpenVehicleSelect(int extraCoins = 0)
 	{
-		Boot();
+		BootToTitle();
 		ProfileManager.AddSoftCurrency(extraCoins);
 		OpenMap();
 		Click("Details/Action");

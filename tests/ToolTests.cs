@@ -13,19 +13,8 @@ public class ToolTests : EngineTest
 		Assert.True((expected - actual).magnitude < tolerance, "expected " + expected + " but was " + actual);
 	}
 
-	static void RunUntil(Func<bool> done)
-	{
-		for (float t = 0f; t < 60f && !done(); t += Host.FrameTime) Runtime.Step(Host.FrameTime);
-		Assert.True(done());
-	}
-
-	static void BootToTitle()
-	{
-		Scenes.Register();
-		Application.LoadLevel(Scenes.First);
-		RunUntil(() => UIMenuRoot.Title != null && UIMenuRoot.Title.activeMenu != null);
-		Frames(1f);
-	}
+	// Races run long: their waits allow a minute.
+	static new void RunUntil(Func<bool> done, float limit = 60f) { EngineTest.RunUntil(done, limit); }
 
 	static void PressKey(KeyCode key)
 	{
