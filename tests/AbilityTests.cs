@@ -44,16 +44,7 @@ public class AbilityTests : EngineTest
 
 	static AbilityConfig Ability(string id) { return GameAssets.Get<AbilityConfig>(id); }
 
-	// The keyboard's action key, which fires the held ability.
-	static void PressAction()
-	{
-		Input.SetKey(KeyCode.Space, true);
-		Runtime.Step(Host.FrameTime);
-		Input.SetKey(KeyCode.Space, false);
-		Runtime.Step(Host.FrameTime);
-	}
-
-	static bool Stunned(Racer racer) { return racer.animation.IsPlaying("Stunned"); }
+		static bool Stunned(Racer racer) { return racer.animation.IsPlaying("Stunned"); }
 
 	// Continues from the event-over screen back to the title, which opens the league of the event.
 	static void Continue()
@@ -166,7 +157,7 @@ public class AbilityTests : EngineTest
 		Frames(4f);
 		float speed = player.CurrentSpeed;
 		player.config.SetPowerupAbility(Ability("TurboAbility"));
-		PressAction();
+		PressKey(KeyCode.Space, Host.FrameTime);
 		Assert.False(player.config.HasPowerup);
 		Assert.Equal(1, player.engine.boostStage);
 		Frames(2f);
@@ -178,7 +169,7 @@ public class AbilityTests : EngineTest
 		RunUntil(() => player.trackPointInfo.distance > 380f, 20f);
 		Assert.Equal(0, race.raceState.coins);
 		player.config.SetPowerupAbility(Ability("MagnetAbility"));
-		PressAction();
+		PressKey(KeyCode.Space, Host.FrameTime);
 		Assert.Equal(10f, player.coinCollider.radius);
 		RunUntil(() => player.trackPointInfo.distance > 530f, 10f);
 		Assert.Equal(5, race.raceState.coins);
@@ -186,7 +177,7 @@ public class AbilityTests : EngineTest
 		Assert.Equal(3f, player.coinCollider.radius);
 
 		player.config.SetPowerupAbility(Ability("EnergyAbility"));
-		PressAction();
+		PressKey(KeyCode.Space, Host.FrameTime);
 		Assert.Equal(0.5f, player.abilityRechargeFactor);
 		Frames(8f);
 		Assert.Equal(1f, player.abilityRechargeFactor);

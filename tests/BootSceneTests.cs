@@ -10,14 +10,6 @@ public class BootSceneTests : EngineTest
 		Application.LoadLevel(Scenes.First);
 	}
 
-	static void PressKey(KeyCode key)
-	{
-		Input.SetKey(key, true);
-		Runtime.Step(Host.FrameTime);
-		Input.SetKey(key, false);
-		Frames(0.5f);
-	}
-
 	[Fact]
 	public void BootWritesTheFirstRunProfileThenOpensTheTitleUnderTheGlobalUI()
 	{
@@ -89,7 +81,7 @@ public class BootSceneTests : EngineTest
 
 		Dialogs.InternetUnavailable();
 		Frames(0.5f);
-		PressKey(KeyCode.Escape);
+		PressKey(KeyCode.Escape, 0.5f);
 		Assert.False(DialogManager.isOpen);
 		Assert.False(UIMenuRoot.Global.isOpen);
 	}

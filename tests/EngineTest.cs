@@ -116,13 +116,16 @@ public abstract class EngineTest : IDisposable
 
 	protected static string Text(string path) { return Host.Find(path).GetComponent<UILabel>().text; }
 
-	protected static void PressHardwareBack()
+	/// Presses a key for one frame, then runs the frames after it.
+	protected static void PressKey(KeyCode key, float after = 1f)
 	{
-		Input.SetKey(KeyCode.Escape, true);
+		Input.SetKey(key, true);
 		Runtime.Step(Host.FrameTime);
-		Input.SetKey(KeyCode.Escape, false);
-		Frames(1f);
+		Input.SetKey(key, false);
+		Frames(after);
 	}
+
+	protected static void PressHardwareBack() { PressKey(KeyCode.Escape); }
 
 	protected static void Frames(float seconds) { Runtime.Run(seconds, Host.FrameTime); }
 }

@@ -20,14 +20,6 @@ public class HudInputTests : EngineTest
 		return go.AddComponent<T>();
 	}
 
-	static void Key(KeyCode key)
-	{
-		Input.SetKey(key, true);
-		Runtime.Step(Host.FrameTime);
-		Input.SetKey(key, false);
-		Runtime.Step(Host.FrameTime);
-	}
-
 	[Fact]
 	public void FocusMovesToTheNewGroupAndDiscardGivesItBack()
 	{
@@ -67,12 +59,12 @@ public class HudInputTests : EngineTest
 		pause.gameObject.AddComponent<ControlGroup>().Focus();
 		Runtime.Step(Host.FrameTime);
 
-		Key(KeyCode.Escape);
+		PressKey(KeyCode.Escape, Host.FrameTime);
 		Assert.Equal(new[] { "Back" }, pause.got);
 		Assert.Empty(hud.got);
 
 		pause.GetComponent<ControlGroup>().Discard();
-		Key(KeyCode.Escape);
+		PressKey(KeyCode.Escape, Host.FrameTime);
 		Assert.Equal(new[] { "Back" }, hud.got);
 
 		ControlManager.BlockInput();
@@ -103,15 +95,15 @@ public class HudInputTests : EngineTest
 		Runtime.Step(Host.FrameTime);
 
 		// With nothing selected, the first direction selects the default element.
-		Key(KeyCode.DownArrow);
+		PressKey(KeyCode.DownArrow, Host.FrameTime);
 		Assert.Same(play, group.currentElement);
 		// An inactive neighbour is not selected.
-		Key(KeyCode.DownArrow);
+		PressKey(KeyCode.DownArrow, Host.FrameTime);
 		Assert.Same(play, group.currentElement);
-		Key(KeyCode.RightArrow);
+		PressKey(KeyCode.RightArrow, Host.FrameTime);
 		Assert.True(options.isSelected);
 
-		Key(KeyCode.Return);
+		PressKey(KeyCode.Return, Host.FrameTime);
 		Assert.Equal(new[] { "Click" }, optionsProbe.got);
 		Assert.Equal(new[] { "Action" }, menu.got);
 	}

@@ -17,14 +17,6 @@ public class HudRaceTests : EngineTest
 		return RaceController.Instance;
 	}
 
-	static void Key(KeyCode key)
-	{
-		Input.SetKey(key, true);
-		Runtime.Step(Host.FrameTime);
-		Input.SetKey(key, false);
-		Runtime.Step(Host.FrameTime);
-	}
-
 	[Fact]
 	public void DismissingTheEventDetailsStartsACountdownThatEndsInRacing()
 	{
@@ -54,15 +46,15 @@ public class HudRaceTests : EngineTest
 	{
 		RaceController race = LoadEvent();
 		// Back during the intro reaches only the intro's group, which has no use for it.
-		Key(KeyCode.Escape);
+		PressKey(KeyCode.Escape, Host.FrameTime);
 		Assert.Equal(1f, Time.timeScale);
 
-		Key(KeyCode.Return);
+		PressKey(KeyCode.Return, Host.FrameTime);
 		Assert.Equal(RaceControllerState.Countdown, race.state);
 		Frames(4f);
 		Assert.Equal(RaceControllerState.Racing, race.state);
 
-		Key(KeyCode.Escape);
+		PressKey(KeyCode.Escape, Host.FrameTime);
 		Assert.True(race.IsPaused);
 		Assert.Equal(0f, Time.timeScale);
 	}

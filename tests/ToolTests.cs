@@ -16,14 +16,6 @@ public class ToolTests : EngineTest
 	// Races run long: their waits allow a minute.
 	static new void RunUntil(Func<bool> done, float limit = 60f) { EngineTest.RunUntil(done, limit); }
 
-	static void PressKey(KeyCode key)
-	{
-		Input.SetKey(key, true);
-		Runtime.Step(Host.FrameTime);
-		Input.SetKey(key, false);
-		Frames(1f);
-	}
-
 	[Fact]
 	public void PolyCurvePassesSmoothlyThroughItsControlPointsInItsParentsSpace()
 	{
