@@ -8,10 +8,6 @@ using UnityEngine;
 public class EventNode : NodeBehaviour {
 	public AbstractEvent leagueEvent;
 
-	League league {
-		get { return PlayState.current.activeLeague; }
-	}
-
 	public override bool isSelectable {
 		get { return ProfileManager.isEventUnlocked(league, leagueEvent); }
 	}

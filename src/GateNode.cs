@@ -13,10 +13,6 @@ public class GateNode : NodeBehaviour {
 	public int iconWidth = 60;
 	public int iconHeight = 70;
 
-	League league {
-		get { return PlayState.current.activeLeague; }
-	}
-
 	public override bool isSelectable {
 		get { return ProfileManager.isGateUnlocked(league, gateId); }
 	}

@@ -13,10 +13,6 @@ public class NextLeagueNode : NodeBehaviour {
 
 	bool loading;
 
-	League league {
-		get { return PlayState.current.activeLeague; }
-	}
-
 	bool nextAvailable {
 		get { return nextLeague != null && ProfileManager.isLeagueAvailable(nextLeague); }
 	}

@@ -8,6 +8,13 @@ public abstract class NodeBehaviour : MonoBehaviour {
 
 	public NodeController controller { get; set; }
 
+	/// <summary>
+	/// The league whose map is shown.
+	/// </summary>
+	protected League league {
+		get { return PlayState.current.activeLeague; }
+	}
+
 	public abstract bool isSelectable { get; }
 
 	public abstract string id { get; }
