@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using static SceneParts;
 
 public static class BootScenes
 {
@@ -49,17 +50,17 @@ public static class BootScenes
 		SplashController controller = splash.AddComponent<SplashController>();
 		controller.nextScene = "TitleRoot";
 		controller.splashScreens = new[] { SplashScreen(splash, "Studio", "Studio logo"), SplashScreen(splash, "Publisher", "Publisher logo") };
-		GameObject mask = Child(splash, "Mask");
+		GameObject mask = Child(splash.transform, "Mask");
 		mask.AddComponent<UISprite>().color = Color.black;
 		// Forward uncovers the screen, reverse covers it again.
 		controller.maskAlpha = Tween(mask, 1f, 0f, 1f);
-		Button(splash, "Skip", splash, "OnSkip", null);
+		Button(splash.transform, "Skip", splash, "OnSkip");
 	}
 
 	static GameObject SplashScreen(GameObject splash, string name, string text)
 	{
-		GameObject screen = Child(splash, name);
-		Label(screen, "Logo", text);
+		GameObject screen = Child(splash.transform, name);
+		Label(screen.transform, "Logo", text);
 		screen.SetActive(false);
 		return screen;
 	}
@@ -97,7 +98,7 @@ public static class BootScenes
 		UIMenuRoot root = rootObject.AddComponent<UIMenuRoot>();
 		root.type = UIMenuRoot.UIMenuRootType.Global;
 
-		GameObject faderObject = Child(rootObject, "Fader");
+		GameObject faderObject = Child(rootObject.transform, "Fader");
 		UIFader fader = faderObject.AddComponent<UIFader>();
 		fader.sheet = faderObject.AddComponent<UISprite>();
 		fader.sheet.color = Color.black;
@@ -120,7 +121,7 @@ public static class BootScenes
 		// The loaders come after the menus, so each menu has started before its loader hides it.
 		foreach (UIMenuController menu in menus)
 		{
-			UIMenuLoader loader = Child(rootObject, menu.name + "Loader").AddComponent<UIMenuLoader>();
+			UIMenuLoader loader = Child(rootObject.transform, menu.name + "Loader").AddComponent<UIMenuLoader>();
 			loader.menu = menu;
 			loader.targetUI = UIMenuRoot.UIMenuRootType.Global;
 		}
@@ -128,22 +129,22 @@ public static class BootScenes
 
 	static UIMenuController Dialog(GameObject root)
 	{
-		GameObject menu = Child(root, "Dialog");
+		GameObject menu = Child(root.transform, "Dialog");
 		DialogManager dialogs = menu.AddComponent<DialogManager>();
 		UIMenuController controller = menu.GetComponent<UIMenuController>();
 		controller.type = controller.defaultBackTarget = MenuType.Dialog;
 		controller.defaultControlGroup = menu.GetComponent<ControlGroup>();
 		dialogs.parentUI = UIMenuRoot.UIMenuRootType.Global;
 
-		GameObject back = Child(menu, "BackPanel");
+		GameObject back = Child(menu.transform, "BackPanel");
 		back.AddComponent<UISprite>().color = new Color(0f, 0f, 0f, 0.6f);
 		back.AddComponent<BoxCollider>();
 		dialogs.backpanelTween = Fade(back, true);
 
-		GameObject window = Child(menu, "Window");
+		GameObject window = Child(menu.transform, "Window");
 		dialogs.windowTween = Fade(window, true);
-		dialogs.titleLabel = Label(window, "Title", "");
-		dialogs.textLabel = Label(window, "Text", "");
+		dialogs.titleLabel = Label(window.transform, "Title");
+		dialogs.textLabel = Label(window.transform, "Text");
 		dialogs.actionSingle = DialogButton(window, "DialogButton", menu, "OnClick_SingleAction", out dialogs.actionSingleText);
 		dialogs.actionDouble1 = DialogButton(window, "DialogButton1", menu, "OnClick_DoubleAction1", out dialogs.actionDouble1Text);
 		dialogs.actionDouble2 = DialogButton(window, "DialogButton2", menu, "OnClick_DoubleAction2", out dialogs.actionDouble2Text);
@@ -152,8 +153,8 @@ public static class BootScenes
 
 	static ControlButton DialogButton(GameObject window, string name, GameObject dialog, string method, out ControlLabel label)
 	{
-		GameObject button = Button(window, name, dialog, method, null);
-		label = Label(button, "Label", "");
+		GameObject button = Button(window.transform, name, dialog, method);
+		label = Label(button.transform, "Label");
 		return button.AddComponent<ControlButton>();
 	}
 
@@ -166,9 +167,9 @@ public static class BootScenes
 		options.notifications = Check(menu, "Reminders", "Reminders");
 		options.facebookConnected = Check(menu, "Facebook", "Facebook");
 		options.twitterConnected = Check(menu, "Twitter", "Twitter");
-		options.languageButton = Button(menu, "Language", menu, "OnClick_ChangeLanguage", "Language").AddComponent<ControlButton>();
-		Button(menu, "RestorePurchases", menu, "OnClick_RestorePurchases", "Restore Purchases");
-		Button(menu, "Close", menu, "OnClickClose", "Close");
+		options.languageButton = Button(menu.transform, "Language", menu, "OnClick_ChangeLanguage", "Language").AddComponent<ControlButton>();
+		Button(menu.transform, "RestorePurchases", menu, "OnClick_RestorePurchases", "Restore Purchases");
+		Button(menu.transform, "Close", menu, "OnClickClose", "Close");
 		return menu.GetComponent<UIMenuController>();
 	}
 
@@ -182,7 +183,7 @@ public static class BootScenes
 		{
 			Check(menu, language, language).gameObject.AddComponent<LanguageButton>().languageId = language;
 		}
-		Button(menu, "Close", menu, "OnClick_Close", "Close");
+		Button(menu.transform, "Close", menu, "OnClick_Close", "Close");
 		return menu.GetComponent<UIMenuController>();
 	}
 
@@ -190,34 +191,31 @@ public static class BootScenes
 	{
 		GameObject menu = Menu(root, "InputTrapMenu", MenuType.InputTrap, null);
 		menu.AddComponent<InputTrapUIController>();
-		Button(menu, "Trap", menu, "OnClick_Trap", "Tap to continue");
+		Button(menu.transform, "Trap", menu, "OnClick_Trap", "Tap to continue");
 		return menu.GetComponent<UIMenuController>();
 	}
 
 	static UIMenuController Credits(GameObject root)
 	{
 		GameObject menu = Menu(root, "CreditsMenu", MenuType.Credits, "Credits");
-		Label(menu, "Thanks", "Thanks for playing");
-		GameObject close = Child(menu, "Close");
-		close.AddComponent<BoxCollider>();
-		close.AddComponent<UIBackButton>().target = UIMenuRoot.UIMenuRootType.Global;
-		Label(close, "Label", "Close");
+		Label(menu.transform, "Thanks", "Thanks for playing");
+		Button(menu.transform, "Close", null, null, "Close").AddComponent<UIBackButton>().target = UIMenuRoot.UIMenuRootType.Global;
 		return menu.GetComponent<UIMenuController>();
 	}
 
 	static UIMenuController Pause(GameObject root)
 	{
 		GameObject menu = Menu(root, "PauseMenu", MenuType.Pause, "Paused");
-		Button(menu, "Resume", menu, "OnClick_Resume", "Resume");
-		Button(menu, "Restart", menu, "OnClick_Restart", "Restart");
-		Button(menu, "Quit", menu, "OnClick_Quit", "Quit");
-		Button(menu, "Options", menu, "OnClick_Options", "Options");
-		GameObject camera = Button(menu, "Camera", menu, "OnClick_Camera", null);
-		GameObject controls = Button(menu, "Controls", menu, "OnClick_Controls", null);
+		Button(menu.transform, "Resume", menu, "OnClick_Resume", "Resume");
+		Button(menu.transform, "Restart", menu, "OnClick_Restart", "Restart");
+		Button(menu.transform, "Quit", menu, "OnClick_Quit", "Quit");
+		Button(menu.transform, "Options", menu, "OnClick_Options", "Options");
+		GameObject camera = Button(menu.transform, "Camera", menu, "OnClick_Camera");
+		GameObject controls = Button(menu.transform, "Controls", menu, "OnClick_Controls");
 		PauseUIController pause = menu.AddComponent<PauseUIController>();
-		pause.cameraModeLabel = Label(camera, "Label", "");
-		pause.controlModeLabel = Label(controls, "Label", "");
-		pause.controlModeSprite = Child(controls, "Icon").AddComponent<UISprite>();
+		pause.cameraModeLabel = Label(camera.transform, "Label");
+		pause.controlModeLabel = Label(controls.transform, "Label");
+		pause.controlModeSprite = Child(controls.transform, "Icon").AddComponent<UISprite>();
 		return menu.GetComponent<UIMenuController>();
 	}
 
@@ -226,14 +224,14 @@ public static class BootScenes
 		GameObject menu = Menu(root, "EventOverMenu", MenuType.EventOver, null);
 		EventOverUIController over = menu.AddComponent<EventOverUIController>();
 
-		GameObject reward = Child(menu, "Reward");
+		GameObject reward = Child(menu.transform, "Reward");
 		over.toggle = Fade(reward, true);
-		over.stars = new[] { Child(reward, "Star1"), Child(reward, "Star2"), Child(reward, "Star3") };
+		over.stars = new[] { Child(reward.transform, "Star1"), Child(reward.transform, "Star2"), Child(reward.transform, "Star3") };
 		foreach (GameObject star in over.stars) star.AddComponent<UISprite>().spriteName = "Star";
-		over.eventLabel = Label(reward, "Result", "");
-		over.coinLabel = Label(reward, "Coins", "");
-		over.currencyLabel = Child(menu, "Wallet").AddComponent<ControlNumberLabel>();
-		over.coinParticles = Child(menu, "CoinParticles").AddComponent<ParticleSystem>();
+		over.eventLabel = Label(reward.transform, "Result");
+		over.coinLabel = Label(reward.transform, "Coins");
+		over.currencyLabel = Number(menu.transform, "Wallet");
+		over.coinParticles = Child(menu.transform, "CoinParticles").AddComponent<ParticleSystem>();
 
 		over.continueButtonToggle = ToggledButton(menu, "Continue", "OnClick_Continue", "Continue");
 		over.restartButtonToggle = ToggledButton(menu, "Restart", "OnClick_Restart", "Restart");
@@ -241,7 +239,7 @@ public static class BootScenes
 		over.facebookButtonToggle = ToggledButton(menu, "ShareFacebook", "PostFacebook", "Facebook");
 		over.twitterButtonToggle = ToggledButton(menu, "ShareTwitter", "PostTwitter", "Twitter");
 
-		GameObject board = Child(menu, "Leaderboard");
+		GameObject board = Child(menu.transform, "Leaderboard");
 		board.AddComponent<UIScrollView>();
 		UILeaderboardController leaderboard = board.AddComponent<UILeaderboardController>();
 		board.GetComponent<TweenAlpha>().enabled = false;
@@ -251,7 +249,7 @@ public static class BootScenes
 
 	static TweenToggle ToggledButton(GameObject menu, string name, string method, string text)
 	{
-		GameObject button = Button(menu, name, menu, method, text);
+		GameObject button = Button(menu.transform, name, menu, method, text);
 		button.AddComponent<UISprite>();
 		return Fade(button, true);
 	}
@@ -261,16 +259,16 @@ public static class BootScenes
 	{
 		GameObject avatarPrefab = Runtime.Prefab("SocialAvatar");
 		SocialAvatar avatar = avatarPrefab.AddComponent<SocialAvatar>();
-		avatar.image = Child(avatarPrefab, "Image").AddComponent<UITexture>();
-		avatar.defaultImage = Child(avatarPrefab, "Default").AddComponent<UITexture>();
+		avatar.image = Child(avatarPrefab.transform, "Image").AddComponent<UITexture>();
+		avatar.defaultImage = Child(avatarPrefab.transform, "Default").AddComponent<UITexture>();
 
 		GameObject prefab = Runtime.Prefab("LeaderboardEntry");
 		UILeaderboardEntry entry = prefab.AddComponent<UILeaderboardEntry>();
 		Set(entry, "socialAvatarPrefab", avatar);
-		Set(entry, "socialAvatarContainer", Child(prefab, "Avatar").transform);
-		Set(entry, "rankLabel", Child(prefab, "Rank").AddComponent<ControlNumberLabel>());
-		Set(entry, "nameLabel", Label(prefab, "Name", ""));
-		Set(entry, "valueLabel", Child(prefab, "Value").AddComponent<ControlNumberLabel>());
+		Set(entry, "socialAvatarContainer", Child(prefab.transform, "Avatar").transform);
+		Set(entry, "rankLabel", Number(prefab.transform, "Rank"));
+		Set(entry, "nameLabel", Label(prefab.transform, "Name"));
+		Set(entry, "valueLabel", Number(prefab.transform, "Value"));
 		Set(entry, "background", prefab.AddComponent<UISprite>());
 		Set(entry, "backgroundColorEven", new Color(1f, 1f, 1f, 0.2f));
 		Set(entry, "backgroundColorOdd", new Color(1f, 1f, 1f, 0.1f));
@@ -280,67 +278,20 @@ public static class BootScenes
 	// A global menu: its controller, its control group for input focus, and a fade that releases it once closed.
 	static GameObject Menu(GameObject root, string name, MenuType type, string title)
 	{
-		GameObject menu = Child(root, name);
+		GameObject menu = Child(root.transform, name);
 		UIMenuController controller = menu.AddComponent<UIMenuController>();
 		controller.type = controller.defaultBackTarget = type;
 		controller.defaultControlGroup = menu.AddComponent<ControlGroup>();
 		menu.AddComponent<MenuTweenBinding>().tween = Fade(menu, false);
-		if (title != null) Label(menu, "Title", title);
+		if (title != null) Label(menu.transform, "Title", title);
 		return menu;
-	}
-
-	static TweenToggle Fade(GameObject go, bool disableOnHide)
-	{
-		if (go.GetComponent<UIWidget>() == null) go.AddComponent<UIPanel>();
-		Tween(go, 0f, 1f, 0.25f);
-		TweenToggle toggle = go.AddComponent<TweenToggle>();
-		toggle.disableOnHide = disableOnHide;
-		toggle.remoteTweenObjects = new List<GameObject>();
-		return toggle;
-	}
-
-	static TweenAlpha Tween(GameObject go, float from, float to, float duration)
-	{
-		TweenAlpha tween = go.GetComponent<TweenAlpha>() ?? go.AddComponent<TweenAlpha>();
-		tween.from = from;
-		tween.to = to;
-		tween.duration = duration;
-		tween.enabled = false;
-		return tween;
-	}
-
-	static GameObject Child(GameObject parent, string name)
-	{
-		var go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
-	static ControlLabel Label(GameObject parent, string name, string text)
-	{
-		ControlLabel label = Child(parent, name).AddComponent<ControlLabel>();
-		label.text = text;
-		return label;
-	}
-
-	// A touchable object that forwards its click to a method of the target.
-	static GameObject Button(GameObject parent, string name, GameObject target, string method, string text)
-	{
-		GameObject button = Child(parent, name);
-		button.AddComponent<BoxCollider>();
-		UIEventPass pass = button.AddComponent<UIEventPass>();
-		pass.trigger = UIEventPass.Trigger.OnClick;
-		pass.target = target;
-		pass.methodName = method;
-		if (text != null) Label(button, "Label", text);
-		return button;
 	}
 
 	static UIToggle Check(GameObject parent, string name, string text)
 	{
-		GameObject check = Child(parent, name);
+		GameObject check = Child(parent.transform, name);
 		check.AddComponent<BoxCollider>();
-		Label(check, "Label", text);
+		Label(check.transform, "Label", text);
 		return check.AddComponent<UIToggle>();
 	}
 

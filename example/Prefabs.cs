@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine;
+using static SceneParts;
 
 public static class Prefabs
 {
@@ -70,17 +71,9 @@ public static class Prefabs
 
 	// Small shapes.
 
-	static GameObject Child(GameObject parent, string name, Vector3 position)
-	{
-		var go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.transform.localPosition = position;
-		return go;
-	}
-
 	static MeshRenderer Art(GameObject parent, string name)
 	{
-		return Child(parent, name, Vector3.zero).AddComponent<MeshRenderer>();
+		return Child(parent.transform, name).AddComponent<MeshRenderer>();
 	}
 
 	static BoxCollider Box(GameObject go, Vector3 size, bool trigger)
@@ -111,7 +104,7 @@ public static class Prefabs
 		unlinked[model] = vehicleId;
 		model.raceScale = scale;
 		model.bankingSpeed = 1f;
-		GameObject body = Child(prefab, "Body", Vector3.zero);
+		GameObject body = Child(prefab.transform, "Body");
 		model.vehicleCollider = Box(body, new Vector3(2f, 0.6f, 3f), false);
 		model.bodyRenderers = new Renderer[] { body.AddComponent<MeshRenderer>() };
 		model.specialRenderers = new Renderer[] { Art(body, "Stripe") };
@@ -132,12 +125,12 @@ public static class Prefabs
 
 	static void Hardpoint(GameObject model, FXHardpoint.ID id, Vector3 position)
 	{
-		Child(model, id.ToString(), position).AddComponent<FXHardpoint>().id = id;
+		Child(model.transform, id.ToString(), position).AddComponent<FXHardpoint>().id = id;
 	}
 
 	static void CameraView(GameObject model, CameraTarget.Mode mode, Vector3 position)
 	{
-		CameraTarget target = Child(model, "Camera" + mode, position).AddComponent<CameraTarget>();
+		CameraTarget target = Child(model.transform, "Camera" + mode, position).AddComponent<CameraTarget>();
 		target.mode = mode;
 		target.orientation = CameraTarget.Orientation.ObjectUp;
 	}
@@ -179,7 +172,7 @@ public static class Prefabs
 
 	static void GateTrigger(GameObject gate, string name, Vector3 position, Vector3 size, bool barrier)
 	{
-		GameObject go = Child(gate, name, position);
+		GameObject go = Child(gate.transform, name, position);
 		Box(go, size, true);
 		go.AddComponent<TimeGateTrigger>().barrier = barrier;
 	}
@@ -197,7 +190,7 @@ public static class Prefabs
 		trigger.isTrigger = true;
 		ShockMine mine = prefab.AddComponent<ShockMine>();
 		mine.hitMask = ~0;
-		mine.explosionParticles = Child(prefab, "Explosion", Vector3.zero).AddComponent<ParticleSystem>();
+		mine.explosionParticles = Child(prefab.transform, "Explosion").AddComponent<ParticleSystem>();
 		mine.explosionParticles.duration = 1f;
 		mine.explosionParticles.playOnAwake = false;
 		mine.explosionSound = prefab.AddComponent<AudioSource>();
@@ -222,9 +215,9 @@ public static class Prefabs
 		racer.hoverPowerCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
 		racer.thrustAltitudeCurve = AnimationCurve.Linear(0f, 1f, 20f, 0.2f);
 		racer.steerAltitudeCurve = AnimationCurve.Linear(0f, 1f, 20f, 0.2f);
-		racer.artTransform = Child(prefab, "Art", Vector3.zero).transform;
+		racer.artTransform = Child(prefab.transform, "Art").transform;
 		racer.shadowTransform = Art(prefab, "Shadow").transform;
-		Child(prefab, "FixedCamera", Vector3.zero).AddComponent<FixedCameraTarget>();
+		Child(prefab.transform, "FixedCamera").AddComponent<FixedCameraTarget>();
 
 		if (!ghost)
 		{
@@ -234,7 +227,7 @@ public static class Prefabs
 
 		RacerFXController fx = prefab.AddComponent<RacerFXController>();
 		fx.boostConfig = GameAssets.Get<AbilityConfig>("TurboAbility");
-		fx.coinParticles = Child(prefab, "CoinParticles", Vector3.zero).AddComponent<ParticleSystem>();
+		fx.coinParticles = Child(prefab.transform, "CoinParticles").AddComponent<ParticleSystem>();
 		fx.shockedFX = InspectorAbility(Get("ShockedFX"));
 		fx.stunnedFX = InspectorAbility(Get("StunnedFX"));
 		fx.stunAnimation = new AnimationClip { name = "Stunned", length = 1f };
@@ -261,7 +254,7 @@ public static class Prefabs
 	static void PlacementMarker(GameObject prefab)
 	{
 		PlacementMarkerHUD marker = prefab.AddComponent<PlacementMarkerHUD>();
-		marker.text = Child(prefab, "Text", new Vector3(0f, 2.5f, 0f)).AddComponent<TextMesh>();
+		marker.text = Child(prefab.transform, "Text", new Vector3(0f, 2.5f, 0f)).AddComponent<TextMesh>();
 		marker.background = Art(prefab, "Background").gameObject;
 	}
 }

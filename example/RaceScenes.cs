@@ -1,6 +1,7 @@
 // Scenes of the race built in code (see Scenes): the loading screen, the two tracks with their race controller and camera, and the HUD the race loads beside them.
 using System.Collections.Generic;
 using UnityEngine;
+using static SceneParts;
 
 public static class RaceScenes
 {
@@ -14,69 +15,13 @@ public static class RaceScenes
 		Runtime.RegisterScene("HUD", BuildHUD);
 	}
 
-	// Small shapes.
-
-	static GameObject Child(GameObject parent, string name, Vector3 position = default(Vector3))
-	{
-		var go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		go.transform.localPosition = position;
-		return go;
-	}
-
-	static ControlLabel Label(GameObject parent, string name, string text = "")
-	{
-		ControlLabel label = Child(parent, name).AddComponent<ControlLabel>();
-		label.text = text;
-		return label;
-	}
-
-	static ControlNumberLabel Number(GameObject parent, string name, ControlNumberLabel.Format format = ControlNumberLabel.Format.Integer)
-	{
-		ControlNumberLabel number = Child(parent, name).AddComponent<ControlNumberLabel>();
-		number.format = format;
-		return number;
-	}
-
-	static UISprite Sprite(GameObject parent, string name)
-	{
-		UISprite sprite = Child(parent, name).AddComponent<UISprite>();
-		sprite.spriteName = name;
-		return sprite;
-	}
-
-	// A touchable object that forwards its click (or with press, its press and release) to a method of the target.
-	static GameObject Button(GameObject parent, string name, GameObject target, string method, string text, bool press = false)
-	{
-		GameObject button = Child(parent, name);
-		button.AddComponent<BoxCollider>();
-		UIEventPass pass = button.AddComponent<UIEventPass>();
-		pass.trigger = press ? UIEventPass.Trigger.OnPress : UIEventPass.Trigger.OnClick;
-		pass.target = target;
-		pass.methodName = method;
-		if (text != null) Label(button, "Label", text);
-		return button;
-	}
-
 	// A HUD panel: hidden at start and faded in and out by its toggle (which leaves it inactive while hidden).
-	static GameObject Panel(GameObject parent, string name)
+	static GameObject Panel(Transform parent, string name)
 	{
-		return Fade(Child(parent, name));
+		return Fade(Child(parent, name)).gameObject;
 	}
 
-	static GameObject Fade(GameObject panel)
-	{
-		panel.AddComponent<UIPanel>();
-		TweenAlpha fade = panel.AddComponent<TweenAlpha>();
-		fade.from = 0f;
-		fade.to = 1f;
-		fade.duration = 0.25f;
-		fade.enabled = false;
-		if (panel.GetComponent<TweenToggle>() == null) panel.AddComponent<TweenToggle>().remoteTweenObjects = new List<GameObject>();
-		return panel;
-	}
-
-	static T Panel<T>(GameObject parent, string name) where T : Component
+	static T Panel<T>(Transform parent, string name) where T : Component
 	{
 		return Panel(parent, name).AddComponent<T>();
 	}
@@ -91,8 +36,8 @@ public static class RaceScenes
 	static void BuildTrackLoader()
 	{
 		GameObject loader = new GameObject("TrackLoader");
-		loader.AddComponent<UISlider>().foregroundWidget = Sprite(loader, "Bar");
-		Label(loader, "Loading", "Loading");
+		loader.AddComponent<UISlider>().foregroundWidget = Sprite(loader.transform, "Bar");
+		Label(loader.transform, "Loading", "Loading");
 		loader.AddComponent<TrackLoader>();
 	}
 
@@ -111,7 +56,7 @@ public static class RaceScenes
 
 		for (int id = 0; id < 4; id++)
 		{
-			GameObject go = Child(trackObject, "CheckPoint" + id);
+			GameObject go = Child(trackObject.transform, "CheckPoint" + id);
 			Pose(go, track.GetTransformAtDistance(id * length / 4f, 0f, false));
 			BoxCollider box = go.AddComponent<BoxCollider>();
 			box.size = new Vector3(2f * tubeRadius + 12f, 2f * tubeRadius + 12f, 4f);
@@ -149,7 +94,7 @@ public static class RaceScenes
 		cameraObject.tag = "MainCamera";
 		cameraObject.AddComponent<Camera>().fieldOfView = 60f;
 		RacerCamera racerCamera = cameraObject.AddComponent<RacerCamera>();
-		racerCamera.speedParticle = Child(cameraObject, "SpeedLines", new Vector3(0f, 0f, 5f)).AddComponent<ParticleSystem>();
+		racerCamera.speedParticle = Child(cameraObject.transform, "SpeedLines", new Vector3(0f, 0f, 5f)).AddComponent<ParticleSystem>();
 		racerCamera.shakePower = 0.1f;
 		racerCamera.shakeCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
 		racerCamera.shakeHeightDropoff = AnimationCurve.Linear(0f, 1f, 1f, 0f);
@@ -168,7 +113,7 @@ public static class RaceScenes
 		Camera ui = overlayCamera.AddComponent<Camera>();
 		ui.orthographic = true;
 		ui.depth = 10f;
-		GameObject overlay = Child(overlayCamera, "Overlay", new Vector3(0f, 0f, 1f));
+		GameObject overlay = Child(overlayCamera.transform, "Overlay", new Vector3(0f, 0f, 1f));
 		overlay.AddComponent<MeshRenderer>();
 		OverlayController overlayController = overlay.AddComponent<OverlayController>();
 		overlayController.uiCamera = ui;
@@ -199,7 +144,7 @@ public static class RaceScenes
 	// Scenery shown by the race's state for every kind of event; it waits inactive until RaceController wakes it.
 	static RaceEventToggle Toggle(GameObject trackObject, string name, RaceControllerState show, RaceControllerState hide, Track track)
 	{
-		GameObject go = Child(trackObject, name);
+		GameObject go = Child(trackObject.transform, name);
 		Pose(go, track.GetTransformAtDistance(0f, 0f, true));
 		go.AddComponent<MeshRenderer>();
 		RaceEventToggle toggle = go.AddComponent<RaceEventToggle>();
@@ -222,7 +167,7 @@ public static class RaceScenes
 		for (int i = 0; i < 8; i++)
 		{
 			float a = i * 45f * Mathf.Deg2Rad;
-			Child(path, "Post" + i, new Vector3(15f, Mathf.Cos(a) * radius, Mathf.Sin(a) * radius));
+			Child(path.transform, "Post" + i, new Vector3(15f, Mathf.Cos(a) * radius, Mathf.Sin(a) * radius));
 		}
 		return path.AddComponent<FixedCameraPath>();
 	}
@@ -244,135 +189,132 @@ public static class RaceScenes
 		GameObject hud = new GameObject("HUD");
 		hud.AddComponent<ControlGroup>();
 		HUDController controller = hud.AddComponent<HUDController>();
-		controller.uiCamera = Child(hud, "UICamera").AddComponent<Camera>();
+		controller.uiCamera = Child(hud.transform, "UICamera").AddComponent<Camera>();
 		controller.uiCamera.orthographic = true;
 		controller.finalLapAnimationData = Message(Color.yellow);
 		controller.timeGateUIAnimationData = Message(Color.green);
 
-		CountdownHUD countdown = Panel<CountdownHUD>(hud, "Countdown");
-		countdown.label = Label(countdown.gameObject, "Count");
+		CountdownHUD countdown = Panel<CountdownHUD>(hud.transform, "Countdown");
+		countdown.label = Label(countdown.transform, "Count");
 
-		EventDetailsHUD details = Panel<EventDetailsHUD>(hud, "EventDetails");
+		EventDetailsHUD details = Panel<EventDetailsHUD>(hud.transform, "EventDetails");
 		details.gameObject.AddComponent<BoxCollider>();
-		details.trackName = Label(details.gameObject, "TrackName");
-		details.eventType = Label(details.gameObject, "EventType");
-		details.description = Label(details.gameObject, "Description");
-		Label(details.gameObject, "Start", "Tap to start");
+		details.trackName = Label(details.transform, "TrackName");
+		details.eventType = Label(details.transform, "EventType");
+		details.description = Label(details.transform, "Description");
+		Label(details.transform, "Start", "Tap to start");
 
-		AbilityHUD ability = Panel<AbilityHUD>(hud, "Ability");
+		AbilityHUD ability = Panel<AbilityHUD>(hud.transform, "Ability");
 		ability.gameObject.AddComponent<BoxCollider>();
-		ability.icon = Sprite(ability.gameObject, "Icon");
+		ability.icon = Sprite(ability.transform, "Icon");
 
-		CoinCountHUD coins = Panel<CoinCountHUD>(hud, "CoinCount");
-		coins.coinLabel = Number(coins.gameObject, "Coins");
-		Label(Panel<ClassicRaceHUD>(hud, "ClassicRace").gameObject, "Title", "Race");
+		CoinCountHUD coins = Panel<CoinCountHUD>(hud.transform, "CoinCount");
+		coins.coinLabel = Number(coins.transform, "Coins");
+		Label(Panel<ClassicRaceHUD>(hud.transform, "ClassicRace").transform, "Title", "Race");
 
-		LapCountHUD laps = Panel<LapCountHUD>(hud, "Laps");
-		laps.lapCurrent = Label(laps.gameObject, "Current");
-		laps.lapCount = Label(laps.gameObject, "Total");
+		LapCountHUD laps = Panel<LapCountHUD>(hud.transform, "Laps");
+		laps.lapCurrent = Label(laps.transform, "Current");
+		laps.lapCount = Label(laps.transform, "Total");
 
-		RacePositionHUD position = Panel<RacePositionHUD>(hud, "Position");
+		RacePositionHUD position = Panel<RacePositionHUD>(hud.transform, "Position");
 		position.positionNumbers = new TweenToggle[4];
 		for (int i = 0; i < 4; i++)
 		{
-			GameObject number = Panel(position.gameObject, "Place" + (i + 1));
-			Label(number, "Label", PlacementMarkerHUD.GetOrdinal(i + 1).Replace("<size=200>", "").Replace("</size>", ""));
+			GameObject number = Panel(position.transform, "Place" + (i + 1));
+			Label(number.transform, "Label", PlacementMarkerHUD.GetOrdinal(i + 1).Replace("<size=200>", "").Replace("</size>", ""));
 			position.positionNumbers[i] = number.GetComponent<TweenToggle>();
 		}
 
-		RaceProgressHUD progress = Panel<RaceProgressHUD>(hud, "Progress");
-		progress.raceProgressBackground = Sprite(progress.gameObject, "Bar");
+		RaceProgressHUD progress = Panel<RaceProgressHUD>(hud.transform, "Progress");
+		progress.raceProgressBackground = Sprite(progress.transform, "Bar");
 		progress.opponentIconPrefab = Prefabs.Get<RacerProgressIcon>("ProgressIcon");
 		progress.playerIconPrefab = Prefabs.Get<RacerProgressIcon>("PlayerProgressIcon");
 
-		SpeedHUD speed = Panel<SpeedHUD>(hud, "Speed");
-		speed.speedLabel = Label(speed.gameObject, "Speed");
-		speed.engineTween = Label(speed.gameObject, "EngineOff", "Engine off").gameObject.AddComponent<TweenAlpha>();
+		SpeedHUD speed = Panel<SpeedHUD>(hud.transform, "Speed");
+		speed.speedLabel = Label(speed.transform, "Speed");
+		speed.engineTween = Label(speed.transform, "EngineOff", "Engine off").gameObject.AddComponent<TweenAlpha>();
 		speed.engineTween.enabled = false;
 
-		GameObject scorePanel = Panel(hud, "Score");
-		scorePanel.AddComponent<ScoreHUD>().label = Label(scorePanel, "Value");
+		GameObject scorePanel = Panel(hud.transform, "Score");
+		scorePanel.AddComponent<ScoreHUD>().label = Label(scorePanel.transform, "Value");
 
-		KingHUD king = Panel<KingHUD>(hud, "King");
-		GameObject avatar = Child(king.gameObject, "Avatar");
-		king.avatar = avatar.AddComponent<SocialAvatar>();
-		king.avatar.image = Child(avatar, "Image").AddComponent<UITexture>();
-		king.avatar.defaultImage = Child(avatar, "Default").AddComponent<UITexture>();
-		king.playerName = Label(king.gameObject, "Name");
-		king.value = Label(king.gameObject, "Value");
+		KingHUD king = Panel<KingHUD>(hud.transform, "King");
+		king.avatar = Avatar(king.transform);
+		king.playerName = Label(king.transform, "Name");
+		king.value = Label(king.transform, "Value");
 
-		MessageHUD messages = Panel<MessageHUD>(hud, "Messages");
-		messages.upperMessage = MessageSlot(messages.gameObject, "Upper", 100f);
-		messages.lowerMessage = MessageSlot(messages.gameObject, "Lower", -100f);
+		MessageHUD messages = Panel<MessageHUD>(hud.transform, "Messages");
+		messages.upperMessage = MessageSlot(messages.transform, "Upper", 100f);
+		messages.lowerMessage = MessageSlot(messages.transform, "Lower", -100f);
 
-		TimeTrialHUD timeTrial = Panel<TimeTrialHUD>(hud, "TimeTrial");
-		timeTrial.bestTimeField = Number(timeTrial.gameObject, "BestTime", ControlNumberLabel.Format.Time);
-		timeTrial.currentTimeField = Number(timeTrial.gameObject, "CurrentTime", ControlNumberLabel.Format.Time);
-		timeTrial.targetTimeField = Number(timeTrial.gameObject, "TargetTime", ControlNumberLabel.Format.Time);
-		timeTrial.goalStar1 = Sprite(timeTrial.gameObject, "GoalStar1");
-		timeTrial.goalStar2 = Sprite(timeTrial.gameObject, "GoalStar2");
-		timeTrial.goalStar3 = Sprite(timeTrial.gameObject, "GoalStar3");
-		timeTrial.targetStar1 = Sprite(timeTrial.gameObject, "TargetStar1");
-		timeTrial.targetStar2 = Sprite(timeTrial.gameObject, "TargetStar2");
-		timeTrial.targetStar3 = Sprite(timeTrial.gameObject, "TargetStar3");
+		TimeTrialHUD timeTrial = Panel<TimeTrialHUD>(hud.transform, "TimeTrial");
+		timeTrial.bestTimeField = Number(timeTrial.transform, "BestTime", ControlNumberLabel.Format.Time);
+		timeTrial.currentTimeField = Number(timeTrial.transform, "CurrentTime", ControlNumberLabel.Format.Time);
+		timeTrial.targetTimeField = Number(timeTrial.transform, "TargetTime", ControlNumberLabel.Format.Time);
+		timeTrial.goalStar1 = Sprite(timeTrial.transform, "GoalStar1");
+		timeTrial.goalStar2 = Sprite(timeTrial.transform, "GoalStar2");
+		timeTrial.goalStar3 = Sprite(timeTrial.transform, "GoalStar3");
+		timeTrial.targetStar1 = Sprite(timeTrial.transform, "TargetStar1");
+		timeTrial.targetStar2 = Sprite(timeTrial.transform, "TargetStar2");
+		timeTrial.targetStar3 = Sprite(timeTrial.transform, "TargetStar3");
 
-		TimeExtensionHUD timeExtension = Panel<TimeExtensionHUD>(hud, "TimeExtension");
-		timeExtension.timeLeftDisplay = Number(timeExtension.gameObject, "TimeLeft", ControlNumberLabel.Format.Time);
+		TimeExtensionHUD timeExtension = Panel<TimeExtensionHUD>(hud.transform, "TimeExtension");
+		timeExtension.timeLeftDisplay = Number(timeExtension.transform, "TimeLeft", ControlNumberLabel.Format.Time);
 		timeExtension.timeLeftTween = timeExtension.timeLeftDisplay.gameObject.AddComponent<TweenScale>();
 		timeExtension.timeLeftTween.from = Vector3.one * 1.5f;
 		timeExtension.timeLeftTween.duration = 0.5f;
 		timeExtension.timeLeftTween.enabled = false;
-		timeExtension.distanceDisplay = Number(timeExtension.gameObject, "Distance", ControlNumberLabel.Format.Distance);
-		timeExtension.goalDisplay = Number(timeExtension.gameObject, "Goal", ControlNumberLabel.Format.Distance);
-		timeExtension.goalStar1 = Sprite(timeExtension.gameObject, "GoalStar1");
-		timeExtension.goalStar2 = Sprite(timeExtension.gameObject, "GoalStar2");
-		timeExtension.goalStar3 = Sprite(timeExtension.gameObject, "GoalStar3");
+		timeExtension.distanceDisplay = Number(timeExtension.transform, "Distance", ControlNumberLabel.Format.Distance);
+		timeExtension.goalDisplay = Number(timeExtension.transform, "Goal", ControlNumberLabel.Format.Distance);
+		timeExtension.goalStar1 = Sprite(timeExtension.transform, "GoalStar1");
+		timeExtension.goalStar2 = Sprite(timeExtension.transform, "GoalStar2");
+		timeExtension.goalStar3 = Sprite(timeExtension.transform, "GoalStar3");
 		timeExtension.limitedTimeColor = Color.red;
 
-		TimeExtensionProgressHUD distanceBar = Panel<TimeExtensionProgressHUD>(hud, "TimeExtensionProgress");
-		distanceBar.start = Child(distanceBar.gameObject, "Start", new Vector3(-200f, 0f, 0f)).transform;
-		distanceBar.end = Child(distanceBar.gameObject, "End", new Vector3(200f, 0f, 0f)).transform;
-		distanceBar.marker = Sprite(distanceBar.gameObject, "Marker").transform;
-		distanceBar.star1 = StarMarker(distanceBar.gameObject, "Star1");
-		distanceBar.star2 = StarMarker(distanceBar.gameObject, "Star2");
-		distanceBar.star3 = StarMarker(distanceBar.gameObject, "Star3");
+		TimeExtensionProgressHUD distanceBar = Panel<TimeExtensionProgressHUD>(hud.transform, "TimeExtensionProgress");
+		distanceBar.start = Child(distanceBar.transform, "Start", new Vector3(-200f, 0f, 0f)).transform;
+		distanceBar.end = Child(distanceBar.transform, "End", new Vector3(200f, 0f, 0f)).transform;
+		distanceBar.marker = Sprite(distanceBar.transform, "Marker").transform;
+		distanceBar.star1 = StarMarker(distanceBar.transform, "Star1");
+		distanceBar.star2 = StarMarker(distanceBar.transform, "Star2");
+		distanceBar.star3 = StarMarker(distanceBar.transform, "Star3");
 
-		PlacementMarkerManager markers = Child(hud, "PlacementMarkers").AddComponent<PlacementMarkerManager>();
+		PlacementMarkerManager markers = Child(hud.transform, "PlacementMarkers").AddComponent<PlacementMarkerManager>();
 		markers.poolSize = 8;
 		markers.placementMarkerPrefab = Prefabs.Get<PlacementMarkerHUD>("PlacementMarker");
 
-		GameObject you = Child(hud, "YouMarker");
+		GameObject you = Child(hud.transform, "YouMarker");
 		YouMarkerHUD youMarker = you.AddComponent<YouMarkerHUD>();
-		youMarker.text = Child(you, "Text").AddComponent<TextMesh>();
+		youMarker.text = Child(you.transform, "Text").AddComponent<TextMesh>();
 		youMarker.text.text = "YOU";
-		youMarker.background = Child(you, "Background");
+		youMarker.background = Child(you.transform, "Background");
 		you.SetActive(false);
 
-		GameObject pause = Child(hud, "Pause");
+		GameObject pause = Child(hud.transform, "Pause");
 		pause.AddComponent<PauseHUD>();
-		Fade(Button(pause, "PauseButton", pause, "PauseRace", "II"));
+		Fade(Button(pause.transform, "PauseButton", pause, "PauseRace", "II"));
 
-		RaceOverMenu raceOver = Panel<RaceOverMenu>(hud, "RaceOverMenu");
-		Button(raceOver.gameObject, "Continue", raceOver.gameObject, "OnContinueButtonAction", "Continue");
-		Button(raceOver.gameObject, "Restart", raceOver.gameObject, "OnRestartButtonAction", "Restart");
+		RaceOverMenu raceOver = Panel<RaceOverMenu>(hud.transform, "RaceOverMenu");
+		Button(raceOver.transform, "Continue", raceOver.gameObject, "OnContinueButtonAction", "Continue");
+		Button(raceOver.transform, "Restart", raceOver.gameObject, "OnRestartButtonAction", "Restart");
 
 		// The player's input, on only between the race's start and end: the active device (keyboard, controller,
 		// tilt, or the on-screen buttons below in touch mode).
-		GameObject controls = Child(hud, "Controls");
+		GameObject controls = Child(hud.transform, "Controls");
 		controls.AddComponent<DeviceControls>();
-		SoftButton(controls, "LeftButton", ControlManager.SoftControlType.Left);
-		SoftButton(controls, "RightButton", ControlManager.SoftControlType.Right);
-		SoftButton(controls, "ActionButton", ControlManager.SoftControlType.Action);
+		SoftButton(controls.transform, "LeftButton", ControlManager.SoftControlType.Left);
+		SoftButton(controls.transform, "RightButton", ControlManager.SoftControlType.Right);
+		SoftButton(controls.transform, "ActionButton", ControlManager.SoftControlType.Action);
 		controls.SetActive(false);
 
 		// The tap steering: two halves of the screen held to steer, shown with their hint arrows in touch mode.
-		GameObject tap = Child(hud, "TapControls");
+		GameObject tap = Child(hud.transform, "TapControls");
 		tap.AddComponent<TapControls>();
 		controller.rotationArrows = tap;
 		controller.rotationArrowsSolid = new[]
 		{
-			Button(tap, "SteerLeft", tap, "OnSteerLeft", null, true).AddComponent<UISprite>(),
-			Button(tap, "SteerRight", tap, "OnSteerRight", null, true).AddComponent<UISprite>(),
+			Button(tap.transform, "SteerLeft", tap, "OnSteerLeft", null, true).AddComponent<UISprite>(),
+			Button(tap.transform, "SteerRight", tap, "OnSteerRight", null, true).AddComponent<UISprite>(),
 		};
 	}
 
@@ -386,23 +328,23 @@ public static class RaceScenes
 		};
 	}
 
-	static MessageController MessageSlot(GameObject parent, string name, float y)
+	static MessageController MessageSlot(Transform parent, string name, float y)
 	{
 		GameObject slot = Child(parent, name, new Vector3(0f, y, 0f));
 		MessageController message = slot.AddComponent<MessageController>();
-		message.label = Label(slot, "Text");
+		message.label = Label(slot.transform, "Text");
 		slot.SetActive(false);
 		return message;
 	}
 
-	static TimeTrialStarMarker StarMarker(GameObject parent, string name)
+	static TimeTrialStarMarker StarMarker(Transform parent, string name)
 	{
 		TimeTrialStarMarker marker = Child(parent, name).AddComponent<TimeTrialStarMarker>();
-		marker.star = Sprite(marker.gameObject, "Star");
+		marker.star = Sprite(marker.transform, "Star");
 		return marker;
 	}
 
-	static void SoftButton(GameObject parent, string name, ControlManager.SoftControlType type)
+	static void SoftButton(Transform parent, string name, ControlManager.SoftControlType type)
 	{
 		GameObject button = Child(parent, name);
 		button.AddComponent<BoxCollider>();
@@ -415,6 +357,6 @@ public static class RaceScenes
 		look.normalColor = Color.white;
 		look.pressColor = Color.grey;
 		look.disableColor = Color.clear;
-		Label(button, "Label", type.ToString());
+		Label(button.transform, "Label", type.ToString());
 	}
 }

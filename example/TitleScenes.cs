@@ -1,6 +1,7 @@
 // Scenes of the game built in code (see Scenes): the title scene with its menus and 3D camera, and the league maps.
 using System.Collections.Generic;
 using UnityEngine;
+using static SceneParts;
 
 public static class TitleScenes
 {
@@ -12,55 +13,6 @@ public static class TitleScenes
 	}
 
 	// Small shapes.
-
-	static GameObject Child(Transform parent, string name, float x = 0f, float y = 0f)
-	{
-		var go = new GameObject(name);
-		if (parent != null)
-		{
-			go.transform.parent = parent;
-			go.transform.localRotation = Quaternion.identity;
-			go.transform.localScale = Vector3.one;
-		}
-		go.transform.localPosition = new Vector3(x, y, 0f);
-		return go;
-	}
-
-	static ControlLabel Label(Transform parent, string name, string text = "")
-	{
-		var label = Child(parent, name).AddComponent<ControlLabel>();
-		label.text = text;
-		return label;
-	}
-
-	static ControlNumberLabel Number(Transform parent, string name)
-	{
-		var go = Child(parent, name);
-		go.AddComponent<UILabel>();
-		return go.AddComponent<ControlNumberLabel>();
-	}
-
-	static UISprite Sprite(Transform parent, string name, string sprite = null)
-	{
-		var s = Child(parent, name).AddComponent<UISprite>();
-		s.spriteName = sprite ?? name;
-		return s;
-	}
-
-	static GameObject Button(Transform parent, string name, GameObject target, string method, string caption = null)
-	{
-		var go = Child(parent, name);
-		go.AddComponent<BoxCollider>();
-		if (target != null)
-		{
-			var pass = go.AddComponent<UIEventPass>();
-			pass.trigger = UIEventPass.Trigger.OnClick;
-			pass.target = target;
-			pass.methodName = method;
-		}
-		if (caption != null) Label(go.transform, "Label", caption);
-		return go;
-	}
 
 	// A button that takes the controller's focus too.
 	static ControlButton FocusButton(Transform parent, string name, GameObject target, string method, string caption = null)
@@ -97,14 +49,6 @@ public static class TitleScenes
 		stars.activeColour = new Color(1f, 0.85f, 0.2f, 1f);
 		stars.inactiveColour = new Color(0.3f, 0.3f, 0.3f, 1f);
 		return stars;
-	}
-
-	static SocialAvatar Avatar(Transform parent)
-	{
-		var avatar = Child(parent, "Avatar").AddComponent<SocialAvatar>();
-		avatar.image = Child(avatar.transform, "Image").AddComponent<UITexture>();
-		avatar.defaultImage = Child(avatar.transform, "Default").AddComponent<UITexture>();
-		return avatar;
 	}
 
 	static UISlider Slider(Transform parent, string name)
@@ -226,7 +170,7 @@ public static class TitleScenes
 		for (int i = 0; i < GameAssets.Settings.leagues.Count; i++)
 		{
 			League league = GameAssets.Settings.leagues[i];
-			var buttonGo = Child(listGo.transform, "LeagueButton" + (i + 1), 300f * i);
+			var buttonGo = Child(listGo.transform, "LeagueButton" + (i + 1), new Vector3(300f * i, 0f, 0f));
 			buttonGo.AddComponent<BoxCollider>();
 			var button = buttonGo.AddComponent<LeagueButton>();
 			button.league = league;
@@ -476,7 +420,7 @@ public static class TitleScenes
 
 	static NodeController MapNode(Transform map, string name, int col, int row)
 	{
-		var go = Child(map, name, 150f * col, 150f * row);
+		var go = Child(map, name, new Vector3(150f * col, 150f * row, 0f));
 		var t = go.transform;
 		var node = go.AddComponent<NodeController>();
 		node.col = col;
