@@ -1,7 +1,5 @@
-// Stand-in for the Google Play Games plugin: only its namespace is named by the game (a using line), so this empty type makes it exist.
+// Stand-in for the Google Play Games plugin: only its namespace is named by the game (a using line); an empty namespace would not reach the game's assembly, so this empty internal type makes it exist.
 namespace GooglePlayGames
 {
-	public static class PlayGamesPlatform
-	{
-	}
+	static class PlayGamesPlatform { }
 }

@@ -12,7 +12,6 @@ namespace InControl
 		public float LastValue { get; private set; }
 		public bool IsPressed { get { return Value != 0f; } }
 		public bool WasPressed { get { return Value != 0f && LastValue == 0f; } }
-		public bool WasReleased { get { return Value == 0f && LastValue != 0f; } }
 		public bool HasChanged { get { return Value != LastValue; } }
 
 		// Several mappings may drive one control: the largest magnitude this update wins.

@@ -52,13 +52,6 @@ namespace InControl
 			if (ActiveDevice == InputDevice.Null) SetActive(inputDevice);
 		}
 
-		public static void DetachDevice(InputDevice inputDevice)
-		{
-			devices.Remove(inputDevice);
-			if (OnDeviceDetached != null) OnDeviceDetached(inputDevice);
-			if (ActiveDevice == inputDevice) SetActive(devices.Count > 0 ? devices[0] : InputDevice.Null);
-		}
-
 		static void SetActive(InputDevice device)
 		{
 			ActiveDevice = device;

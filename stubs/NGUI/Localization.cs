@@ -33,8 +33,6 @@ public static class Localization
 		}
 	}
 
-	public static string[] knownLanguages { get { Load(); return languages; } }
-
 	// An unknown language is refused with a warning and the current one stays.
 	public static string language
 	{

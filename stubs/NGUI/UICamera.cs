@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UICamera: the host's touches become NGUI's messages (OnPress, OnClick, OnDrag, OnDragEnd, OnDoubleClick) sent to the touched GameObject.
+// Stand-in for NGUI's UICamera: the host's touches become NGUI's messages (OnPress, OnClick, OnDrag, OnDragEnd) sent to the touched GameObject.
 using UnityEngine;
 
 public static class UICamera
@@ -26,12 +26,6 @@ public static class UICamera
 		Send(go, "OnDrag", delta);
 		Send(go, "OnDragEnd", null);
 		Send(go, "OnPress", false);
-	}
-
-	public static void DoubleClick(GameObject go)
-	{
-		if (!Touchable(go)) return;
-		Send(go, "OnDoubleClick", null);
 	}
 
 	// Touches reach active objects only, and not through a collider that is switched off.

@@ -19,8 +19,6 @@ public abstract class UITweener : MonoBehaviour
 	bool started;
 	float startTime;
 
-	public float tweenFactor { get { return factor; } set { factor = Mathf.Clamp01(value); } }
-
 	public void AddOnFinished(EventDelegate del) { onFinished.Add(del); }
 
 	public void PlayForward() { Play(true); }

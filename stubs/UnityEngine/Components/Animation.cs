@@ -7,8 +7,6 @@ namespace UnityEngine
 	public class Animation : Behaviour, IEnumerable
 	{
 		public AnimationClip clip;
-		public bool playAutomatically = true;
-		public bool animatePhysics;
 		public WrapMode wrapMode = WrapMode.Default;
 
 		// One entry per state, in parallel lists of plain values so that Instantiate copies them.
@@ -61,16 +59,6 @@ namespace UnityEngine
 			names.Add(newName); clips.Add(clip); speeds.Add(1f); times.Add(0f); stamps.Add(Time.time);
 			enableds.Add(false); weights.Add(0f); wrapModes.Add(WrapMode.Default); layers.Add(0);
 		}
-		public void RemoveClip(string name)
-		{
-			int i = Find(name);
-			if (i < 0) return;
-			names.RemoveAt(i); clips.RemoveAt(i); speeds.RemoveAt(i); times.RemoveAt(i); stamps.RemoveAt(i);
-			enableds.RemoveAt(i); weights.RemoveAt(i); wrapModes.RemoveAt(i); layers.RemoveAt(i);
-		}
-		public void RemoveClip(AnimationClip clip) { int i; while ((i = clips.IndexOf(clip)) >= 0) RemoveClip(names[i]); }
-		public AnimationClip GetClip(string name) { int i = Find(name); return i < 0 ? null : clips[i]; }
-		public int GetClipCount() { return names.Count; }
 
 		public bool Play()
 		{
@@ -87,8 +75,6 @@ namespace UnityEngine
 			Blend(animation, 1f, 0f);
 			return true;
 		}
-		public void CrossFade(string animation) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength) { Play(animation); }
 		public void Blend(string animation, float targetWeight = 1f, float fadeLength = 0.3f)
 		{
 			int i = Find(animation);

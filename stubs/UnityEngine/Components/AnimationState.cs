@@ -14,7 +14,6 @@ namespace UnityEngine
 		public float time { get { return owner.GetTime(index); } set { owner.SetTime(index, value); } }
 		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
 		public float speed { get { return owner.speeds[index]; } set { owner.Sync(index); owner.speeds[index] = value; } }
-		public float normalizedSpeed { get { return length > 0f ? speed / length : 0f; } set { speed = value * length; } }
 		public bool enabled { get { return owner.IsEnabled(index); } set { owner.Sync(index); owner.enableds[index] = value; } }
 		public float weight { get { return owner.weights[index]; } set { owner.weights[index] = value; } }
 		public WrapMode wrapMode { get { return owner.wrapModes[index]; } set { owner.wrapModes[index] = value; } }

@@ -1,8 +1,6 @@
 // Stand-in for UnityEngine.AudioSource (Unity 4 engine): makes no sound; stores its settings and plays its clip for clip.length / pitch of Time.time (forever when looping).
 namespace UnityEngine
 {
-	public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
-
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
@@ -11,17 +9,9 @@ namespace UnityEngine
 		public bool loop;
 		public bool mute;
 		public bool playOnAwake = true;
-		public bool ignoreListenerVolume;
-		public bool ignoreListenerPause;
-		public bool bypassEffects;
 		public int priority = 128;
-		public float panLevel = 1f;
-		public float pan;
-		public float spread;
-		public float dopplerLevel = 1f;
 		public float minDistance = 1f;
 		public float maxDistance = 500f;
-		public AudioRolloffMode rolloffMode = AudioRolloffMode.Logarithmic;
 		public AudioClip lastOneShot;
 		bool playing, paused;
 		float startTime, pausedAt;
@@ -59,16 +49,7 @@ namespace UnityEngine
 			paused = true;
 			pausedAt = Time.time;
 		}
-		public void UnPause()
-		{
-			if (!paused) return;
-			startTime += Time.time - pausedAt;
-			paused = false;
-		}
 		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
-
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
 	}
 }

@@ -10,9 +10,7 @@ namespace UnityEngine
 			public string name;
 			public Color color;
 			public float value;
-			public Vector4 vector;
 			public Texture texture;
-			public Vector2 offset, scale;
 		}
 
 		List<Property> properties = new List<Property>();
@@ -43,17 +41,15 @@ namespace UnityEngine
 			for (int i = 0; i < properties.Count; i++)
 				if (properties[i].name == name) return i;
 			if (!create) return -1;
-			properties.Add(new Property { name = name, color = Color.clear, scale = Vector2.one });
+			properties.Add(new Property { name = name, color = Color.clear });
 			return properties.Count - 1;
 		}
-		Property Get(string name) { int i = Index(name, false); return i < 0 ? new Property { scale = Vector2.one } : properties[i]; }
+		Property Get(string name) { int i = Index(name, false); return i < 0 ? new Property() : properties[i]; }
 
 		public bool HasProperty(string propertyName) { return Index(propertyName, false) >= 0; }
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
 		public Color GetColor(string propertyName) { return Get(propertyName).color; }
 		public void SetColor(string propertyName, Color value) { int i = Index(propertyName, true); Property p = properties[i]; p.color = value; properties[i] = p; }
@@ -61,18 +57,7 @@ namespace UnityEngine
 		public void SetFloat(string propertyName, float value) { int i = Index(propertyName, true); Property p = properties[i]; p.value = value; properties[i] = p; }
 		public int GetInt(string propertyName) { return (int)GetFloat(propertyName); }
 		public void SetInt(string propertyName, int value) { SetFloat(propertyName, value); }
-		public Vector4 GetVector(string propertyName) { return Get(propertyName).vector; }
-		public void SetVector(string propertyName, Vector4 value) { int i = Index(propertyName, true); Property p = properties[i]; p.vector = value; properties[i] = p; }
 		public Texture GetTexture(string propertyName) { return Get(propertyName).texture; }
 		public void SetTexture(string propertyName, Texture value) { int i = Index(propertyName, true); Property p = properties[i]; p.texture = value; properties[i] = p; }
-		public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName).offset; }
-		public void SetTextureOffset(string propertyName, Vector2 value) { int i = Index(propertyName, true); Property p = properties[i]; p.offset = value; properties[i] = p; }
-		public Vector2 GetTextureScale(string propertyName) { return Get(propertyName).scale; }
-		public void SetTextureScale(string propertyName, Vector2 value) { int i = Index(propertyName, true); Property p = properties[i]; p.scale = value; properties[i] = p; }
-
-		public void CopyPropertiesFromMaterial(Material source)
-		{
-			properties = new List<Property>(source.properties);
-		}
 	}
 }

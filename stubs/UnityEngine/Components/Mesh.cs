@@ -9,7 +9,7 @@ namespace UnityEngine
 		Vector2[] uvA = new Vector2[0];
 		Vector2[] uvB = new Vector2[0];
 		Color[] cols = new Color[0];
-		int[][] subMeshes = { new int[0] };
+		int[] tris = new int[0];
 		internal MeshFilter instanceOwner;
 		public Bounds bounds;
 
@@ -26,50 +26,22 @@ namespace UnityEngine
 		public Color[] colors { get { return Copy(cols); } set { cols = Copy(value); } }
 		public int vertexCount { get { return verts.Length; } }
 
-		public int subMeshCount
-		{
-			get { return subMeshes.Length; }
-			set
-			{
-				int[][] s = new int[value][];
-				for (int i = 0; i < value; i++) s[i] = i < subMeshes.Length ? subMeshes[i] : new int[0];
-				subMeshes = s;
-			}
-		}
-
 		public int[] triangles
 		{
-			get
-			{
-				int n = 0;
-				foreach (int[] s in subMeshes) n += s.Length;
-				int[] all = new int[n];
-				n = 0;
-				foreach (int[] s in subMeshes) { s.CopyTo(all, n); n += s.Length; }
-				return all;
-			}
+			get { return Copy(tris); }
 			set
 			{
 				if (!Valid(value)) return;
-				subMeshes = new int[][] { Copy(value) };
+				tris = Copy(value);
 				RecalculateBounds();
 			}
 		}
 
-		public int[] GetTriangles(int submesh) { return Copy(subMeshes[submesh]); }
-		public void SetTriangles(int[] triangles, int submesh)
+		bool Valid(int[] t)
 		{
-			if (!Valid(triangles)) return;
-			if (submesh >= subMeshes.Length) subMeshCount = submesh + 1;
-			subMeshes[submesh] = Copy(triangles);
-			RecalculateBounds();
-		}
-
-		bool Valid(int[] tris)
-		{
-			if (tris == null) return true;
-			if (tris.Length % 3 != 0) { Debug.LogError("Failed setting triangles. The number of supplied triangle indices must be a multiple of 3."); return false; }
-			foreach (int i in tris)
+			if (t == null) return true;
+			if (t.Length % 3 != 0) { Debug.LogError("Failed setting triangles. The number of supplied triangle indices must be a multiple of 3."); return false; }
+			foreach (int i in t)
 				if (i < 0 || i >= verts.Length) { Debug.LogError("Failed setting triangles. Some indices are referencing out of bounds vertices."); return false; }
 			return true;
 		}
@@ -79,7 +51,7 @@ namespace UnityEngine
 		{
 			verts = new Vector3[0]; norms = new Vector3[0]; tans = new Vector4[0];
 			uvA = new Vector2[0]; uvB = new Vector2[0]; cols = new Color[0];
-			subMeshes = new int[][] { new int[0] };
+			tris = new int[0];
 			bounds = new Bounds();
 		}
 
@@ -94,26 +66,23 @@ namespace UnityEngine
 		public void RecalculateNormals()
 		{
 			Vector3[] n = new Vector3[verts.Length];
-			foreach (int[] s in subMeshes)
-				for (int i = 0; i + 2 < s.Length; i += 3)
-				{
-					Vector3 a = verts[s[i]], b = verts[s[i + 1]], c = verts[s[i + 2]];
-					Vector3 face = Vector3.Cross(b - a, c - a);
-					n[s[i]] += face; n[s[i + 1]] += face; n[s[i + 2]] += face;
-				}
+			for (int i = 0; i + 2 < tris.Length; i += 3)
+			{
+				Vector3 a = verts[tris[i]], b = verts[tris[i + 1]], c = verts[tris[i + 2]];
+				Vector3 face = Vector3.Cross(b - a, c - a);
+				n[tris[i]] += face; n[tris[i + 1]] += face; n[tris[i + 2]] += face;
+			}
 			for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
 			norms = n;
 		}
 
 		public void Optimize() { }
-		public void MarkDynamic() { }
 
 		internal Mesh Duplicate()
 		{
 			Mesh m = new Mesh();
 			m.name = name + " Instance";
-			m.verts = verts; m.norms = norms; m.tans = tans; m.uvA = uvA; m.uvB = uvB; m.cols = cols;
-			m.subMeshes = (int[][])subMeshes.Clone();
+			m.verts = verts; m.norms = norms; m.tans = tans; m.uvA = uvA; m.uvB = uvB; m.cols = cols; m.tris = tris;
 			m.bounds = bounds;
 			return m;
 		}

@@ -6,15 +6,11 @@ namespace UnityEngine
 		public float duration = 5f;
 		public bool loop = true;
 		public bool playOnAwake = true;
-		public bool enableEmission = true;
 		public float emissionRate = 10f;
-		public float startDelay;
 		public float startLifetime = 5f;
-		public float startSpeed = 5f;
 		public float startSize = 1f;
 		public float startRotation;
 		public Color startColor = Color.white;
-		public float gravityModifier;
 		public float playbackSpeed = 1f;
 		public int maxParticles = 1000;
 		public int particleCount;
@@ -33,7 +29,6 @@ namespace UnityEngine
 			}
 		}
 		public bool isPaused { get { return paused; } }
-		public bool isStopped { get { return !isPlaying && !paused; } }
 
 		ParticleSystem[] Systems(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>() : new[] { this }; }
 
@@ -54,9 +49,6 @@ namespace UnityEngine
 		public void Pause(bool withChildren) { foreach (ParticleSystem p in Systems(withChildren)) if (p.playing) p.paused = true; }
 		public void Clear() { Clear(true); }
 		public void Clear(bool withChildren) { foreach (ParticleSystem p in Systems(withChildren)) p.particleCount = 0; }
-		public bool IsAlive() { return IsAlive(true); }
-		public bool IsAlive(bool withChildren) { foreach (ParticleSystem p in Systems(withChildren)) if (p.isPlaying || p.particleCount > 0) return true; return false; }
-		public void Simulate(float t, bool withChildren = true, bool restart = true) { }
 
 		public void Emit(int count) { particleCount = Mathf.Min(maxParticles, particleCount + count); }
 		public void Emit(Vector3 position, Vector3 velocity, float size, float lifetime, Color color) { Emit(1); }

@@ -6,9 +6,7 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool castShadows = true;
 		public bool receiveShadows = true;
-		public bool useLightProbes;
 		public Transform lightProbeAnchor;
-		public int sortingOrder;
 		Material[] shared = new Material[0];
 
 		public Material sharedMaterial

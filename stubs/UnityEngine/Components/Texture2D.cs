@@ -32,22 +32,6 @@ namespace UnityEngine
 
 		public Color GetPixel(int x, int y) { return w == 0 || h == 0 ? Color.clear : pixels[Wrap(y, h) * w + Wrap(x, w)]; }
 		public void SetPixel(int x, int y, Color color) { if (w > 0 && h > 0) pixels[Wrap(y, h) * w + Wrap(x, w)] = color; }
-		public Color GetPixelBilinear(float u, float v) { return GetPixel(Mathf.FloorToInt(u * w), Mathf.FloorToInt(v * h)); }
-
-		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-		{
-			Color[] block = new Color[blockWidth * blockHeight];
-			for (int j = 0; j < blockHeight; j++)
-				for (int i = 0; i < blockWidth; i++) block[j * blockWidth + i] = pixels[(y + j) * w + x + i];
-			return block;
-		}
-		public void SetPixels(Color[] colors) { SetPixels(0, 0, w, h, colors); }
-		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-		{
-			for (int j = 0; j < blockHeight; j++)
-				for (int i = 0; i < blockWidth; i++) pixels[(y + j) * w + x + i] = colors[j * blockWidth + i];
-		}
 
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }

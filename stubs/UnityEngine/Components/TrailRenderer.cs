@@ -6,6 +6,5 @@ namespace UnityEngine
 		public float time = 5f;
 		public float startWidth = 1f;
 		public float endWidth = 1f;
-		public bool autodestruct;
 	}
 }

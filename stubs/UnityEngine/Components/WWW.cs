@@ -11,7 +11,6 @@ namespace UnityEngine
 		public byte[] bytes = new byte[0];
 		public bool isDone { get { return true; } }
 		public float progress { get { return 1f; } }
-		public float uploadProgress { get { return 1f; } }
 		public int bytesDownloaded { get { return bytes.Length; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 
@@ -36,8 +35,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s); }
 		public void Dispose() { }
 	}
 }

@@ -6,10 +6,8 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static string loadedLevelName { get; internal set; }
-		public static int loadedLevel { get { return Runtime.SceneIndex(loadedLevelName); } }
 		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
 		public static bool genuineCheckAvailable { get { return true; } }
 		public static bool genuine { get { return false; } }
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;

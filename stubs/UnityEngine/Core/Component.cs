@@ -23,7 +23,6 @@ namespace UnityEngine
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return owner.GetComponentsInChildren(type, includeInactive); }
 		public T GetComponentInParent<T>() where T : class { return owner.GetComponentInParent<T>(); }
 		public T[] GetComponentsInParent<T>(bool includeInactive = false) where T : class { return owner.GetComponentsInParent<T>(includeInactive); }
-		public bool CompareTag(string t) { return owner.CompareTag(t); }
 
 		public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { owner.SendMessage(method, value, options); }
 		public void SendMessage(string method, SendMessageOptions options) { owner.SendMessage(method, null, options); }
@@ -38,7 +37,6 @@ namespace UnityEngine
 		public Light light { get { return owner.light; } }
 		public Animation animation { get { return owner.animation; } }
 		public AudioSource audio { get { return owner.audio; } }
-		public ParticleSystem particleSystem { get { return owner.particleSystem; } }
 	}
 
 	public class Behaviour : Component

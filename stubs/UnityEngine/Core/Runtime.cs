@@ -25,7 +25,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, MethodInfo[]> methodCache = new Dictionary<string, MethodInfo[]>();
 		static float fixedAccumulator;
 
-		class Invocation { public MonoBehaviour owner; public string method; public float due, repeat; }
+		class Invocation { public MonoBehaviour owner; public string method; public float due; }
 		class SceneLoad { public string name; public bool additive; public AsyncOperation op; public int frame; }
 		sealed class NextFrame { public int frame; }
 		sealed class Until { public float time; }
@@ -39,7 +39,6 @@ namespace UnityEngine
 		}
 		public static bool HasScene(string name) { return scenes.ContainsKey(name); }
 		internal static string SceneName(int index) { return index >= 0 && index < sceneOrder.Count ? sceneOrder[index] : null; }
-		internal static int SceneIndex(string name) { return sceneOrder.IndexOf(name); }
 
 		/// A prefab template: never awake, never found, copied by Instantiate.
 		public static GameObject Prefab(string name)
@@ -82,7 +81,6 @@ namespace UnityEngine
 				foreach (GameObject go in GameObject.all.ToList())
 					if (!go.destroyed && go.transform.parent == null && !go.keepOnLoad && !go.prefab) DestroyNow(go);
 				Application.loadedLevelName = load.name;
-				Time.levelLoadTime = Time.time;
 			}
 			BeginBuild();
 			try { build(); }
@@ -246,8 +244,8 @@ namespace UnityEngine
 			foreach (Invocation inv in invokes.ToList())
 			{
 				if (inv.due > Time.time || !invokes.Contains(inv)) continue;
-				if (inv.repeat >= 0f) inv.due += Mathf.Max(inv.repeat, 0.0001f); else invokes.Remove(inv);
-				if (inv.owner) Call(inv.owner, inv.method, null); else invokes.Remove(inv);
+				invokes.Remove(inv);
+				if (inv.owner) Call(inv.owner, inv.method, null);
 			}
 			Resume(Ready);
 			Each("LateUpdate", true);
@@ -416,17 +414,13 @@ namespace UnityEngine
 		}
 
 		// Invoke.
-		internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float delay)
 		{
-			invokes.Add(new Invocation { owner = owner, method = method, due = Time.time + delay, repeat = repeat });
+			invokes.Add(new Invocation { owner = owner, method = method, due = Time.time + delay });
 		}
 		internal static void CancelInvoke(MonoBehaviour owner, string method)
 		{
 			invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return invokes.Any(i => i.owner == (object)owner && i.method == method);
 		}
 
 		// Instantiate: the hierarchy is copied, references into it point at the copies.
@@ -494,7 +488,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					bool own = allFields || type.Assembly == typeof(Runtime).Assembly;
-					bool serialized = (f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), false);
+					bool serialized = (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false)) || f.IsDefined(typeof(SerializeField), false);
 					if (f.IsInitOnly || (!own && !serialized) || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					f.SetValue(target, Remap(f.GetValue(source), map));
 				}

@@ -58,14 +58,6 @@ namespace UnityEngine
             return i;
         }
 
-        public int MoveKey(int index, Keyframe key)
-        {
-            m_Keys.RemoveAt(index);
-            return AddKey(key);
-        }
-
-        public void RemoveKey(int index) { m_Keys.RemoveAt(index); }
-
         // Hermite between keys using their tangents; clamped outside the key range.
         public float Evaluate(float time)
         {

@@ -10,8 +10,6 @@ namespace UnityEngine
         public Rect(float left, float top, float width, float height) { x = left; y = top; this.width = width; this.height = height; }
         public Rect(Rect source) { x = source.x; y = source.y; width = source.width; height = source.height; }
 
-        public static Rect MinMaxRect(float left, float top, float right, float bottom) { return new Rect(left, top, right - left, bottom - top); }
-
         public void Set(float left, float top, float width, float height) { x = left; y = top; this.width = width; this.height = height; }
 
         public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
@@ -25,7 +23,6 @@ namespace UnityEngine
 
         public bool Contains(Vector2 point) { return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax; }
         public bool Contains(Vector3 point) { return Contains(new Vector2(point.x, point.y)); }
-        public bool Overlaps(Rect other) { return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax; }
 
         public static bool operator ==(Rect a, Rect b) { return a.x == b.x && a.y == b.y && a.width == b.width && a.height == b.height; }
         public static bool operator !=(Rect a, Rect b) { return !(a == b); }

@@ -5,7 +5,6 @@ namespace UnityEngine
 	{
 		public ContactPoint[] contacts = new ContactPoint[0];
 		public Collider collider;
-		public Vector3 relativeVelocity;
 		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }

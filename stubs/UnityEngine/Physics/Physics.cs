@@ -11,15 +11,9 @@ namespace UnityEngine
 
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
-		static readonly int[] ignoredLayers = new int[32];
 		static Dictionary<long, Collider[]> touching = new Dictionary<long, Collider[]>();
 
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-		{
-			if (ignore) { ignoredLayers[layer1] |= 1 << layer2; ignoredLayers[layer2] |= 1 << layer1; }
-			else { ignoredLayers[layer1] &= ~(1 << layer2); ignoredLayers[layer2] &= ~(1 << layer1); }
-		}
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return (ignoredLayers[layer1] & (1 << layer2)) != 0; }
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return false; }
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
@@ -67,7 +61,6 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			gravity = new Vector3(0f, -9.81f, 0f);
-			System.Array.Clear(ignoredLayers, 0, ignoredLayers.Length);
 			touching.Clear();
 		}
 
@@ -103,7 +96,7 @@ namespace UnityEngine
 					if (j == i || (bodies[j] != null && j < i) || ReferenceEquals(bodies[i], bodies[j])) continue;
 					Collider a = colliders[i], b = colliders[j];
 					if (!a.isTrigger && !b.isTrigger) continue;
-					if (GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer) || !Overlap(a, b)) continue;
+					if (!Overlap(a, b)) continue;
 					if (a.GetInstanceID() > b.GetInstanceID()) { Collider t = a; a = b; b = t; }
 					now[((long)a.GetInstanceID() << 32) | (uint)b.GetInstanceID()] = new[] { a, b };
 				}

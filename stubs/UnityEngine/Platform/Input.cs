@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input (Unity 4 engine): keys, buttons, axes, mouse, acceleration and touches as the host sets them; EndFrame clears the Down/Up edges.
+// Stand-in for UnityEngine.Input (Unity 4 engine): keys, acceleration and touches as the host sets them; EndFrame clears the Down edges.
 using System;
 using System.Collections.Generic;
 
@@ -6,33 +6,23 @@ namespace UnityEngine
 {
 	public static class Input
 	{
-		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
-		static readonly HashSet<string> buttons = new HashSet<string>(), buttonsDown = new HashSet<string>(), buttonsUp = new HashSet<string>();
-		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
 		static readonly List<Touch> touchList = new List<Touch>();
 
 		public static Vector3 acceleration { get; set; }
-		public static Vector3 mousePosition { get; set; }
-		public static bool multiTouchEnabled { get; set; }
 
 		// Host side.
 		public static void SetKey(KeyCode key, bool pressed)
 		{
 			if (pressed) { if (keys.Add(key)) keysDown.Add(key); }
-			else if (keys.Remove(key)) keysUp.Add(key);
+			else keys.Remove(key);
 		}
-		public static void SetButton(string name, bool pressed)
-		{
-			if (pressed) { if (buttons.Add(name)) buttonsDown.Add(name); }
-			else if (buttons.Remove(name)) buttonsUp.Add(name);
-		}
-		public static void SetAxis(string name, float value) { axes[name] = value; }
 		public static void SetTouches(params Touch[] touches) { touchList.Clear(); touchList.AddRange(touches); }
 
 		// After each frame: edges end, began and moved touches become stationary, ended and cancelled ones go.
 		public static void EndFrame()
 		{
-			keysDown.Clear(); keysUp.Clear(); buttonsDown.Clear(); buttonsUp.Clear();
+			keysDown.Clear();
 			touchList.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
 			for (int i = 0; i < touchList.Count; i++)
 				touchList[i] = new Touch(touchList[i].fingerId, touchList[i].position, TouchPhase.Stationary);
@@ -40,35 +30,17 @@ namespace UnityEngine
 
 		public static void ResetInputAxes()
 		{
-			keys.Clear(); keysDown.Clear(); keysUp.Clear(); buttons.Clear(); buttonsDown.Clear(); buttonsUp.Clear();
-			axes.Clear(); touchList.Clear();
+			keys.Clear(); keysDown.Clear(); touchList.Clear();
 			acceleration = Vector3.zero;
 		}
 
 		// Game side.
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 		public static bool GetKey(string name) { return keys.Contains(ToKeyCode(name)); }
 		public static bool GetKeyDown(string name) { return keysDown.Contains(ToKeyCode(name)); }
-		public static bool GetKeyUp(string name) { return keysUp.Contains(ToKeyCode(name)); }
-		public static bool anyKey { get { return keys.Count > 0 || buttons.Count > 0; } }
-		public static bool anyKeyDown { get { return keysDown.Count > 0 || buttonsDown.Count > 0; } }
 
-		public static bool GetButton(string name) { return buttons.Contains(name); }
-		public static bool GetButtonDown(string name) { return buttonsDown.Contains(name); }
-		public static bool GetButtonUp(string name) { return buttonsUp.Contains(name); }
-
-		public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0f; }
-		public static float GetAxisRaw(string name) { return GetAxis(name); }
-
-		public static bool GetMouseButton(int button) { return keys.Contains(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonDown(int button) { return keysDown.Contains(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return keysUp.Contains(KeyCode.Mouse0 + button); }
-
-		public static int touchCount { get { return touchList.Count; } }
 		public static Touch[] touches { get { return touchList.ToArray(); } }
-		public static Touch GetTouch(int index) { return touchList[index]; }
 
 		// Unity's key names: "a", "1", "up", "left shift", "[1]", "joystick button 0", "joystick 1 button 0", "mouse 0"...
 		static KeyCode ToKeyCode(string name)
