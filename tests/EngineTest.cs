@@ -9,7 +9,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// Each test starts on an empty engine with fresh PlayerPrefs in a temporary file.
+/// Each test starts on an empty engine with fresh PlayerPrefs in a temporary file and a seeded Random.
 public abstract class EngineTest : IDisposable
 {
 	protected readonly StringWriter log = new StringWriter();
@@ -20,6 +20,7 @@ public abstract class EngineTest : IDisposable
 		GameAssets.Reset();
 		ResetGameStatics();
 		Input.ResetInputAxes();
+		UnityEngine.Random.seed = 1;
 		Runtime.Out = log;
 		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
 	}
