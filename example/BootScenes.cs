@@ -169,7 +169,7 @@ public static class BootScenes
 		options.twitterConnected = Check(menu, "Twitter", "Twitter");
 		options.languageButton = Button(menu.transform, "Language", menu, "OnClick_ChangeLanguage", "Language").AddComponent<ControlButton>();
 		Button(menu.transform, "RestorePurchases", menu, "OnClick_RestorePurchases", "Restore Purchases");
-		Button(menu.transform, "Close", menu, "OnClickClose", "Close");
+		HardwareBack(Button(menu.transform, "Close", menu, "OnClickClose", "Close"));
 		return menu.GetComponent<UIMenuController>();
 	}
 
@@ -183,7 +183,7 @@ public static class BootScenes
 		{
 			Check(menu, language, language).gameObject.AddComponent<LanguageButton>().languageId = language;
 		}
-		Button(menu.transform, "Close", menu, "OnClick_Close", "Close");
+		HardwareBack(Button(menu.transform, "Close", menu, "OnClick_Close", "Close"));
 		return menu.GetComponent<UIMenuController>();
 	}
 
@@ -199,7 +199,7 @@ public static class BootScenes
 	{
 		GameObject menu = Menu(root, "CreditsMenu", MenuType.Credits, "Credits");
 		Label(menu.transform, "Thanks", "Thanks for playing");
-		Button(menu.transform, "Close", null, null, "Close").AddComponent<UIBackButton>().target = UIMenuRoot.UIMenuRootType.Global;
+		HardwareBack(Button(menu.transform, "Close", null, null, "Close")).AddComponent<UIBackButton>().target = UIMenuRoot.UIMenuRootType.Global;
 		return menu.GetComponent<UIMenuController>();
 	}
 

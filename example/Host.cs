@@ -40,7 +40,8 @@ public static class Host
 				Runtime.Step(FrameTime);
 				break;
 			case "tilt":
-				Input.acceleration = new Vector3(Number(words[1]), Input.acceleration.y, Input.acceleration.z);
+				// The game plays in landscape: tilting right lowers the device's y axis (see TiltController).
+				Input.acceleration = new Vector3(Input.acceleration.x, -Number(words[1]), Input.acceleration.z);
 				break;
 			case "click":
 			case "press":

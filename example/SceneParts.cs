@@ -56,6 +56,15 @@ public static class SceneParts
 		return button;
 	}
 
+	// The hardware back clicks the button.
+	public static GameObject HardwareBack(GameObject button)
+	{
+		UIInputEvent back = button.AddComponent<UIInputEvent>();
+		back.input = ControlInput.Back;
+		back.method = "OnClick";
+		return button;
+	}
+
 	// A quarter-second fade in and out (on a panel of its own unless the object is a widget).
 	public static TweenToggle Fade(GameObject go, bool disableOnHide = true)
 	{

@@ -88,11 +88,7 @@ public static class TitleScenes
 	// The Title back button; the hardware back clicks it.
 	static void BackButton(Transform menu)
 	{
-		var go = Button(menu, "Back", null, null, "Back");
-		go.AddComponent<UIBackButton>().target = UIMenuRoot.UIMenuRootType.Title;
-		var hardware = go.AddComponent<UIInputEvent>();
-		hardware.input = ControlInput.Back;
-		hardware.method = "OnClick";
+		HardwareBack(Button(menu, "Back", null, null, "Back")).AddComponent<UIBackButton>().target = UIMenuRoot.UIMenuRootType.Title;
 	}
 
 	// The title scene.
@@ -143,11 +139,10 @@ public static class TitleScenes
 		var go = Menu(MenuType.Landing, MenuType.Landing);
 		var t = go.transform;
 		go.AddComponent<LandingUIController>();
-		var play = Button(t, "Play", null, null);
+		var play = Button(t, "Play", go, "OnLeague", "Play");
 		var playButton = play.AddComponent<LandingPlayButton>();
 		playButton.leagueName = Label(play.transform, "LeagueName");
 		playButton.eventName = Label(play.transform, "EventName");
-		Button(t, "League", go, "OnLeague", "Play");
 		Button(t, "Options", go, "OnOptions", "Options");
 		Button(t, "Credits", go, "OnCredits", "Credits");
 		Button(t, "MoreGames", go, "OnMoreGames", "More Games");

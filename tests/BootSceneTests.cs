@@ -21,9 +21,9 @@ public class BootSceneTests : EngineTest
 		Assert.True(ProfileManager.isVehicleClassUnlocked(league.vehicleClass));
 		Assert.False(ProfileManager.isLeagueUnlocked(GameAssets.Get<League>("League2")));
 		Assert.Equal("league1", PlayerPrefs.GetString("ACTIVE_LEAGUE"));
-		Assert.True(UIMenuRoot.isLoaded(UIMenuRoot.UIMenuRootType.Global));
 
 		Frames(8f);
+		Assert.True(UIMenuRoot.isLoaded(UIMenuRoot.UIMenuRootType.Global));
 		Assert.Equal("TitleRoot", Application.loadedLevelName);
 		Assert.NotNull(UIMenuRoot.Global.FindMenu(MenuType.Options));
 		Assert.NotNull(DialogManager.Instance);

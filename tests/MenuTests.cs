@@ -18,7 +18,7 @@ public class MenuTests : EngineTest
 		BootToTitle();
 		ProfileManager.CompleteEvent(League1, League1.events[0], race);
 		ProfileManager.CompleteEvent(League1, League1.events[1], timeTrial);
-		Click("Landing/League");
+		Click("Landing/Play");
 		Click("LeagueSelect/Play");
 		RunUntil(() => UnityEngine.Object.FindObjectOfType<LeagueMapController>() != null);
 		foreach (string move in moves) Click("MapCard/" + move);

@@ -145,6 +145,23 @@ public class RaceSceneTests : EngineTest
 	}
 
 	[Fact]
+	public void TheHostsTiltCommandSteersThePlayerInTiltMode()
+	{
+		OptionsManager.SetControlMode(ControlMode.Tilt);
+		Racer player = StartRace("League1TimeTrial").Player;
+		Frames(2f);
+		Func<float> turn = () => Mathf.Repeat(player.engine.rotationNormal + 0.5f, 1f);
+		float start = turn();
+		Host.Command("tilt 0.8");
+		Frames(1f);
+		float right = turn();
+		Assert.True(right > start + 0.01f);
+		Host.Command("tilt -0.8");
+		Frames(2f);
+		Assert.True(turn() < right - 0.01f);
+	}
+
+	[Fact]
 	public void ACoinOnTheTrackIsCollectedByThePlayer()
 	{
 		RaceController race = StartRace("League1TimeTrial");
@@ -179,6 +196,9 @@ public class RaceSceneTests : EngineTest
 		Vector3 position = race.Player.transform.position;
 		Frames(1f);
 		Assert.Equal(position, race.Player.transform.position);
+		Click("PauseMenu/Options");
+		PressHardwareBack();
+		Assert.Equal(MenuType.Pause, UIMenuRoot.Global.activeMenu.type);
 
 		UICamera.Click(Host.Find("PauseMenu/Resume"));
 		Frames(1f);

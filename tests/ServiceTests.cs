@@ -15,7 +15,7 @@ public class ServiceTests : EngineTest
 
 	static void OpenMap()
 	{
-		Click("Landing/League");
+		Click("Landing/Play");
 		Click("LeagueSelect/Play");
 		RunUntil(() => Active("Details/Action"));
 	}
@@ -325,7 +325,7 @@ public class ServiceTests : EngineTest
 	public void AnalyticsReportTheGenuineCheckMenusAdsAndRaces()
 	{
 		BootToTitle();
-		Click("Landing/League");
+		Click("Landing/Play");
 		Click("LeagueSelect/Back");
 		Assert.Contains("[analytics] design genuine:failed", log.ToString());
 		Assert.Contains("[analytics] design LoadMenu:LeagueSelect 1", log.ToString());

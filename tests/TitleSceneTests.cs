@@ -11,7 +11,7 @@ public class TitleSceneTests : EngineTest
 
 	static void OpenMap()
 	{
-		Click("Landing/League");
+		Click("Landing/Play");
 		Click("LeagueSelect/Play");
 		RunUntil(() => MapOf(League1) != null);
 	}
@@ -45,10 +45,28 @@ public class TitleSceneTests : EngineTest
 	}
 
 	[Fact]
+	public void TheHardwareBackClosesEachGlobalMenuToTheMenuBelow()
+	{
+		BootToTitle();
+		foreach (string menu in new[] { "Options", "Credits" })
+		{
+			Click("Landing/" + menu);
+			PressHardwareBack();
+			Assert.False(UIMenuRoot.Global.isOpen);
+			Assert.False(DialogManager.isOpen);
+			Assert.Equal(MenuType.Landing, Active);
+		}
+		Click("Landing/Options");
+		Click("OptionsMenu/Language");
+		PressHardwareBack();
+		Assert.Equal(MenuType.Options, UIMenuRoot.Global.activeMenu.type);
+	}
+
+	[Fact]
 	public void LeagueSelectStepsThroughLeaguesAndALockedOneDoesNotOpen()
 	{
 		BootToTitle();
-		Click("Landing/League");
+		Click("Landing/Play");
 		Assert.Equal("Bronze League", Text("LeagueSelect/TitleBar/Title"));
 		Assert.Equal("0/9", Text("Stats/StarTally"));
 

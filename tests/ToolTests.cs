@@ -318,7 +318,7 @@ public class ToolTests : EngineTest
 		BootToTitle();
 		League league = GameAssets.Get<League>("League1");
 		ProfileManager.CompleteEvent(league, league.events[0], EventResultType.OneStar);
-		UICamera.Click(Host.Find("Landing/League"));
+		UICamera.Click(Host.Find("Landing/Play"));
 		Frames(1f);
 		UICamera.Click(Host.Find("LeagueSelect/Play"));
 		RunUntil(() => UnityEngine.Object.FindObjectOfType<LeagueMapController>() != null);

@@ -13,6 +13,7 @@ namespace UnityEngine
 		public static TextWriter Out = Console.Out;
 		public static bool quitRequested;
 		internal static int building;
+		static bool loading; // a load asked for while a scene is built and woken waits for the frame's end
 		internal static bool inFrame;
 		internal static readonly List<Object> pendingDestroy = new List<Object>();
 		static readonly List<KeyValuePair<float, Object>> timedDestroy = new List<KeyValuePair<float, Object>>();
@@ -62,7 +63,7 @@ namespace UnityEngine
 		internal static AsyncOperation RequestLoad(string name, bool additive, bool async)
 		{
 			var load = new SceneLoad { name = name, additive = additive, op = new AsyncOperation(), frame = async ? Time.frameCount + 1 : Time.frameCount };
-			if (inFrame || async) pendingLoads.Add(load);
+			if (inFrame || async || loading) pendingLoads.Add(load);
 			else LoadNow(load);
 			return load.op;
 		}
@@ -82,9 +83,10 @@ namespace UnityEngine
 					if (!go.destroyed && go.transform.parent == null && !go.keepOnLoad && !go.prefab) DestroyNow(go);
 				Application.loadedLevelName = load.name;
 			}
+			loading = true;
 			BeginBuild();
 			try { build(); }
-			finally { EndBuild(); }
+			finally { EndBuild(); loading = false; }
 			load.op.finished = true;
 		}
 
