@@ -17,6 +17,10 @@ public static class GameAssets
 			assets = AssetFile.Load(Path.Combine(AppContext.BaseDirectory, "Data", "GameData.json"),
 				name => name.StartsWith("prefab:") ? Prefabs.Get(name.Substring(7)) : null);
 			Prefabs.LinkVehicles();
+			// The Play console holds each board's order: the events' time boards keep the lower score.
+			foreach (League league in Settings.leagues)
+				foreach (AbstractEvent e in league.events)
+					if (e.leaderboardOrder == LeaderboardOrder.Lowest) PlayGameServices.lowerIsBetter.Add(e.leaderboardId);
 		}
 		return (T)assets[id];
 	}

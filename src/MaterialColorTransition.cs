@@ -68,7 +68,7 @@ public class MaterialColorTransition : BaseTransition {
 		{
 			foreach(Material m in r.materials)
 			{
-				if(m.HasProperty(this.name))
+				if(m.HasProperty("_Color"))
 				{
 					m.color = color;
 				}

@@ -217,8 +217,8 @@ public class SoidArc : TrackSurface {
 
 		float radius = rf(t);
 		Vector3 position = curve.Position(t);
-		Vector3 forward = curve.Direction(t);
-		Quaternion rotation = Quaternion.LookRotation(forward, GetUpVector(t));
+		Vector3 forward = normalDirection.Apply(curve.Direction(t));
+		Quaternion rotation = Quaternion.LookRotation(curve.Direction(t), GetUpVector(t));
 
 		// Cap UVs are centred at (0.5,0.5) with radius 0.5, so the ring fills the UV square.
 		Vector2 UVOffset = Vector2.one * 0.5f;
@@ -239,7 +239,7 @@ public class SoidArc : TrackSurface {
 					break;
 				case UVChannels.First:
 					//  Unwrap around center of cap to cover entire UV rectangle
-					cross.Add( new Vertex(p, forward, uv) );
+					cross.Add( new Vertex(p, forward, uvMap[0].MapToRect(uv)) );
 					break;
 				case UVChannels.FirstAndSecond:
 					//  Unwrap around center of cap to cover entire UV rectangle

@@ -182,6 +182,15 @@ public class ServiceTests : EngineTest
 		Assert.False(isNew);
 		Assert.Equal(83.5f, ProfileManager.GetEventHighscore(League1, Race));
 		Assert.Equal(83.5f, boards.GetLeaderboard(League1, Race).entries["local-player"].value);
+		boards.Show(Race);
+		Assert.Contains("[gpg] leaderboard leaderboard_league1_race shown: Player 83500", log.ToString());
+
+		// A distance board keeps the longer run.
+		AbstractEvent extension = GameAssets.Get<AbstractEvent>("League1TimeExtension");
+		boards.Submit(new EventResult { league = League1, leagueEvent = extension, leaderboardValue = 2345.67f }, out isNew);
+		boards.Submit(new EventResult { league = League1, leagueEvent = extension, leaderboardValue = 2000f }, out isNew);
+		boards.Show(extension);
+		Assert.Contains("[gpg] leaderboard leaderboard_league1_timeextension shown: Player 234567", log.ToString());
 	}
 
 	[Fact]

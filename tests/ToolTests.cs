@@ -102,6 +102,7 @@ public class ToolTests : EngineTest
 		Assert.Equal(XMLNodeType.Text, gate.Children[0].type);
 		Assert.Equal("Canyon Run", title.value);
 		Assert.Null(title.Children);
+		Assert.Contains("\t<event>\n\t\tCanyon Run\n\t</event>\n", league.ToXMLString(true));
 		Assert.Throws<NullReferenceException>(() => new XMLText("nested", title));
 	}
 
@@ -159,6 +160,8 @@ public class ToolTests : EngineTest
 		colour.curve = linear;
 		colour.SetColors(Color.clear, Color.white);
 		colour.renderers = new Renderer[] { renderer };
+		colour.useDefaultColorProperty = true;
+		colour.propertyName = "_TintColor";
 		var intensity = glow.AddComponent<MaterialFloatTransition>();
 		intensity.curve = linear;
 		intensity.propertyName = "_Intensity";

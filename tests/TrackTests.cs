@@ -89,6 +89,14 @@ public class TrackTests : EngineTest
 			Vector3 v = solidMesh.vertices[i];
 			Assert.True(Vector3.Dot(solidMesh.normals[i], new Vector3(v.x, v.y, 0)) > 0f);
 		}
+		// Capped, each cap faces out along its normals and the start cap's uv fills its rect.
+		solid.capStart = solid.capEnd = true;
+		solid.uvCapStart = new UVMap(new UVData(true, new Rect(0.5f, 0, 0.5f, 1)));
+		solid.uvCapEnd = new UVMap(new UVData(true));
+		Mesh capped = solid.GenerateMesh();
+		AssertWindingMatchesNormals(capped);
+		for (int i = 0; i < capped.vertices.Length; i++)
+			if (capped.normals[i].z < -0.5f) Assert.InRange(capped.uv[i].x, 0.5f, 1f);
 
 		var tunnel = new SurfaceTunnel { curve = curve, startRotation = Quaternion.identity, endRotation = Quaternion.identity, sizeStart = 3, sizeEnd = 3, uv = new UVMap(new UVData(true)) };
 		Mesh tunnelMesh = tunnel.GenerateMesh();

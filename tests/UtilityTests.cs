@@ -44,10 +44,11 @@ public class UtilityTests : EngineTest
 	{
 		var manager = new GameObject("Performance").AddComponent<PerformanceManager>();
 		manager.shaders = new Shader[0];
+		manager.shaderLODStepSize = 50;
 		Runtime.Step(0.01f);
 		Assert.Equal(200, Shader.globalMaximumLOD);
 		Runtime.Run(2.5f, 0.1f);
-		Assert.Equal(100, Shader.globalMaximumLOD);
+		Assert.Equal(150, Shader.globalMaximumLOD);
 		Runtime.Run(6f, 0.1f);
 		Assert.Equal(100, Shader.globalMaximumLOD);
 	}

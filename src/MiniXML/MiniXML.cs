@@ -114,11 +114,11 @@ namespace MiniXML
 		}
 
 		/// <summary>
-		/// Text nodes write nothing, so they never appear in an element's output.
+		/// Writes the text on its own line at its depth's indentation.
 		/// </summary>
 		internal override void ToXMLString(ref string output, int depth = 0)
 		{
-			// Do nothing since there are no childern
+			output += new string('\t', depth) + this.valueString + "\n";
 		}
 	}
 

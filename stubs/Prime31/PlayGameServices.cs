@@ -1,12 +1,15 @@
-// Stand-in for Prime31's PlayGameServices: signs in a local player, keeps the scores and achievements sent to it in memory and answers score loads from them; no images load and no UI is shown.
+// Stand-in for Prime31's PlayGameServices: signs in a local player, keeps the best score sent to each board (by the order the host sets, as the Play console holds it) and the achievements in memory and answers score loads from them; no images load and no UI is shown.
 using System.Collections.Generic;
 
 public static class PlayGameServices
 {
+	// The boards where a lower score is better (times), as the host sets them from the game's data; any other keeps the higher.
+	public static readonly HashSet<string> lowerIsBetter = new HashSet<string>();
+
 	class Session
 	{
 		public GPGPlayerInfo player;
-		// The latest score submitted to each leaderboard.
+		// The best score submitted to each leaderboard.
 		public readonly Dictionary<string, long> scores = new Dictionary<string, long>();
 		public readonly List<string> achievements = new List<string>();
 	}
@@ -53,7 +56,9 @@ public static class PlayGameServices
 			PluginHost.Report("[gpg] score " + score + " for " + leaderboardId + " not submitted (not signed in)");
 			return;
 		}
-		session.scores[leaderboardId] = score;
+		long best;
+		if (!session.scores.TryGetValue(leaderboardId, out best) || (lowerIsBetter.Contains(leaderboardId) ? score < best : score > best))
+			session.scores[leaderboardId] = score;
 		PluginHost.Report("[gpg] score " + score + " submitted to " + leaderboardId);
 	}
 
