@@ -179,7 +179,7 @@ public static class BootScenes
 		menu.AddComponent<LanguageUIController>();
 		foreach (string language in new[] { LanguageId.Engligh, LanguageId.Spanish, LanguageId.German, LanguageId.French, LanguageId.Italian,
 			LanguageId.Japanese, LanguageId.Korean, LanguageId.TraditionalChinese, LanguageId.SimplifiedChinese, LanguageId.Brazilian,
-			LanguageId.Portuguese, LanguageId.Turkish })
+			LanguageId.Portuguese, LanguageId.Russian, LanguageId.Turkish })
 		{
 			Check(menu, language, language).gameObject.AddComponent<LanguageButton>().languageId = language;
 		}

@@ -45,6 +45,7 @@ public class EventNode : NodeBehaviour {
 			var replayLeague = league;
 			Dialogs.ReplayRace(() => {
 				ProfileManager.SetReplayConfirm(replayLeague, leagueEvent);
+				AnalyticsController.Instance.ReplayEvent(replayLeague, leagueEvent);
 				TitleUI.PlaneSelect(leagueEvent);
 			});
 		} else {

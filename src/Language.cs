@@ -17,7 +17,7 @@ public static class LanguageId
 	public static readonly string SimplifiedChinese = "Simplified Chinese";
 	public static readonly string Brazilian = "Brazilian";
 	public static readonly string Portuguese = "Portuguese";
-	public static readonly string Russian = "French";
+	public static readonly string Russian = "Russian";
 	public static readonly string Turkish = "Turkish";
 }
 

@@ -59,6 +59,7 @@ public class LeagueNodeDetailsController : MonoBehaviour {
         localScore.gameObject.SetActive(false);
         onlineScore.gameObject.SetActive(false);
         leaderboardButton.SetActive(false);
+        shareButton.SetActive(false);
 
 		// Throws if no node has been set yet, so SetNode must come first.
 		currentNode.SetDetails(this);

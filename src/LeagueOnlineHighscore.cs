@@ -145,7 +145,7 @@ public class LeagueOnlineHighscore : MonoBehaviour {
 			}
 
 			// The localised text takes the name at {0} and the formatted score at {1}.
-			text.text = string.Format(ServiceManager.Localise(LanguageKeys.NotKingHighscoreDialog), name, activeEvent.FormatScore(friendValue));
+			text.text = friendHasHighscore ? string.Format(ServiceManager.Localise(LanguageKeys.NotKingHighscoreDialog), name, activeEvent.FormatScore(friendValue)) : string.Empty;
 		}
 	}
 }

@@ -49,6 +49,13 @@ public class PlaneCarrossel : MonoBehaviour {
 		content.localPosition = TargetPosition();
 	}
 
+	/// <summary>
+	/// Dresses the focused vehicle's model in this skin.
+	/// </summary>
+	public void ShowSkin(Vehicle.Skin skin) {
+		previews[index].GetComponentInChildren<VehicleModelController>().SetLeagueMapContext(skin);
+	}
+
 	public bool MoveTo(int focusIndex) {
 		if (focusIndex < 0 || focusIndex >= previews.Count || focusIndex == index) {
 			return false;

@@ -93,6 +93,7 @@ public class PlaneSelectController : MonoBehaviour {
 		if (skin != null) {
 			bool skinOwned = ProfileManager.isSkinUnlocked(vehicle, skin);
 			skinName.text = skin.name;
+			carrossel.ShowSkin(skin);
 			skinBuyButton.SetActive(owned && !skinOwned);
 			skinPrice.value = skin.price.value;
 		} else {

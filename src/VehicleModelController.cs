@@ -45,16 +45,16 @@ public class VehicleModelController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A menu preview: the profile's current skin, no collisions, and the contrails at the hangar
-	/// opacity.
+	/// A menu preview: the given skin or else the profile's current one, no collisions, and the
+	/// contrails at the hangar opacity.
 	/// </summary>
-	public void SetLeagueMapContext()
+	public void SetLeagueMapContext(Vehicle.Skin skin = null)
 	{
 		if (vehicleCollider != null)
 		{
 			vehicleCollider.enabled = false;
 		}
-		ApplySkin(ProfileManager.GetCurrentSkin(vehicle));
+		ApplySkin(skin ?? ProfileManager.GetCurrentSkin(vehicle));
 		foreach (VehicleContrailController contrail in contrailControllers)
 		{
 			contrail.SetTrailAlpha(ServiceManager.Settings.contrailHangarOpacity);

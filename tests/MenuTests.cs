@@ -18,6 +18,8 @@ public class MenuTests : EngineTest
 		BootToTitle();
 		ProfileManager.CompleteEvent(League1, League1.events[0], race);
 		ProfileManager.CompleteEvent(League1, League1.events[1], timeTrial);
+		// The time trial, passed on the way to the chest and the gate, holds the crown and so shows the share buttons.
+		ProfileManager.SetEventHighscore(League1, League1.events[1], 60f);
 		Click("Landing/League");
 		Click("LeagueSelect/Play");
 		RunUntil(() => UnityEngine.Object.FindObjectOfType<LeagueMapController>() != null);
@@ -31,6 +33,7 @@ public class MenuTests : EngineTest
 		Reward chest = GameAssets.Get<Reward>("RewardLeague1Chest");
 		Assert.Equal(chest.rewardId, CurrentNode.id);
 		Assert.Equal("Bonus Unclaimed", Text("Details/Title"));
+		Assert.Null(Host.Find("Details/Share"));
 		int coins = ProfileManager.GetSoftCurrency();
 
 		Click("Details/Action");
@@ -52,6 +55,7 @@ public class MenuTests : EngineTest
 		// A lost time trial is complete without stars: it unlocks the gate, but one star is short of its cost.
 		OpenMapAt(EventResultType.OneStar, EventResultType.Runnerup, "Right", "Right");
 		Assert.Equal("league1_gate", CurrentNode.id);
+		Assert.Null(Host.Find("Details/Share"));
 		Click("Details/Action");
 		Assert.StartsWith("You only have 1 stars and need 2", DialogManager.Instance.textLabel.text);
 		Assert.True(CurrentNode.notAllowedTween.isShown);
@@ -114,14 +118,15 @@ public class MenuTests : EngineTest
 		Click("OptionsMenu/Language");
 		Assert.True(Host.Find("LanguageMenu/English").GetComponent<UIToggle>().value);
 
-		Click("LanguageMenu/Spanish");
-		Assert.Equal(LanguageId.Spanish, OptionsManager.GetLanguage());
-		Assert.Equal("Sí", ServiceManager.Localise("Yes"));
+		Click("LanguageMenu/Russian");
+		Assert.Equal("Russian", OptionsManager.GetLanguage());
+		Assert.Equal("Да", ServiceManager.Localise("Yes"));
+		Assert.Equal("ru-RU", ServiceManager.cultureInfo.Name);
 		Assert.False(Host.Find("LanguageMenu/English").GetComponent<UIToggle>().value);
 
 		// The chosen language stays ticked when its button is clicked again.
-		Click("LanguageMenu/Spanish");
-		Assert.True(Host.Find("LanguageMenu/Spanish").GetComponent<UIToggle>().value);
-		Assert.Equal(LanguageId.Spanish, OptionsManager.GetLanguage());
+		Click("LanguageMenu/Russian");
+		Assert.True(Host.Find("LanguageMenu/Russian").GetComponent<UIToggle>().value);
+		Assert.Equal("Russian", OptionsManager.GetLanguage());
 	}
 }

@@ -260,12 +260,13 @@ public class ServiceTests : EngineTest
 			Click("Landing/Achievements");
 			Assert.Contains("[gpg] achievements shown", log.ToString());
 
-			// The local highscore carries the player's avatar; the empty online score the default one.
+			// The local highscore carries the player's avatar; the empty online score the default one and no challenge.
 			OpenMap();
 			Assert.Equal(4, Host.Find("Details/LocalScore/Avatar/Image").GetComponent<UITexture>().mainTexture.width);
 			Assert.False(Active("Details/LocalScore/Avatar/Default"));
 			Assert.True(Active("Details/OnlineScore/Avatar/Default"));
 			Assert.False(Active("Details/OnlineScore/Avatar/Image"));
+			Assert.Equal("", Text("Details/OnlineScore/Text"));
 		}
 		finally
 		{
@@ -335,6 +336,17 @@ public class ServiceTests : EngineTest
 		EventOver(0f, 50f);
 		Click("EventOverMenu/Continue");
 		Assert.Contains("[analytics] design race:leave:league1:race", log.ToString());
+
+		// An event raced (the map opens at the neighbour it unlocked, left of which it lies) is replayed once confirmed.
+		ProfileManager.CompleteEvent(League1, Race, EventResultType.OneStar);
+		OpenMap();
+		Click("MapCard/Left");
+		Click("Details/Action");
+		Answer("Replay", "DialogButton2");
+		Click("PlaneSelect/Race");
+		AwaitRace();
+		string text = log.ToString();
+		Assert.InRange(text.IndexOf("[analytics] design race:replay:league1:race"), 0, text.IndexOf("[analytics] design race:start:league1:race"));
 	}
 
 	[Fact]
@@ -382,13 +394,13 @@ public class ServiceTests : EngineTest
 	}
 
 	[Theory]
-	[InlineData(null, "German", "Ja", "de-DE")]
+	[InlineData(null, "Russian", "Да", "ru-RU")]
 	[InlineData("Spanish", "Spanish", "Sí", "es-ES")]
 	public void TheLanguageComesFromTheSavedChoiceOrTheDevice(string saved, string language, string yes, string culture)
 	{
 		if (saved != null) OptionsManager.SetLanguage(saved);
 		SystemLanguage device = Application.systemLanguage;
-		Application.systemLanguage = SystemLanguage.German;
+		Application.systemLanguage = SystemLanguage.Russian;
 		try
 		{
 			BootToTitle();

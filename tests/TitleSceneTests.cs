@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -113,9 +114,17 @@ public class TitleSceneTests : EngineTest
 	}
 
 	[Fact]
-	public void AVehicleIsBoughtWithCoinsAndSavedAsTheActiveOne()
+	public void TheNextSkinDressesTheShownModelAndAVehicleIsBoughtWithCoinsAndSaved()
 	{
 		OpenVehicleSelect(1000);
+		// The data's skins carry no art, so the gold one gets a material to be told apart by.
+		Vehicle.Skin gold = GameAssets.Get<Vehicle>("Swift").skins[1];
+		gold.materialStandard = new Material(Shader.Find("Diffuse"));
+		Click("PlaneSelect/NextSkin");
+		Assert.Equal("Gold Swift", Text("PlaneSelect/Skin"));
+		var model = UnityEngine.Object.FindObjectsOfType<VehicleModelController>().Single(m => m.vehicle.id == "swift");
+		Assert.Same(gold.materialStandard, model.bodyRenderers[0].sharedMaterial);
+
 		Vehicle falcon = GameAssets.Get<Vehicle>("Falcon");
 		Click("PlaneSelect/Next");
 		Assert.Same(falcon, PlayState.current.activeVehicle);
