@@ -149,7 +149,10 @@ public class Engine
 		surfaceInfo = surface.GetSurfaceInto(tpi, t.position, racer.hoverHeight);
 		Vector3 up = surfaceInfo.normal;
 		float altitude = surfaceInfo.distance;
-		rotationNormal = tpi.GetRotation((t.position - tpi.position).normalized);
+		// The turn around the track, mirrored where the surface faces the centre (a tunnel) so a right
+		// steer raises it on every surface, as on a tube; the track's top and bottom read the same.
+		Vector3 radial = (t.position - tpi.position).normalized;
+		rotationNormal = Vector3.Dot(up, radial) < 0f ? 1f - tpi.GetRotation(radial) : tpi.GetRotation(radial);
 
 		UpdateEnginePower(dt);
 		float boostSpeed = UpdateBoost(dt);

@@ -69,6 +69,17 @@ public class PauseUIController : MonoBehaviour {
 	}
 
 	public void OnClick_Restart () {
+		// A restart spends a race's fuel, so a short tank is refuelled first, as vehicle select's Race does.
+		Vehicle vehicle = PlayState.current.activeVehicle;
+		if (!FuelManager.hasEnoughFuel(vehicle)) {
+			FuelManager.Refuel(vehicle, refuelled => { if (refuelled) OnClick_Restart(); });
+			return;
+		}
+		GlobalUI.Back ();
+		if (OnRestart != null)
+		{
+			OnRestart();
+		}
 	}
 
 	public void OnClick_Quit  () {

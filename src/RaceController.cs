@@ -348,6 +348,14 @@ public class RaceController : MonoBehaviour {
 	}
 	void OnPauseControllerRestart()
 	{
+		AnalyticsController.Instance.AbandonAndRetryEvent(PlayState.current.activeLeague, PlayState.current.activeEvent);
+		Time.timeScale = 1;
+		AudioManager.Instance.MuteMusic(false);
+		AudioManager.Instance.MuteBus(AudioManager.AudioBus.RaceFX, false);
+		// As on the way back to the title, the listener leaves the race camera before the scene goes.
+		AudioManager.ReleaseListener();
+		// PlayState still holds the event and vehicle, so the loader brings the same race back.
+		TitleUI.LoadEvent();
 	}
 	void OnPauseControllerResume()
 	{

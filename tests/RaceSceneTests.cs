@@ -168,7 +168,26 @@ public class RaceSceneTests : EngineTest
 	}
 
 	[Fact]
-	public void PausingStopsTheRaceUntilItIsResumedOrQuit()
+	public void OnTheTunnelTrackTheAIRacersHoldTheirWaypointLineWithSmallSteer()
+	{
+		RaceController race = StartRace("League2Race");
+		Assert.Equal("Track2", Application.loadedLevelName);
+		// From the grid's two sides they first steer onto the line.
+		Frames(3f);
+		for (int i = 0; i < 10; i++)
+		{
+			Frames(1f);
+			foreach (Racer racer in race.racers.FindAll(r => !r.isPlayer))
+			{
+				// The line reads 0 (a turn) on the far wall; a racer that steers away runs onto full lock.
+				Assert.InRange(Mathf.Repeat(racer.engine.rotationNormal + 0.5f, 1f) - 0.5f, -0.1f, 0.1f);
+				Assert.InRange(racer.GetComponent<AIControls>().InputData.x, -0.3f, 0.3f);
+			}
+		}
+	}
+
+	[Fact]
+	public void PausingStopsTheRaceUntilItIsResumedRestartedOrQuit()
 	{
 		RaceController race = StartRace("League1TimeTrial");
 		Frames(1f);
@@ -186,8 +205,34 @@ public class RaceSceneTests : EngineTest
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True((race.Player.transform.position - position).magnitude > 10f);
 
+		// Restart abandons the race and loads it again, spending its fuel.
 		UICamera.Click(Host.Find("PauseButton"));
 		Frames(0.5f);
+		UICamera.Click(Host.Find("PauseMenu/Restart"));
+		RunUntil(() => RaceController.Instance != race && RaceController.Instance != null && RaceController.Instance.state == RaceControllerState.PreStart, 10f);
+		Assert.Contains("[analytics] design race:abandon_retry:league1:timetrial", log.ToString());
+		Assert.Equal(1f, Time.timeScale);
+		Frames(1f);
+		race = RaceController.Instance;
+		Assert.Equal(15, FuelManager.GetVehicleFuel(race.Player.config.vehicle));
+		UICamera.Click(Host.Find("EventDetails"));
+		RunUntil(() => race.state == RaceControllerState.Racing, 5f);
+
+		// With the tank short, Restart offers the refuel; declining it leaves the race paused.
+		ProfileManager.SetVehicleFuel(race.Player.config.vehicle, 0);
+		UICamera.Click(Host.Find("PauseButton"));
+		Frames(0.5f);
+		UICamera.Click(Host.Find("PauseMenu/Restart"));
+		Frames(0.5f);
+		Assert.Equal("Not enough fuel to race. Watch a video for 5 fuel?", DialogManager.Instance.textLabel.text);
+		UICamera.Click(Host.Find("DialogButton1"));
+		Frames(0.5f);
+		UICamera.Click(Host.Find("DialogButton1"));
+		Frames(0.5f);
+		Assert.True(race.IsPaused);
+		Assert.Equal(MenuType.Pause, UIMenuRoot.Global.activeMenu.type);
+		Assert.Same(race, RaceController.Instance);
+
 		UICamera.Click(Host.Find("PauseMenu/Quit"));
 		Frames(0.5f);
 		UICamera.Click(Host.Find("DialogButton2"));
