@@ -96,10 +96,12 @@ public class DialogManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// The callback runs after the dialog close is requested, not after the close tween ends.
+    /// The callback runs after the dialog close is requested, not after the close tween ends. The
+    /// delay is in real time, so it also ends while Time.timeScale is zero.
     /// </summary>
     private static IEnumerator doDismissDelay(float delay, Action callback) {
-        yield return new WaitForSeconds(delay);
+        float end = Time.realtimeSinceStartup + delay;
+        while (Time.realtimeSinceStartup < end) yield return null;
         Dismiss();
         callback();
     }

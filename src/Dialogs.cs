@@ -115,12 +115,12 @@ public static class Dialogs
     }
 	
     /// <summary>
-    /// The callback runs after the delay in scaled time, so it waits longer while Time.timeScale is
-    /// low and never runs while it is zero.
+    /// The callback runs after the delay in real time, so it also runs while Time.timeScale is zero.
     /// </summary>
     static IEnumerator doWait(float delay, Action callback)
     {
-        yield return new WaitForSeconds(delay);
+        float end = Time.realtimeSinceStartup + delay;
+        while (Time.realtimeSinceStartup < end) yield return null;
         if (callback != null) callback();
     }
 	

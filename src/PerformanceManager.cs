@@ -2,8 +2,8 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Every 2 seconds moves the shader LOD by one step of 100 toward the measured frame rate, staying
-/// within minShaderLOD and maxShaderLOD.
+/// Every 2 seconds moves the shader LOD by one step of shaderLODStepSize toward the measured frame
+/// rate, staying within minShaderLOD and maxShaderLOD.
 /// </summary>
 public class PerformanceManager : MonoBehaviour
 {

@@ -50,7 +50,7 @@ public class PlaneCarrossel : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Dresses the focused vehicle's model in this skin.
+	/// Dresses the focused vehicle's model in this skin, or in its own current one for null.
 	/// </summary>
 	public void ShowSkin(Vehicle.Skin skin) {
 		previews[index].GetComponentInChildren<VehicleModelController>().SetLeagueMapContext(skin);
@@ -60,6 +60,7 @@ public class PlaneCarrossel : MonoBehaviour {
 		if (focusIndex < 0 || focusIndex >= previews.Count || focusIndex == index) {
 			return false;
 		}
+		ShowSkin(null);
 		index = focusIndex;
 		fromPosition = content.localPosition;
 		transitionClock = 0;

@@ -253,6 +253,19 @@ public class RaceSceneTests : EngineTest
 		Assert.Equal(MenuType.Pause, UIMenuRoot.Global.activeMenu.type);
 		Assert.Same(race, RaceController.Instance);
 
+		// Accepting the video refuels while the race is paused and restarts it.
+		UICamera.Click(Host.Find("PauseMenu/Restart"));
+		Frames(0.5f);
+		UICamera.Click(Host.Find("DialogButton2"));
+		RunUntil(() => RaceController.Instance != race && RaceController.Instance != null && RaceController.Instance.state == RaceControllerState.PreStart, 10f);
+		Assert.Contains("[analytics] design ad:video:view:Refuel", log.ToString());
+		Frames(1f);
+		race = RaceController.Instance;
+		UICamera.Click(Host.Find("EventDetails"));
+		RunUntil(() => race.state == RaceControllerState.Racing, 5f);
+		UICamera.Click(Host.Find("PauseButton"));
+		Frames(0.5f);
+
 		UICamera.Click(Host.Find("PauseMenu/Quit"));
 		Frames(0.5f);
 		UICamera.Click(Host.Find("DialogButton2"));

@@ -146,6 +146,8 @@ public class TitleSceneTests : EngineTest
 		Vehicle falcon = GameAssets.Get<Vehicle>("Falcon");
 		Click("PlaneSelect/Next");
 		Assert.Same(falcon, PlayState.current.activeVehicle);
+		// The model left behind goes back to its own skin.
+		Assert.NotSame(gold.materialStandard, model.bodyRenderers[0].sharedMaterial);
 		Assert.Null(Host.Find("PlaneSelect/Race"));
 
 		Click("PlaneSelect/Buy");
