@@ -443,7 +443,7 @@ public static class AMExtensions
 
 	public static Vector3 Pitch(this Vector3 vector, float angle)
 	{
-		return Rotate(vector, angle, Vector3.up);
+		return Rotate(vector, angle, Vector3.right);
 	}
 
 	public static Vector3 Roll(this Vector3 vector, float angle)
@@ -453,7 +453,7 @@ public static class AMExtensions
 
 	public static Vector3 Yaw(this Vector3 vector, float angle)
 	{
-		return Rotate(vector, angle, Vector3.right);
+		return Rotate(vector, angle, Vector3.up);
 	}
 
 

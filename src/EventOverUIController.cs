@@ -156,7 +156,7 @@ public class EventOverUIController : MonoBehaviour {
 		yield return StartCoroutine(ShowCoinReward());
 		if (showLeaderboard) yield return StartCoroutine(ShowLeaderboard());
         // The share buttons appear only when the race earned at least one star.
-        if(eventResult.result != EventResultType.None){
+        if(eventResult.result > EventResultType.None){
 			twitterButtonToggle.Show(false);
 			facebookButtonToggle.Show(false);
 		}

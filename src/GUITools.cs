@@ -43,8 +43,8 @@ public static class GUITools
 		// Calculate the slope
 		float dx = x2 - x1;
 		float dy = y2 - y1;
-		// Zero length gives dx of 0 and an infinite or NaN gradient.
-		float gradient = 1f * dy / dx;	
+		// Zero length gives dx of 0; its gradient is taken as 1 so no coordinate becomes NaN.
+		float gradient = dx == 0 ? 1f : 1f * dy / dx;	
 		
 		// Process the first endpoint. We want to process a
 		// full pixel so we round x.

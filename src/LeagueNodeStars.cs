@@ -67,9 +67,9 @@ public class LeagueNodeStars : MonoBehaviour
 
     public void Animate()
     {
-        // An instant hide followed by an instant show restarts the tween from its start state.
+        // An instant hide, then a tweened show, plays the row in from its start state.
         var tween = GetComponent<TweenToggle>();
         tween.Hide(true);
-        tween.Show(true);
+        tween.Show();
     }
 }

@@ -74,12 +74,12 @@ public class PerformanceManager : MonoBehaviour
 			// Example: 15 fps at LOD 200 drops it to 100.
 			if (frameRate < minFramerate && Shader.globalMaximumLOD > minShaderLOD)
 			{
-				SetShaderLOD(Shader.globalMaximumLOD - shaderLODStepSize);
+				SetShaderLOD(Mathf.Max(minShaderLOD, Shader.globalMaximumLOD - shaderLODStepSize));
 			}
 
 			if(frameRate > maxFramerate && Shader.globalMaximumLOD < maxShaderLOD)
 			{
-				SetShaderLOD(Shader.globalMaximumLOD + shaderLODStepSize);
+				SetShaderLOD(Mathf.Min(maxShaderLOD, Shader.globalMaximumLOD + shaderLODStepSize));
 			}
 			
 		}

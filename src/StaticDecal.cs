@@ -375,8 +375,9 @@ public class StaticDecal : MonoBehaviour {
 	        float t1 = w2.y - w1.y;  
 	        float t2 = w3.y - w1.y;  
 	   
-	        // A triangle with degenerate UVs divides by zero here.
-	        float r = 1.0f / (s1 * t2 - s2 * t1);  
+	        // A triangle with degenerate UVs (e.g. a face parallel to the projection) adds no tangent.
+	        float uvArea = s1 * t2 - s2 * t1;
+	        float r = uvArea == 0 ? 0 : 1.0f / uvArea;  
 	   
 	        Vector3 sdir = new Vector3((t2 * x1 - t1 * x2) * r, (t2 * y1 - t1 * y2) * r, (t2 * z1 - t1 * z2) * r);  
 	        Vector3 tdir = new Vector3((s1 * x2 - s2 * x1) * r, (s1 * y2 - s2 * y1) * r, (s1 * z2 - s2 * z1) * r);  

@@ -39,7 +39,7 @@ public class SurfaceTransition : TrackSurface
 						Debug.LogError("Transiton to another transition not supported");
 						return null;
 					default:
-						Debug.LogError("Unknown Transition To " + from);
+						Debug.LogError("Unknown Transition To " + to);
 						return null;
 				}
 
@@ -56,7 +56,7 @@ public class SurfaceTransition : TrackSurface
 						Debug.LogError("Transiton to another transition not supported");
 						return null;
 					default:
-						Debug.LogError("Unknown Transition To " + from);
+						Debug.LogError("Unknown Transition To " + to);
 						return null;
 				}
 
@@ -73,7 +73,7 @@ public class SurfaceTransition : TrackSurface
 						Debug.LogError("Transiton to another transition not supported");
 						return null;
 					default:
-						Debug.LogError("Unknown Transition To " + from);
+						Debug.LogError("Unknown Transition To " + to);
 						return null;
 				}
 

@@ -16,7 +16,7 @@ public class VehicleNameplatePanel : MonoBehaviour {
     void SetData(Vehicle vehicle) {
         vehicleName.text = vehicle.vehicleName;
         vehicleBrand.text = vehicle.brand.brandName;
-        vehicleClass.text = vehicle.vehicleClass.name;
+        vehicleClass.text = vehicle.vehicleClass.title;
         // The localised VehicleRank text is used as a format string with the rank as its first
         // argument.
         vehicleRank.text = string.Format(ServiceManager.Localise(LanguageKeys.VehicleRank), ProfileManager.GetVehicleRank(vehicle));

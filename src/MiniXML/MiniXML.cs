@@ -252,8 +252,8 @@ namespace MiniXML
 				// Handle Attributes
 				foreach (KeyValuePair<string, string> attribute in this.attributeList)
 				{
-					// Each pair is written as key="value". Example: id and 3 give ' id="3"'.
-					output += " " + attribute.Key + "=\"" + attribute.Value + "\"";
+					// Each pair is written as key="value", the value escaped. Example: id and 3 give ' id="3"'.
+					output += " " + attribute.Key + "=\"" + System.Security.SecurityElement.Escape(attribute.Value) + "\"";
 				}
 
 				// Handle Children
