@@ -161,6 +161,8 @@ public class Ability
 				return;
 			}
 			race.instanceGroup.Recycle(instance, 0f);
+			instance = null;
+			fxController = null;
 		}
 	}
 
@@ -195,7 +197,7 @@ public class Ability
 	void Spawn(Transform parent)
 	{
 		RaceController race = RaceController.Instance;
-		if (instance == null && race != null)
+		if (race != null)
 		{
 			if (prefab == null && config != null)
 			{

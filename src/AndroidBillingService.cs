@@ -471,6 +471,9 @@ public class AndroidBillingService : IBillingService {
 
         // we'll never be able to reliably restore multi platform, but we should try
 
+        if (onRestoreComplete != null)
+            onRestoreComplete(true);
+
         if (callback != null)
             callback(true);
         return;

@@ -226,7 +226,7 @@ public class Racer : MonoBehaviour, IComparer<Racer>
                 return raceEndTime - raceStartTime;
             }
 
-            return Time.time - raceStartTime;
+            return raceStartTime < 0 ? 0f : Time.time - raceStartTime;
         }
     }
 

@@ -89,7 +89,7 @@ public class RacerGhost : Racer, IComparer<Racer> {
         }
 
         previousHistoryTime = Time.time;
-        nextHistoryTime = previousHistory + Time.fixedDeltaTime;
+        nextHistoryTime = previousHistoryTime + Time.fixedDeltaTime;
     }
     
     override public void PassCheckPoint(CheckPoint checkPoint) {

@@ -57,6 +57,9 @@ public class ShockMine : MonoBehaviour {
 
         if (delay > 0) {
             yield return new WaitForSeconds(delay);
+            if (exploded) {
+                yield break;
+            }
         }
 
         exploded = true;

@@ -12,8 +12,8 @@ public abstract class SingeltonBehaviour<T> : MonoBehaviour where T : SingeltonB
 		get
 		{
 			// Uses an object already in the scene if there is one, and creates a new GameObject
-			// only if none is found. Init runs each time the reference is assigned here or in
-			// Awake.
+			// only if none is found. Init runs here for an object found, and in Awake for one
+			// created.
 			if (privateInstance == null)
 			{
 				privateInstance = FindObjectOfType(typeof(T)) as T;
@@ -27,8 +27,10 @@ public abstract class SingeltonBehaviour<T> : MonoBehaviour where T : SingeltonB
 						Debug.LogError("Something bad happened when trying to instantiate " + typeof(T).ToString());
 					}
 				}
-				
-				privateInstance.Init();
+				else
+				{
+					privateInstance.Init();
+				}
 			}
 
 			return privateInstance;

@@ -106,12 +106,11 @@ public class SoftButtonProfile : UnityInputDeviceProfile
 		}
 
 		/// <summary>
-		/// This returns true only when neither side is pressed, the inverse of what GetValue
-		/// suggests.
+		/// True while either side is pressed, as GetValue is then non-zero.
 		/// </summary>
 		public bool GetState( InputDevice inputDevice )
 		{
-			return !_negative.GetState(inputDevice) && !_positive.GetState(inputDevice);
+			return _negative.GetState(inputDevice) || _positive.GetState(inputDevice);
 		}
 	}
 }

@@ -44,9 +44,9 @@ public class TimeExtensionProgressHUD : BaseHUD {
 	
 	void Update () {
 
-		// Resets the marker to the start each frame; the player's position below overrides it
-		// while the race runs.
-		marker.transform.position = worldPosition(distanceNormal(0));
+		// Puts the marker at the finish distance (0 until the player finishes); the player's
+		// position below overrides it while the race runs.
+		marker.transform.position = worldPosition(distanceNormal(RaceController.Instance.Player.FinishDistance));
 
 		star1Normal = distanceNormal(currentEvent.distanceOneStar);
 		star2Normal = distanceNormal(currentEvent.distanceTwoStar);

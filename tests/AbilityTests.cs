@@ -146,6 +146,39 @@ public class AbilityTests : EngineTest
 	}
 
 	[Fact]
+	public void AMineReachedJustBeforeItsLifetimeEndsBlastsOnceAndItsEffectSlotSpawnsAFreshInstance()
+	{
+		Boot();
+		PlayState.current.SetActiveEvent(GameAssets.Get<AbstractEvent>("League1Race"));
+		TitleUI.LoadEvent();
+		// Before the start the racers stand still on the grid.
+		RunUntil(() => RaceController.Instance != null && RaceController.Instance.state == RaceControllerState.PreStart);
+		RaceController race = RaceController.Instance;
+		Racer player = race.Player;
+		GameObject mine = race.instanceGroup.Spawn(((AbilityShock)Ability("ShockAbility")).shockMinePrefab, player.transform.position + Vector3.up * 50f);
+
+		// Reached 0.6 s before its lifetime ends, it blasts; its own timer running out then blasts no more.
+		Frames(9.4f);
+		mine.transform.position = player.transform.position;
+		Frames(0.1f);
+		Assert.True(player.fxController.stunnedFX.IsVisible);
+		Frames(1.2f);
+		Assert.False(mine.activeSelf);
+		Assert.False(player.fxController.stunnedFX.IsVisible);
+
+		// An effect hidden with its instance lets the pool hand that object on, and is shown again on a fresh one.
+		Ability effect = player.fxController.stunnedFX;
+		GameObject first = effect.instance;
+		effect.Hide(player.transform, true);
+		Racer other = race.racers.First(r => r.fxController.stunnedFX.instance == null);
+		other.ApplyStun(0f);
+		Assert.Same(first, other.fxController.stunnedFX.instance);
+		effect.Show(player.transform);
+		Assert.NotSame(first, effect.instance);
+		Assert.Same(player.transform, effect.instance.transform.parent);
+	}
+
+	[Fact]
 	public void TurboMagnetAndEnergyActOnThePlayerForTheirTime()
 	{
 		RaceController race = StartRace("League1TimeTrial");

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -86,8 +87,13 @@ public class ServiceTests : EngineTest
 		Assert.Contains("[facebook] logged in", log.ToString());
 		Assert.Contains("[twitter] logged out", log.ToString());
 
+		// The billing service also tells its listeners that the restore finished.
+		bool? restored = null;
+		var billing = (IBillingService)typeof(StoreController).GetField("billing", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(StoreController.Instance);
+		billing.onRestoreComplete += ok => restored = ok;
 		Click("OptionsMenu/RestorePurchases");
 		Assert.Equal("Previous purchases have been restored.", DialogManager.Instance.textLabel.text);
+		Assert.True(restored);
 		Click("DialogButton");
 		Click("OptionsMenu/Close");
 
