@@ -29,6 +29,7 @@ public class Leaderboard
 	{
 		this.league = other.league;
 		this.leagueEvent = other.leagueEvent;
+		this.lastSync = other.lastSync;
 
 		entries = new Dictionary<string, LeaderboardEntry>();
 		foreach(var kvp in other.entries)

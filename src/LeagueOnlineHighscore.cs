@@ -120,7 +120,7 @@ public class LeagueOnlineHighscore : MonoBehaviour {
 		}
         else 
         {	        
-			this.gameObject.SetActive(true);	   
+			this.gameObject.SetActive(LeaderboardController.Instance.isSupported);	   
 			
 			var friendId = ProfileManager.GetFriendEventHighscoreId(activeLeague, activeEvent);
 			var friendValue = ProfileManager.GetFriendEventHighscoreValue(activeLeague, activeEvent);
@@ -139,8 +139,8 @@ public class LeagueOnlineHighscore : MonoBehaviour {
 			else
 			{
 				// If no profile is loaded for the friend, this falls back to the stored name, then
-				// to the raw Friend key. The avatar is cleared.
-				name = string.IsNullOrEmpty(friendName) ? LanguageKeys.Friend : friendName;
+				// to the localised Friend word. The avatar is cleared.
+				name = string.IsNullOrEmpty(friendName) ? ServiceManager.Localise(LanguageKeys.Friend) : friendName;
 				avatar.Clear();
 			}
 

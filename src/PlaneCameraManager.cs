@@ -53,9 +53,9 @@ public class PlaneCameraManager : MonoBehaviour {
         {
             if (smooth)
             {
-                // The direction runs from the target to the camera, so smooth mode faces away from
-                // the target, unlike the non-smooth branch.
-                Quaternion rotation = Quaternion.LookRotation(_myTransform.position - target.position);
+                // The direction runs from the camera to the target, so smooth mode turns toward the
+                // target, as the non-smooth branch does.
+                Quaternion rotation = Quaternion.LookRotation(target.position - _myTransform.position);
                 // Moves a fraction damping × deltaTime of the way each frame. For example, 6 ×
                 // 0.016 is about 10%.
                 _myTransform.rotation = Quaternion.Slerp(_myTransform.rotation, rotation, Time.deltaTime * damping);

@@ -176,11 +176,13 @@ public class ProfileManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// DeleteAll also clears DATA_INIT and every other key, not only profile entries.
+	/// DeleteAll also clears DATA_INIT and every other key, not only profile entries; DATA_INIT is
+	/// written again with the defaults, so the next start keeps what is earned after the reset.
 	/// </summary>
 	public static void Reset() {
 		Debug.LogWarning("Resetting all data");
 		PlayerPrefs.DeleteAll();
+		PlayerPrefs.SetInt("DATA_INIT", 1);
 		SetDefaultData();
 	}
 
@@ -889,7 +891,7 @@ public class ProfileManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Rated means the stored rating version is at or below the current ratingVersion setting; with
+	/// Rated means the stored rating version is at or above the current ratingVersion setting; with
 	/// no stored value the player counts as not rated.
 	/// </summary>
 	public static bool hasGivenRating() {
@@ -899,7 +901,7 @@ public class ProfileManager : MonoBehaviour {
 
 		int ratedVersion = PlayerPrefs.GetInt(KEY_LAST_RATING_VERSION); 
 
-		return ratedVersion <= ServiceManager.Settings.ratingVersion;
+		return ratedVersion >= ServiceManager.Settings.ratingVersion;
 	}
 
 	public static void MarkAsRated() {

@@ -136,7 +136,7 @@ public class RacerAudioController : MonoBehaviour {
                 targetPitch = boostPitch3;
             }
 
-            if (Time.time > boostStart + boostDuration)
+            if (boostDuration <= 0)
             {
                 boostDuration = 0;
                 boostStage = 0;

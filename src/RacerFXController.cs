@@ -55,7 +55,7 @@ public class RacerFXController : MonoBehaviour {
 
     public void SetTrailOpacity(float opacity) {
         foreach (VehicleContrailController trail in racer.modelController.contrailControllers) {
-            trail.SetTrailAlpha(racer.engine.boostNormal);
+            trail.SetTrailAlpha(opacity);
         }
     }
 

@@ -182,10 +182,12 @@ public class SocialServiceGooglePlay : IGameSocialService {
 		}
 
 		// The local player's avatar is fetched and a full leaderboard sync is started after
-		// listeners are told of success.
+		// listeners are told of success. The player is cached so an avatar loaded by content link
+		// finds its owner.
 		var player = PlayGameServices.getLocalPlayerInfo();
 		if(player != null)
 		{
+			playerCache[player.playerId] = player;
 			ServiceManager.Instance.StartCoroutine(DownloadProfileImage(player));
 		}
 
@@ -226,6 +228,12 @@ public class SocialServiceGooglePlay : IGameSocialService {
 
 			ProfileDownloadComplete();
 
+			yield break;
+		}
+
+		// A player with no avatar link has nothing to fetch.
+		if(url == null)
+		{
 			yield break;
 		}
 

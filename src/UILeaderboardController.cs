@@ -101,8 +101,9 @@ public class UILeaderboardController : MonoBehaviour {
                 entryGameObject = NGUITools.AddChild(grid.gameObject, leaderboardEntryPrefab.gameObject);
             }
 
-			// The grid sorts alphabetically by name, so ranks sort as text: 10 comes before 2.
-			entryGameObject.name = entry.Value.rank.ToString();
+			// The grid sorts alphabetically by name, so the rank is padded with zeros to sort as a
+			// number: 0000000002 comes before 0000000010.
+			entryGameObject.name = entry.Value.rank.ToString("D10");
 			
 			var localPlayer = GameSocialController.Instance.GetPlayerData(entry.Value.playerId);
 			

@@ -29,6 +29,12 @@ public class BootSceneTests : EngineTest
 		Assert.NotNull(DialogManager.Instance);
 		Assert.Equal(MenuType.Landing, UIMenuRoot.Title.activeMenu.type);
 		Assert.Equal("Title", AudioManager.Instance.playlist.CurrentPlaylist.playlistName);
+
+		// A reset writes the first-run profile again, so the next start's check keeps the coins earned after it.
+		ProfileManager.Reset();
+		ProfileManager.AddSoftCurrency(100);
+		ProfileManager.InitDataIfRequired();
+		Assert.Equal(GameAssets.Settings.startingCoins + 100, ProfileManager.GetSoftCurrency());
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -50,6 +51,15 @@ public class RaceSceneTests : EngineTest
 		Assert.Same(GameAssets.Get<Vehicle>("Swift"), race.Player.config.vehicle);
 		Assert.Equal("Canyon Run", Host.Find("EventDetails/TrackName").GetComponent<UILabel>().text);
 		Assert.Equal(20, FuelManager.GetVehicleFuel(race.Player.config.vehicle));
+	}
+
+	[Fact]
+	public void AnEventWithFewerAIThanItsClassHasVehiclesSpawnsThemAll()
+	{
+		// Two AI racers from a class of three vehicles.
+		GameAssets.Get<AbstractEvent>("League1Race").aiCount = 2;
+		RaceController race = LoadEvent("League1Race");
+		Assert.Equal(3, race.racers.Count);
 	}
 
 	[Fact]
@@ -182,6 +192,24 @@ public class RaceSceneTests : EngineTest
 		Assert.True((camera.transform.position - start).magnitude > 50f);
 		Assert.True((camera.transform.position - race.Player.cameraTarget.transform.position).magnitude < 1f);
 		Assert.True((camera.transform.position - race.Player.transform.position).magnitude < 10f);
+	}
+
+	[Fact]
+	public void DuringABoostTheContrailsShowTheOverspeedAndTheEngineSoundStaysRaisedToItsEnd()
+	{
+		Racer player = StartRace("League1TimeTrial").Player;
+		Frames(8f);
+		AudioSource idle = player.GetComponent<AudioSource>();
+		float pitch = idle.pitch;
+		player.engine.SetBoost(3f);
+		Frames(1.5f);
+		// Low over the track the trails show as far as the boost carries the racer past its top speed.
+		TrailRenderer trail = player.modelController.contrailControllers.First().trails[0];
+		Assert.InRange(player.engine.overpowerNormal, 0.05f, 0.95f);
+		Assert.Equal(player.engine.overpowerNormal, trail.material.color.a, 3);
+
+		Frames(1f);
+		Assert.True(idle.pitch > pitch * 1.25f);
 	}
 
 	[Fact]

@@ -239,6 +239,26 @@ public class ToolTests : EngineTest
 	}
 
 	[Fact]
+	public void PlaneCameraManagerTurnsSmoothlyTowardTheTargetItIsGiven()
+	{
+		Runtime.BeginBuild();
+		PlaneCameraManager manager = new GameObject("MenuCamera").AddComponent<PlaneCameraManager>();
+		manager.defaultPosition = new GameObject("Default").transform;
+		manager.defaultPosition.position = new Vector3(0, 0, 10);
+		manager.dragViewPivot = new GameObject("Pivot").transform;
+		Runtime.EndBuild();
+		Near(Vector3.forward, manager.transform.forward, 1e-3f);
+
+		Transform plane = new GameObject("Plane").transform;
+		plane.position = new Vector3(10, 0, 0);
+		manager.LookAt(plane);
+		Frames(0.1f);
+		Assert.InRange(manager.transform.forward.x, 0.05f, 0.9f);
+		Frames(2f);
+		Near(Vector3.right, manager.transform.forward, 0.01f);
+	}
+
+	[Fact]
 	public void BillboardTakesTheDefaultLayerCamerasRotationOrWarnsWithoutOne()
 	{
 		Billboard lone = new GameObject("Lone").AddComponent<Billboard>();
