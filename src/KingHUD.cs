@@ -68,9 +68,9 @@ public class KingHUD : BaseHUD
             //player not found, so fall back to the stored name
             else
             {
-                // A missing stored name falls back to the LanguageKeys.Friend value, and the
+                // A missing stored name falls back to the localised Friend word, and the
                 // avatar is cleared instead of keeping the friend's id.
-                displayname = (string.IsNullOrEmpty(scoreName)) ? LanguageKeys.Friend : scoreName;
+                displayname = (string.IsNullOrEmpty(scoreName)) ? ServiceManager.Localise(LanguageKeys.Friend) : scoreName;
                 avatar.Clear();
             }
             
