@@ -165,7 +165,7 @@ public class AIControls : BaseControls
 		previousWaypointDelta		= targetDelta;
 		// Damping is scaled by how much the heading error changed since the last update, which
 		// reduces overshoot.
-		steerDelta					= targetDelta - steerVelocity * steerDamping * dt;
+		steerDelta					= targetDelta - Mathf.Sign(targetDelta) * steerVelocity * steerDamping * dt;
 
 		// Steering is scaled by engine output, so a racer that is barely moving barely turns.
 		inputSteer					= Mathf.Clamp(steerDelta * racer.engine.engineNormal, -1f, 1f) * turningSpeed;
@@ -183,7 +183,7 @@ public class AIControls : BaseControls
 		// A skill of -1..1 maps to a speed factor of 0.6..1.2, e.g. skill 0 gives 0.9.
 		float targetSpeed			= Mathf.Lerp(0.6f, 1.2f, (skillNormal + 1f) * 0.5f);
 		currentSpeed				= Mathf.SmoothDamp(currentSpeed, targetSpeed, ref speedChangeVelocity, 3f);
-		racer.engine.speedMultiplier= currentSpeed * rc.currentEvent.aiDifficulty;
+		racer.engine.speedMultiplier= currentSpeed * speed * rc.currentEvent.aiDifficulty;
 
 		inputThrust					= 1f;
 	}

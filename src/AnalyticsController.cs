@@ -81,14 +81,14 @@ public class AnalyticsController : MonoBehaviour
 
 
     /// <summary>
-    /// Converts a decimal price string to hundredths, e.g. "0.99" gives 99. An unparsable string
-    /// gives 0; the fraction past two places is truncated, not rounded. The code argument is
-    /// ignored.
+    /// Converts a decimal price string to hundredths, e.g. "0.99" gives 99, with a period as the
+    /// decimal separator whatever the device's locale. An unparsable string gives 0; the fraction
+    /// past two places is truncated, not rounded. The code argument is ignored.
     /// </summary>
     int GetValue(string code, string valueString)
     {
         float result = 0;
-        if (float.TryParse(valueString, out result))
+        if (float.TryParse(valueString, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out result))
         {
             result *= 100;
         }

@@ -184,9 +184,12 @@ public class AudioManager : MonoBehaviour
         if (_Instance == null)
             return;
 
-        // Only a warning is logged; the next line still dereferences the listener.
+        // A listener destroyed with the scene it was attached to is not moved.
         if (Instance.listener == null)
+        {
             Debug.LogWarning("No listener found");
+            return;
+        }
 
         Instance.listener.transform.parent = parent;
         Instance.listener.transform.localPosition = Vector3.zero;
@@ -194,7 +197,7 @@ public class AudioManager : MonoBehaviour
 
     public static void ReleaseListener()
     {
-        if (_Instance == null)
+        if (_Instance == null || Instance.listener == null)
             return;
 
         // Brings the listener back under the manager and keeps it across scene loads so it

@@ -117,11 +117,11 @@ public class DialogManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// A dialog with no actions counts as a wait dialog; with no dialog open, current throws.
+    /// A dialog with no actions counts as a wait dialog; with no dialog open there is none.
     /// </summary>
     public static bool isWaitDialog {
         get {
-            return Instance != null && Instance.current.actions.Length == 0;
+            return isOpen && Instance.current.actions.Length == 0;
         }
     }
 

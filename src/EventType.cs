@@ -228,9 +228,9 @@ public class ClassicRaceEvent : AbstractEvent
 	public override float GetRaceProgress(Racer racer)
 	{
 		float trackProgress = racer.trackPointInfo.distance / Track.Instance.trackLength;
-		// CurrentLap is incremented at checkpoint 0, so progress depends on how laps are counted
-		// there; e.g. lap 1 at half distance over 3 laps gives 0.5.
-		return (racer.CurrentLap + trackProgress) / laps;
+		// CurrentLap is incremented at checkpoint 0, so it is 1 on the first lap; e.g. lap 1 at half
+		// distance over 3 laps gives 0.5 / 3.
+		return (racer.CurrentLap - 1 + trackProgress) / laps;
 	}
 
 	// EVENT CALLBACKS

@@ -31,14 +31,10 @@ public class InstanceGroup : MonoBehaviour
 	private void Awake()
 	{
 		cachedTransform = transform;
-		// Registers in Awake so other objects can find the group by name early. The collections
-		// are only built in Start, so calling Spawn or Recycle before then throws.
+		// Registers in Awake so other objects can find the group by name early, and builds the
+		// pools here too, so Spawn and Recycle work from then on.
 		InstanceManager.RegisterGroup(this);
-	}
 
-
-	private void Start()
-	{
 		activeInstances = new HashSet<GameObject>();
 		cachedInstances = new Dictionary<GameObject, Stack<GameObject>>();
 		activeCacheMap = new Dictionary<int, GameObject>();

@@ -39,7 +39,7 @@ public class LeagueButton : MonoBehaviour {
 
     public void Refresh() {
         if (completeMedal != null) {
-            completeMedal.SetActive(false);
+            completeMedal.SetActive(league.isComplete);
         }
 
         bool available = ProfileManager.isLeagueAvailable(league);

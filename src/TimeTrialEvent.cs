@@ -140,12 +140,13 @@ public	class TimeTrialEvent : AbstractEvent
 	#region Methods
 
 	/// <summary>
-	/// Progress over the whole race, e.g. lap 1 of 3 and halfway round gives (1 + 0.5) / 3 = 0.5.
+	/// Progress over the whole race; CurrentLap is 1 from the first start-line crossing, so lap 1
+	/// of 3 and halfway round gives 0.5 / 3.
 	/// </summary>
 	public override float GetRaceProgress(Racer racer)
 	{
 		float normal = racer.trackPointInfo.distance / Track.Instance.trackLength;
-		return (racer.CurrentLap + normal) / laps;
+		return (racer.CurrentLap - 1 + normal) / laps;
 	}
 
 	#endregion

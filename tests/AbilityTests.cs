@@ -91,7 +91,11 @@ public class AbilityTests : EngineTest
 	{
 		RaceController race = StartRace("League1Race");
 		Racer player = race.Player;
-		Frames(5f);
+		Frames(3f);
+		// The player drops back, so that racers are ahead of it.
+		Input.SetKey(KeyCode.DownArrow, true);
+		Frames(2f);
+		Input.SetKey(KeyCode.DownArrow, false);
 		player.config.SetPowerupAbility(Ability("StunAbility"));
 		Frames(0.1f);
 		Assert.Equal("AbilityStun", Host.Find("Ability/Icon").GetComponent<UISprite>().spriteName);

@@ -65,9 +65,11 @@ public class BootSceneTests : EngineTest
 		Frames(0.5f);
 		Assert.Equal("Internet Not Available", DialogManager.Instance.titleLabel.text);
 		Assert.Null(Host.Find("DialogButton1"));
+		Assert.False(DialogManager.isWaitDialog);
 		UICamera.Click(Host.Find("DialogButton"));
 		Frames(0.5f);
 		Assert.False(DialogManager.isOpen);
+		Assert.False(DialogManager.isWaitDialog);
 		Assert.Null(Host.Find("Dialog"));
 
 		bool replayed = false;

@@ -88,6 +88,8 @@ public class HudInputTests : EngineTest
 		var optionsProbe = options.gameObject.AddComponent<PressProbe>();
 		var hidden = Make<ControlElement>("Hidden", group.transform);
 		hidden.gameObject.SetActive(false);
+		// An element outside any group is never selected and lets the action press pass.
+		Make<ControlElement>("Loose");
 		play.defaultSelection = true;
 		play.neighbours = new ControlElement.Neighbours { right = options, down = hidden };
 		options.clickOnActivate = true;

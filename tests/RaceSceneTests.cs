@@ -64,6 +64,9 @@ public class RaceSceneTests : EngineTest
 
 		RunUntil(() => race.Player.CurrentLap == 2);
 		Assert.Equal("2", Host.Find("Laps/Current").GetComponent<UILabel>().text);
+		// Just past the line into the second and last lap, half the race is run.
+		Frames(0.5f);
+		Assert.InRange(race.currentEvent.GetRaceProgress(race.Player), 0.5f, 0.6f);
 		RunUntil(() => race.state == RaceControllerState.Finished);
 		Assert.Equal(3, race.Player.CurrentLap);
 		Assert.True(race.currentResult.score > 0);
@@ -86,6 +89,7 @@ public class RaceSceneTests : EngineTest
 
 		RunUntil(() => race.Player.CurrentLap == 2);
 		Frames(0.1f);
+		Assert.InRange(race.currentEvent.GetRaceProgress(race.Player), 0.5f, 0.6f);
 		float lap = race.raceState.bestLapTime;
 		Assert.InRange(lap, 10f, 30f);
 		Assert.NotNull(race.RacerGhost);
@@ -199,6 +203,30 @@ public class RaceSceneTests : EngineTest
 				// The line reads 0 (a turn) on the far wall; a racer that steers away runs onto full lock.
 				Assert.InRange(Mathf.Repeat(racer.engine.rotationNormal + 0.5f, 1f) - 0.5f, -0.1f, 0.1f);
 				Assert.InRange(racer.GetComponent<AIControls>().InputData.x, -0.3f, 0.3f);
+			}
+		}
+	}
+
+	[Fact]
+	public void EachAIRacerDrivesAtItsOwnSpeedAndDampingOnlyEasesItsSteer()
+	{
+		RaceController race = LoadEvent("League1Race");
+		// With no random error the racing line is rotation 0 all round.
+		foreach (Waypoint waypoint in WaypointController.Instance.waypoints) waypoint.rotationError = 0f;
+		UICamera.Click(Host.Find("EventDetails"));
+		RunUntil(() => race.state == RaceControllerState.Racing, 5f);
+		for (int frame = 0; frame < 60; frame++)
+		{
+			Runtime.Step(Host.FrameTime);
+			foreach (Racer racer in race.racers.FindAll(r => !r.isPlayer))
+			{
+				AIControls ai = racer.GetComponent<AIControls>();
+				// Each opponent's race speed is varied by -0.2 to +0.1, and the engine drives at it.
+				Assert.InRange(ai.speed, ai.raceSpeed - 0.2f, ai.raceSpeed + 0.1f);
+				Assert.Equal(ai.currentSpeed * ai.speed * race.currentEvent.aiDifficulty, racer.engine.speedMultiplier, 4);
+				// From either side, the steer toward the line is at most what the heading error asks.
+				float toLine = -(Mathf.Repeat(racer.engine.rotationNormal + 0.5f, 1f) - 0.5f) * ai.steerPower;
+				Assert.True(Mathf.Sign(toLine) * ai.InputData.x <= Mathf.Abs(toLine) * racer.engine.engineNormal + 1e-5f);
 			}
 		}
 	}

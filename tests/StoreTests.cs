@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -53,12 +54,16 @@ public class StoreTests : EngineTest
 		Assert.True(fetched);
 
 		Assert.Equal(new[] { false }, Buy(doubler));
-		Assert.Equal(new[] { false }, Buy(coinPack));
+		// On a device whose locale writes a decimal comma, the store's price still reads as 0.99.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { Assert.Equal(new[] { false }, Buy(coinPack)); }
+		finally { CultureInfo.CurrentCulture = culture; }
 
 		Assert.Equal(1000, ProfileManager.GetSoftCurrency());
 		Assert.False(ProfileManager.doubleUnlocked);
 		Assert.False(PlayerPrefs.HasKey("PROFILE_UNLOCK_HAS_PURCHASED"));
-		Assert.Contains("iap:fail:coinpack", log.ToString());
+		Assert.Contains("[analytics] business iap:fail:coinpack 99 USD", log.ToString());
 		Assert.DoesNotContain("iap:complete", log.ToString());
 	}
 

@@ -80,8 +80,14 @@ public class TitleSceneTests : EngineTest
 
 		Click("LeagueSelect/Previous");
 		Assert.Equal("Bronze League", Text("LeagueSelect/TitleBar/Title"));
+		Assert.Null(Host.Find("LeagueButton1/CompleteMedal"));
 		Click("LeagueButton1");
 		Assert.Equal(MenuType.League, Active);
+
+		// A league whose every event has a place shows its medal.
+		foreach (AbstractEvent leagueEvent in League1.events) ProfileManager.CompleteEvent(League1, leagueEvent, EventResultType.OneStar);
+		PressHardwareBack();
+		Assert.NotNull(Host.Find("LeagueButton1/CompleteMedal"));
 	}
 
 	static void ReturnToTitle()

@@ -21,9 +21,10 @@ public class UtilityTests : EngineTest
 		var group = new GameObject("Coins").AddComponent<InstanceGroup>();
 		group.settings = new List<PrefabInstanceSettings> { new PrefabInstanceSettings { prefab = prefab, initalPoolSize = 1 } };
 		Runtime.EndBuild();
-		Frames(0.1f);
 
+		// Found by name, the group spawns from its Awake on, before its first frame.
 		GameObject coin = InstanceManager.Groups["Coins"].Spawn(prefab, new Vector3(1, 2, 3));
+		Frames(0.1f);
 		Assert.True(coin.activeInHierarchy);
 		Assert.Equal(new Vector3(1, 2, 3), coin.transform.position);
 		Assert.Equal(1, coin.GetComponent<PoolProbe>().spawns);
