@@ -34,7 +34,12 @@ public class InstanceGroup : MonoBehaviour
 		// Registers in Awake so other objects can find the group by name early, and builds the
 		// pools here too, so Spawn and Recycle work from then on.
 		InstanceManager.RegisterGroup(this);
+		BuildPools();
+	}
 
+
+	private void BuildPools()
+	{
 		activeInstances = new HashSet<GameObject>();
 		cachedInstances = new Dictionary<GameObject, Stack<GameObject>>();
 		activeCacheMap = new Dictionary<int, GameObject>();
