@@ -351,8 +351,8 @@ public static class AMExtensions
 	
 	public static T PrevWrapped<T>(this IList<T> list, int index)
 	{
-		int nextIndex = index == 0 ? (list.Count-1) : index-1;
-		return list[nextIndex];
+		int prevIndex = index == 0 ? (list.Count-1) : index-1;
+		return list[prevIndex];
 	}
 	
 	public static T PrevWrapped<T>(this IList<T> list, int index, out int prevIndex)

@@ -234,13 +234,13 @@ public class DialogManager : MonoBehaviour {
 
         Instance = this;
 
-        windowTween.OnHideComplete += positionTween_OnHideComplete;
+        windowTween.OnHideComplete += windowTween_OnHideComplete;
         backpanelTween.OnHideComplete += backpanelTween_OnHideComplete;  
     }
 
     void OnDestroy() {
         if(Instance == this) {
-            windowTween.OnHideComplete -= positionTween_OnHideComplete;
+            windowTween.OnHideComplete -= windowTween_OnHideComplete;
             backpanelTween.OnHideComplete -= backpanelTween_OnHideComplete;  
 
             Instance = null;
@@ -276,7 +276,7 @@ public class DialogManager : MonoBehaviour {
     /// <summary>
     /// When dialogs remain after the window hides, it reopens with the new top entry.
     /// </summary>
-    private void positionTween_OnHideComplete(TweenToggle sender) {
+    private void windowTween_OnHideComplete(TweenToggle sender) {
         if(dataStack.Count > 0) {
             backpanelTween.Show();
             windowTween.Show();

@@ -203,9 +203,8 @@ public class FuelManager : MonoBehaviour
 
         // Time spent on the current point. For 700 seconds elapsed at 300 per fuel this is 100, so
         // 200 remain.
-        var remaining = (float)seconds % ServiceManager.Settings.secondsPerFuel;
-        var time = ServiceManager.Settings.secondsPerFuel - remaining;
+        var spentOnPoint = (float)seconds % ServiceManager.Settings.secondsPerFuel;
 
-        return time;
+        return ServiceManager.Settings.secondsPerFuel - spentOnPoint;
     }    
 }

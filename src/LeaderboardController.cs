@@ -110,30 +110,30 @@ public class LeaderboardController : MonoBehaviour
 	/// </summary>
 	public bool isKing(League activeLeague, AbstractEvent leagueEvent)
 	{
-		float? rank = null;
-		float? friend = null;
+		float? playerScore = null;
+		float? friendScore = null;
 		
 		if(ProfileManager.hasEventHighscore(activeLeague, leagueEvent))
 		{
-			rank = ProfileManager.GetEventHighscore(activeLeague, leagueEvent);
+			playerScore = ProfileManager.GetEventHighscore(activeLeague, leagueEvent);
 		}
 		
 		if(ProfileManager.hasFriendEventHighscore(activeLeague, leagueEvent))
 		{
-			friend = ProfileManager.GetFriendEventHighscoreValue(activeLeague, leagueEvent);
+			friendScore = ProfileManager.GetFriendEventHighscoreValue(activeLeague, leagueEvent);
 		}
 		
-		if(!rank.HasValue)
+		if(!playerScore.HasValue)
 		{
 			return false;
 		}
 		
-		if(!friend.HasValue)
+		if(!friendScore.HasValue)
 		{
 			return true;
 		}
 		
-		return isBetterScore(leagueEvent.leaderboardOrder, rank.Value, friend.Value);
+		return isBetterScore(leagueEvent.leaderboardOrder, playerScore.Value, friendScore.Value);
 	}
 	
 	private void Init()

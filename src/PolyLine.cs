@@ -67,8 +67,8 @@ public class PolyLine {
         // Fraction within the segment; for lengths 5 and 7 and distance 6 this gives 0.5. Two
         // coincident points make a segment of length zero, which gives its first point.
         float segment = lengths[ix + 1] - del;
-        float dist = segment == 0 ? 0 : (distance - del) / segment;
-        return Vector3.Lerp(points[ix], points[ix + 1], dist);
+        float fraction = segment == 0 ? 0 : (distance - del) / segment;
+        return Vector3.Lerp(points[ix], points[ix + 1], fraction);
 	}
 	
 	public float GetDistanceAtIndex( int index )

@@ -115,7 +115,7 @@ public class StaticDecal : MonoBehaviour {
 				continue;
 
 			Mesh meshData = meshComponent.sharedMesh;
-			Vector3 colliderForwardVector = tform.forward;
+			Vector3 decalForwardVector = tform.forward;
 
 			Vector3 worldVertex = Vector3.zero;
 			Vector3[] meshVertices = meshData.vertices;
@@ -159,7 +159,7 @@ public class StaticDecal : MonoBehaviour {
 				// against the decal's forward within the bias.
 				Vector3 n = Vector3.Normalize( meshNormals[vi] + meshNormals[vj] + meshNormals[vk] );
 				
-				float f = Vector3.Dot( colliderForwardVector, colliderTransform.TransformDirection(n) );
+				float f = Vector3.Dot( decalForwardVector, colliderTransform.TransformDirection(n) );
 				if ( f < (slopeBias * 2 - 1)) {
 					filteredAndClippedTriangleBuffer.Add( vi );
 					filteredAndClippedTriangleBuffer.Add( vj );

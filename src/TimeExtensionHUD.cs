@@ -93,8 +93,8 @@ public class TimeExtensionHUD : BaseHUD {
 
 			// At 5 seconds or less the time left is drawn in limitedTimeColor, for example at 4.9
 			// but not at 5.1.
-			string timelessColor = "["+NGUIText.EncodeColor(raceState.timeLeft <= 5.0f ? limitedTimeColor : Color.white)+"]";
-			timeLeftDisplay.color = timelessColor;
+			string timeLeftColor = "["+NGUIText.EncodeColor(raceState.timeLeft <= 5.0f ? limitedTimeColor : Color.white)+"]";
+			timeLeftDisplay.color = timeLeftColor;
 			timeLeftDisplay.value = raceState.timeLeft;
 			distanceDisplay.value = player.RaceDistance;
 

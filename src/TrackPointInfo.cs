@@ -48,12 +48,11 @@ public class TrackPointInfo
 	
 	public float GetRotation(Vector3 normal)
 	{
-		float cos = Vector3.Dot(normal,Vector3.Cross(-up,forward));
-		float sin = Vector3.Dot(normal,-up);
+		float sin = Vector3.Dot(normal,Vector3.Cross(-up,forward));
+		float cos = Vector3.Dot(normal,-up);
 		// Angle of normal around forward, mapped from -π..π to 0..1. A normal equal to -up gives
 		// atan2(0,1)=0, which maps to 0.5.
-		float rotation = Mathf.Atan2(cos,sin)/Mathf.PI*0.5f+0.5f;
-		return rotation;
+		return Mathf.Atan2(sin,cos)/Mathf.PI*0.5f+0.5f;
 	}
 	
 	public static TrackPointInfo Lerp(TrackPointInfo a, TrackPointInfo b, float t)

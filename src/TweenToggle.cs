@@ -253,9 +253,9 @@ public class TweenToggle : MonoBehaviour {
         if(onHideOneshot != null) {
             // Cleared before the call so a callback that starts a new hide can set a fresh
             // one-shot.
-            var _ = onHideOneshot;
+            var callback = onHideOneshot;
             onHideOneshot = null;
-            _();
+            callback();
         }
 
         if(OnHideComplete != null) {
@@ -264,9 +264,9 @@ public class TweenToggle : MonoBehaviour {
     }
     private void CompleteShow() {
         if(onShowOneshot != null) {
-            var _ = onShowOneshot;
+            var callback = onShowOneshot;
             onShowOneshot = null;
-            _();
+            callback();
         }
         if(OnShowComplete != null) {
             OnShowComplete(this);

@@ -105,11 +105,11 @@ public class UILeaderboardController : MonoBehaviour {
 			// number: 0000000002 comes before 0000000010.
 			entryGameObject.name = entry.Value.rank.ToString("D10");
 			
-			var localPlayer = GameSocialController.Instance.GetPlayerData(entry.Value.playerId);
+			var playerData = GameSocialController.Instance.GetPlayerData(entry.Value.playerId);
 			
 			UILeaderboardEntry leaderboardEntry = entryGameObject.GetComponent<UILeaderboardEntry>();
 			// Players without social data are shown with the localised generic player name.
-			string playerName = (localPlayer==null)?ServiceManager.Localise(LanguageKeys.Player):localPlayer.displayName;
+			string playerName = (playerData==null)?ServiceManager.Localise(LanguageKeys.Player):playerData.displayName;
             leaderboardEntry.SetData(entry.Value.playerId, playerName, entry.Value.rank, entry.Value.value);
 
             existingEntries.Add(leaderboardEntry);
