@@ -47,7 +47,7 @@ public class AnalyticsController : MonoBehaviour
     {
         Dictionary<string, string> map = new Dictionary<string, string>();
         map["type"] = menu.ToString();
-        GA.API.Design.NewEvent("LoadMenu:" + menu.ToString(), (float)(int)menu);
+        GA.API.Design.NewEvent("LoadMenu:" + menu.ToString(), (int)menu);
     }
 
     /// <summary>

@@ -286,7 +286,7 @@ public class ClassicRaceEvent : AbstractEvent
 
             // EventResultType values below OneStar count as no star here; only places 1 to 3 take
             // the victory tier value.
-            if (star > 0)
+            if (star > EventResultType.None)
             {
 
                 Debug.Log("Got place " + star);
@@ -314,12 +314,12 @@ public class ClassicRaceEvent : AbstractEvent
                     // Use the difference in scores from the One Star to Two Star
                     // Calculate the single value by using the total racer count
                     float resultValue = rc.currentEvent.victory.GetTier(EventResultType.OneStar).value;
-                    float normalizedOldRank = resultValue / (float)totalRacers;
+                    float normalizedOldRank = resultValue / totalRacers;
 
                     int losingRacers = totalRacers - playerPosition;
 
                     // Normalized new rank
-                    rc.currentResult.normal = (float)(losingRacers) * normalizedOldRank;
+                    rc.currentResult.normal = losingRacers * normalizedOldRank;
                 }
             }
         }
@@ -345,7 +345,7 @@ public class ClassicRaceEvent : AbstractEvent
         Racer player = rc.Player;
 
 		float playerDistance = player.trackPointInfo.distance;
-		int playerIndex = (int)(player.trackPointInfo.index);
+		int playerIndex = player.trackPointInfo.index;
 
 		Utility.Sort<Racer>(rc.racers, rc.Player);
 

@@ -174,7 +174,7 @@ public class RaceController : MonoBehaviour {
 		// instance method named "<value>State" returning IEnumerator, e.g. Countdown maps to
 		// CountdownState.
 		string methodName = state.ToString() + "State";
-		return GetType().GetMethod(methodName, (System.Reflection.BindingFlags) (System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance));
+		return GetType().GetMethod(methodName, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 	}
 	
 	IEnumerator LoadingState()

@@ -68,7 +68,7 @@ public class RacerConfig {
         // Picks a random count between the event's minimum and maximum and rounds it, e.g. min 1,
         // max 3 and a random value of 0.5 give 2.
         int upgradeCount = UnityEngine.Mathf.RoundToInt(
-            UnityEngine.Mathf.Lerp((float)e.aiUpgradesMin, (float)e.aiUpgradesMax, UnityEngine.Random.value)
+            UnityEngine.Mathf.Lerp(e.aiUpgradesMin, e.aiUpgradesMax, UnityEngine.Random.value)
         );
 
         List<StatType> set = new List<StatType>();

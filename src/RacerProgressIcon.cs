@@ -42,7 +42,7 @@ public class RacerProgressIcon : MonoBehaviour {
 		
 		// Progress is distance over track length, for example 300 of 1200 gives 0.25 along the
 		// bar.
-		targetDistance = (float)racer.trackPointInfo.distance/track.trackLength;
+		targetDistance = racer.trackPointInfo.distance/track.trackLength;
 	}
 	
 	void Update () {
@@ -52,7 +52,7 @@ public class RacerProgressIcon : MonoBehaviour {
 			if(racer.isPlayer)
 				Debug.DrawLine(racer.transform.position, racer.trackPointInfo.position, Color.green);
 			
-			currentDistance = (float)racer.trackPointInfo.distance / track.trackLength;
+			currentDistance = racer.trackPointInfo.distance / track.trackLength;
 			
 			// Forward moves ease toward the true value by SmoothStep at 0.1 each frame; a drop,
 			// for example on a new lap, snaps at once.
