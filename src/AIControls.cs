@@ -124,7 +124,7 @@ public class AIControls : BaseControls
 			if(now > nextSteerTick)
 			{
 				float delta			= Random.Range(0f, steerTickInterval);
-				nextSteerTick		+= nextSteerTick = delta;
+				nextSteerTick		+= delta;
 				UpdateSteering(rc, wc, delta);
 			}
 			Drive(rc, wc);

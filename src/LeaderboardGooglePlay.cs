@@ -149,7 +149,6 @@ public class LeaderboardGooglePlay : ILeaderboardService
 		{
 			var currentScore = ProfileManager.GetEventHighscore(league, leagueEvent);
 			float onlineValue = entry.value;
-			Leaderboard newLeaderboard = leaderboard;
 
 			if(ProfileManager.hasEventHighscore(league, leagueEvent))
 			{
@@ -171,7 +170,7 @@ public class LeaderboardGooglePlay : ILeaderboardService
 				{
 					Debug.Log("Local score is better than the leaderboard score");
 					// The cached row shows the better local score; nothing is resubmitted here.
-					newLeaderboard.entries[entry.playerId].value = currentScore;
+					leaderboard.entries[entry.playerId].value = currentScore;
 				}
 				else
 				{

@@ -14,10 +14,7 @@ public class PricingTier : ScriptableObject {
     {
         get
         {
-            var defaultPrice = androidDefaultValue;
-            var raceId = pricingId;
-            var _id = "PRICE_" + raceId;
-            return RemoteConfigController.Get(_id, defaultPrice);
+            return RemoteConfigController.Get("PRICE_" + pricingId, androidDefaultValue);
         }
     }
 

@@ -592,7 +592,7 @@ public class ProfileManager : MonoBehaviour {
 	/// A stored id that matches no configured league falls back to the default league.
 	/// </summary>
 	public static League GetCurrentLeague() {
-		string key = string.Format(KEY_ACTIVE_LEAGUE);
+		string key = KEY_ACTIVE_LEAGUE;
 		
 		if(PlayerPrefs.HasKey(key)) {
 			string id = PlayerPrefs.GetString(key);
@@ -607,7 +607,7 @@ public class ProfileManager : MonoBehaviour {
 	}
 
 	public static void SetCurrentLeague(League league) {
-		string key = string.Format(KEY_ACTIVE_LEAGUE);
+		string key = KEY_ACTIVE_LEAGUE;
 		PlayerPrefs.SetString(key, league.id);
 	}
 
@@ -829,9 +829,7 @@ public class ProfileManager : MonoBehaviour {
 	public static bool hasEventReplayConfirm(League league, AbstractEvent leagueEvent) {
 		string key = string.Format(KEY_EVENT_REPLAY_CONFIRM, league.id, leagueEvent.id);
 
-		bool hasIt = notifiedList.Contains(key);
-
-		return hasIt;
+		return notifiedList.Contains(key);
 	}
 
 	/// <summary>

@@ -59,8 +59,6 @@ public class RacerGhost : Racer, IComparer<Racer> {
         cachedRigidbody.isKinematic = true;
         shadowTransform.gameObject.SetActive(false);
 
-        VehicleStats.BoostLevel boost = engine.GetBoost(2);
-
         fxController.ShowBoost();
         fxController.SetBoostColor(engine.GetBoost(2).fxColor);
         fxController.SetBoostTime(0.5f);
@@ -72,10 +70,10 @@ public class RacerGhost : Racer, IComparer<Racer> {
         float factor = (Time.time - previousHistoryTime) / Time.fixedDeltaTime;
 
         // On the last tick both samples are the same, so the read never goes past the arrays.
-        int o = FixedTick < replayHistory.ticks - 1 ? FixedTick + 1 : FixedTick;
+        int nextTick = FixedTick < replayHistory.ticks - 1 ? FixedTick + 1 : FixedTick;
 
-        cachedTransform.position = Vector3.Lerp(replayHistory.position[FixedTick], replayHistory.position[o], factor);
-        cachedTransform.rotation = Quaternion.Slerp(replayHistory.rotation[FixedTick], replayHistory.rotation[o], factor);
+        cachedTransform.position = Vector3.Lerp(replayHistory.position[FixedTick], replayHistory.position[nextTick], factor);
+        cachedTransform.rotation = Quaternion.Slerp(replayHistory.rotation[FixedTick], replayHistory.rotation[nextTick], factor);
     }
 
     override protected void FixedUpdate() {

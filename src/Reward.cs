@@ -17,10 +17,7 @@ public class Reward : ScriptableObject {
     {
         get
         {
-            var defaultValue = defaultAndroidSoftCurrency;
-            var rewardId = this.rewardId;
-            var _id = "REWARD_" + rewardId;
-            return RemoteConfigController.Get(_id, defaultValue);
+            return RemoteConfigController.Get("REWARD_" + rewardId, defaultAndroidSoftCurrency);
         }
     }
 }

@@ -51,9 +51,7 @@ public class ServiceManager : MonoBehaviour {
       return key;
     }
 
-    string output = Localization.Get( key );
-
-    return output;
+    return Localization.Get( key );
   }
 
   public static void Dispatch( IEnumerator coroutine ) {

@@ -120,10 +120,7 @@ public class Vehicle : ScriptableObject
     {
         get
         {
-            var defaultValue = defaultMaxFuel;
-            var vehicleId = id;
-            var _id = string.Format(VEHICLE_MAX_FUEL, vehicleId);
-            return RemoteConfigController.Get(_id, defaultValue);
+            return RemoteConfigController.Get(string.Format(VEHICLE_MAX_FUEL, id), defaultMaxFuel);
         }
     }
 

@@ -25,10 +25,7 @@ public class VictoryCondition : ScriptableObject
         {
             get
             {
-                var defaultValue = defaultAndroidCoins;
-                var resultId = id;
-                var _id = "RESULT_" + resultId;
-                return RemoteConfigController.Get(_id, defaultValue);
+                return RemoteConfigController.Get("RESULT_" + id, defaultAndroidCoins);
             }
         }
 	}
